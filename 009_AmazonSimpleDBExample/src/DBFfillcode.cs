@@ -1,0 +1,11 @@
+namespace AmazonSimpleDBExample
+{
+    /// <summary>
+    /// unknown is 0, so an unset value reads as unknown.
+    /// </summary>
+    public enum DBFfillcode
+    {
+        unknown,
+        fillok, fillerror, filleof
+    }
+}

@@ -1,0 +1,12 @@
+namespace AmazonSimpleDBExample
+{
+    public enum EmailRecordStatus
+    {
+        /// <summary>
+        /// Explicit values keep each number fixed if members are reordered.
+        /// </summary>
+        New = 0,
+        Edit = 1,
+        Delete = 2
+    }
+}
