@@ -52,38 +52,37 @@ namespace WriteReport1
              .Fill.SetBackgroundColor(XLColor.CornflowerBlue)
              .Alignment.SetHorizontal(XLAlignmentHorizontalValues.Center);
 
-            // Coordinates here are relative to rngHeaders, which starts at B2, so "A1:M1" is sheet
-            // B2:N2 and "A2" maps to sheet B3.
-            rngHeaders.Range("A1:M1").Merge();
+            // Addresses given to rngHeaders.Range are sheet addresses inside B2:N8.
+            rngHeaders.Range("B2:N2").Merge();
 
-            rngHeaders.Range("A2:C2").Merge();
-            rngHeaders.Range("A2:C2").Style.Fill.BackgroundColor = XLColor.Aqua;
+            rngHeaders.Range("B3:D3").Merge();
+            rngHeaders.Range("B3:D3").Style.Fill.BackgroundColor = XLColor.Aqua;
 
 
             // Sheet E3:H3 sits over Prepaid, Credit, Single Phase and Three Phase, the cells that
             // take ticks.
-            rngHeaders.Range("D2:G2").Merge();
-            rngHeaders.Range("D2:G2").Style.Fill.BackgroundColor = XLColor.Aqua;
-            rngHeaders.Range("D2:G2").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
-            rngHeaders.Range("D2:G2").Style.Border.LeftBorder = XLBorderStyleValues.Thin;
-            rngHeaders.Range("D2:G2").Style.Border.RightBorder = XLBorderStyleValues.Thin;
-            rngHeaders.Range("D2:G2").Style.Border.TopBorder = XLBorderStyleValues.Thin;
+            rngHeaders.Range("E3:H3").Merge();
+            rngHeaders.Range("E3:H3").Style.Fill.BackgroundColor = XLColor.Aqua;
+            rngHeaders.Range("E3:H3").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
+            rngHeaders.Range("E3:H3").Style.Border.LeftBorder = XLBorderStyleValues.Thin;
+            rngHeaders.Range("E3:H3").Style.Border.RightBorder = XLBorderStyleValues.Thin;
+            rngHeaders.Range("E3:H3").Style.Border.TopBorder = XLBorderStyleValues.Thin;
 
 
             // Sheet I3:K3 holds the "Tariff Class" heading over the Residential, Commercial and
             // Other columns.
-            rngHeaders.Range("H2:J2").Merge();
-            rngHeaders.Range("H2:J2").Style.Fill.BackgroundColor = XLColor.Aqua;
-            rngHeaders.Range("H2:J2").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
-            rngHeaders.Range("H2:J2").Style.Border.LeftBorder = XLBorderStyleValues.Thin;
-            rngHeaders.Range("H2:J2").Style.Border.RightBorder = XLBorderStyleValues.Thin;
-            rngHeaders.Range("H2:J2").Style.Border.TopBorder = XLBorderStyleValues.Thin;
+            rngHeaders.Range("I3:K3").Merge();
+            rngHeaders.Range("I3:K3").Style.Fill.BackgroundColor = XLColor.Aqua;
+            rngHeaders.Range("I3:K3").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
+            rngHeaders.Range("I3:K3").Style.Border.LeftBorder = XLBorderStyleValues.Thin;
+            rngHeaders.Range("I3:K3").Style.Border.RightBorder = XLBorderStyleValues.Thin;
+            rngHeaders.Range("I3:K3").Style.Border.TopBorder = XLBorderStyleValues.Thin;
 
-            rngHeaders.Range("K2:M2").Merge();
-            rngHeaders.Range("K2:M2").Style.Fill.BackgroundColor = XLColor.Aqua;
+            rngHeaders.Range("L3:N3").Merge();
+            rngHeaders.Range("L3:N3").Style.Fill.BackgroundColor = XLColor.Aqua;
 
-            // Relative A3:L3 is sheet B4:M4, so the Email heading in N4 gets none of this styling.
-            var rng2 = rngHeaders.Range("A3:L3");
+            // B4:M4 leaves out N4, so the Email heading in N4 gets none of this styling.
+            var rng2 = rngHeaders.Range("B4:M4");
             rng2.Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
             rng2.Style.Font.Bold = true;
             rng2.Style.Font.FontColor = XLColor.DarkBlue;

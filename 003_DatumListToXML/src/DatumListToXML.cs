@@ -6,6 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using ProjNet.CoordinateSystems;
+using IProjectedCoordinateSystem = ProjNet.CoordinateSystems.ProjectedCoordinateSystem;
 using System.Windows.Forms;
 
 namespace DatumListToXML

@@ -5,7 +5,10 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Data;
 
-using ProjNet.Converters.WellKnownText;
+using ProjNet.IO.CoordinateSystems;
+using IProjectedCoordinateSystem = ProjNet.CoordinateSystems.ProjectedCoordinateSystem;
+using IMathTransform = ProjNet.CoordinateSystems.Transformations.MathTransform;
+using ILinearUnit = ProjNet.CoordinateSystems.LinearUnit;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 

@@ -114,10 +114,10 @@ namespace Lanbetia
 					double theDay = Convert.ToDouble(CurrentDay);
 					theDay = Math.Round(theDay);
 					theDay /= 10000.0;
-					temporary = (int)(Math.Round(theDay));
+					temporary = (int)(theDay);
 					theDay -= Convert.ToDouble(temporary);
 					theDay *= 10000.0;
-					temporary = (int)(theDay);
+					temporary = (int)(Math.Round(theDay));
 					theDay = Convert.ToDouble(temporary);
 					String rfDay = Convert.ToString(theDay);
 					if(rfMonth.Contains("-"))

@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tests.Shared
+{
+    /// <summary>
+    /// Drives a program's forms as a user would: clicks its handlers and answers the modal
+    /// dialogs they open.
+    /// </summary>
+    public static class Ui
+    {
+        /// <summary>Calls a private event handler (or any private method) of a form.</summary>
+        public static object Call(object target, string method, params object[] args)
+        {
+            MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (args.Length == 0 && m.GetParameters().Length == 2)
+                args = new object[] { target, EventArgs.Empty };
+            try { return m.Invoke(target, args); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        public static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        /// <summary>
+        /// Runs action while answer handles each modal form that opens in turn (the first that it
+        /// accepts, by returning true, is taken off the list).
+        /// </summary>
+        public static void Answering(Action action, params Func<Form, bool>[] answers)
+        {
+            var pending = answers.ToList();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    if (pending.Count > 0 && pending[0](f))
+                        pending.RemoveAt(0);
+                if (pending.Count == 0) timer.Stop();
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); }
+            if (pending.Count > 0) throw new InvalidOperationException(pending.Count + " dialog(s) never opened");
+        }
+
+        /// <summary>Answers a dialog of type T: fills it, then presses its button named button.</summary>
+        public static Func<Form, bool> Dialog<T>(Action<T> fill, string button) where T : Form
+        {
+            return f =>
+            {
+                if (!(f is T)) return false;
+                fill((T)f);
+                Press(f, button);
+                return true;
+            };
+        }
+
+        /// <summary>Answers a message box by its button text ("OK", "Yes", "No").</summary>
+        public static Func<Form, bool> Message(string button, Action<string> read = null)
+        {
+            return f =>
+            {
+                if (f.GetType().Name != "MessageBoxForm") return false;
+                read?.Invoke(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string);
+                Press(f, button);
+                return true;
+            };
+        }
+
+        public static Control Find(Control parent, string name)
+        {
+            Control c = parent.Controls.Find(name, true).FirstOrDefault()
+                ?? All(parent).FirstOrDefault(x => x is Button && x.Text.Replace("&", "") == name);
+            if (c == null) throw new ArgumentException("no control " + name + " on " + parent.Text);
+            return c;
+        }
+
+        static void Press(Form f, string button)
+        {
+            Button b = (Button)Find(f, button);
+            if (b.DialogResult != DialogResult.None) f.DialogResult = b.DialogResult;
+            else b.PerformClick();
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
+            }
+        }
+    }
+}
