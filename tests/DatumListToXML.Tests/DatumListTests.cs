@@ -132,5 +132,46 @@ namespace DatumListToXML.Tests
                 new[] { row["TYPE"], row["FE"], row["FN"], row["UN"], row["SPH"] });
             Assert.False(basics.test_transformation("PROJCS[\"broken\""));
         }
+
+        [Fact]
+        public void ImportsDatumAndProjectionTextFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "datumlist-test");
+            Directory.CreateDirectory(dir);
+            string datumText = Path.Combine(dir, "mydatums.txt");
+            File.WriteAllText(datumText, "* dx,dy,dz,a,e2,name\n375,-111,431,6377563.396,0.00667054,OSGB36\n" +
+                "0,0,0,6378137,0.00669438,WGS84,1,2,3,4,1\n");
+            string datumXml = Path.Combine(dir, "mydatums.xml");
+            Ui.Answering(() => Ui.Call(form, "butload_Click"), Ui.FileDialog(datumText));
+            Ui.Answering(() => Ui.Call(form, "butsavexml_Click"), Ui.FileDialog(datumXml), Ui.Message("OK"));
+            var ds = new DataSet();
+            ds.ReadXml(datumXml);
+            DataTable saved = ds.Tables[0];
+            // sorted by name; six-field lines get blank rotations
+            Assert.Equal(new object[] { "OSGB36", "375", "6377563.396", "" }, new[] { saved.Rows[0][0], saved.Rows[0][1], saved.Rows[0][4], saved.Rows[0][6] });
+            Assert.Equal(new object[] { "WGS84", "1", "1" }, new[] { saved.Rows[1][0], saved.Rows[1][6], saved.Rows[1][10] });
+
+            var other = new DatumListToXML();
+            other.Show();
+            string projText = Path.Combine(dir, "myproj.txt");
+            File.WriteAllText(projText, "PROJSTART: Irish Grid\nCOUNTRY: Ireland\nTYPE: TM\nCML: 8 0 0 W\nFE: 200000\nPROJEND:\n" +
+                "PROJSTART: Local\nTYPE: LCL\nPROJEND:\n");
+            string projXml = Path.Combine(dir, "myproj.xml");
+            Ui.Answering(() => Ui.Call(other, "butloadprojpres_Click"), Ui.FileDialog(projText));
+            Ui.Answering(() => Ui.Call(other, "butsaveprojpresxml_Click"), Ui.FileDialog(projXml), Ui.Message("OK"));
+            ds = new DataSet();
+            ds.ReadXml(projXml);
+            // the local (LCL) block gives no row
+            DataRow row = ds.Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Irish Grid", "Ireland", "TM", "8 0 0 W", "200000" },
+                new[] { row["NAME"], row["COUNTRY"], row["TYPE"], row["CML"], row["FE"] });
+            other.Dispose();
+
+            // a line with neither 6 nor 11 fields is refused
+            File.WriteAllText(datumText, "1,2,3\n");
+            string message = null;
+            Ui.Answering(() => Ui.Call(form, "butload_Click"), Ui.FileDialog(datumText), Ui.Message("OK", m => message = m));
+            Assert.Contains("6 or 11", message);
+        }
     }
 }

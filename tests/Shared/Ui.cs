@@ -76,6 +76,20 @@ namespace Tests.Shared
             };
         }
 
+        /// <summary>Answers an open or save file dialog with a path, as if typed and confirmed.</summary>
+        public static Func<Form, bool> FileDialog(string path)
+        {
+            return f =>
+            {
+                ComboBox name = All(f).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList);
+                Button confirm = All(f).OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
+                if (name == null || confirm == null) return false;
+                name.Text = path;
+                confirm.PerformClick();
+                return true;
+            };
+        }
+
         public static Control Find(Control parent, string name)
         {
             Control c = parent.Controls.Find(name, true).FirstOrDefault()
