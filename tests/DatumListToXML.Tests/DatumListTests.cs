@@ -137,6 +137,7 @@ namespace DatumListToXML.Tests
         public void ImportsDatumAndProjectionTextFiles()
         {
             string dir = Path.Combine(Path.GetTempPath(), "datumlist-test");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
             Directory.CreateDirectory(dir);
             string datumText = Path.Combine(dir, "mydatums.txt");
             File.WriteAllText(datumText, "* dx,dy,dz,a,e2,name\n375,-111,431,6377563.396,0.00667054,OSGB36\n" +

@@ -14,21 +14,34 @@ namespace Tests.Shared
         /// <summary>Calls a private event handler (or any private method) of a form.</summary>
         public static object Call(object target, string method, params object[] args)
         {
-            MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            MethodInfo m = Member(target, t => t.GetMethod(method, Flags));
             if (args.Length == 0 && m.GetParameters().Length == 2)
                 args = new object[] { target, EventArgs.Empty };
             try { return m.Invoke(target, args); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
         public static T Field<T>(object target, string name)
         {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+            return (T)Member(target, t => t.GetField(name, Flags)).GetValue(target);
         }
 
         public static void SetField(object target, string name, object value)
         {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+            Member(target, t => t.GetField(name, Flags)).SetValue(target, value);
+        }
+
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
+
+        /// <summary>A member declared by the target's class or one of its bases.</summary>
+        static M Member<M>(object target, Func<Type, M> find) where M : MemberInfo
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                M m = find(t);
+                if (m != null) return m;
+            }
+            throw new MissingMemberException(target.GetType().Name);
         }
 
         /// <summary>
@@ -39,11 +52,14 @@ namespace Tests.Shared
         {
             var pending = answers.ToList();
             var timer = new Timer { Interval = 50 };
+            DateTime deadline = DateTime.Now.AddSeconds(20);
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                     if (pending.Count > 0 && pending[0](f))
                         pending.RemoveAt(0);
+                    else if (DateTime.Now > deadline)
+                        f.DialogResult = DialogResult.Abort;   // an unanswered dialog: let the test fail
                 if (pending.Count == 0) timer.Stop();
             };
             timer.Start();
@@ -52,14 +68,14 @@ namespace Tests.Shared
             if (pending.Count > 0) throw new InvalidOperationException(pending.Count + " dialog(s) never opened");
         }
 
-        /// <summary>Answers a dialog of type T: fills it, then presses its button named button.</summary>
+        /// <summary>Answers a dialog of type T: fills it, then presses its button named button (none: fill closes it).</summary>
         public static Func<Form, bool> Dialog<T>(Action<T> fill, string button) where T : Form
         {
             return f =>
             {
                 if (!(f is T)) return false;
                 fill((T)f);
-                Press(f, button);
+                if (button != null) Press(f, button);
                 return true;
             };
         }
@@ -85,7 +101,8 @@ namespace Tests.Shared
                 Button confirm = All(f).OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
                 if (name == null || confirm == null) return false;
                 name.Text = path;
-                confirm.PerformClick();
+                // clicked after this tick, so that a question the dialog asks can be answered too
+                f.BeginInvoke((Action)confirm.PerformClick);
                 return true;
             };
         }
