@@ -1,7 +1,10 @@
 using System;
 using System.Text;
+using System.Threading;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using netDriverAPIClient;
 
 public static partial class DRVAPI
 {
@@ -2283,5 +2286,385 @@ public static partial class DRVAPI
 			return false;
 		}
 	}
+	#endregion
+	#region RTK network bases and NTRIP casters
+
+	/// <summary>Retrieves the bases (NTRIP mountpoints) of the current RTK network, comma separated.</summary>
+	public static ErrorID GetRTKNetworkBases( ref string bases )
+	{
+		try
+		{
+			StringBuilder bases_sb = new StringBuilder( 1024 );
+
+			ErrorID err = DRVAPI_GetRTKNetworkBases( bases_sb, bases_sb.Capacity );
+
+			// bases is left unchanged on failure.
+			if ( ErrorID.SUCCESS == err )
+				bases = bases_sb.ToString();
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves the base of the current RTK network that the rover uses.</summary>
+	public static ErrorID GetCurrentRTKNetworkBase( ref string base_name )
+	{
+		try
+		{
+			StringBuilder base_name_sb = new StringBuilder( 1024 );
+
+			ErrorID err = DRVAPI_GetCurrentRTKNetworkBase( base_name_sb, base_name_sb.Capacity );
+
+			// base_name is left unchanged on failure.
+			if ( ErrorID.SUCCESS == err )
+				base_name = base_name_sb.ToString();
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves the details the caster gives for one of its bases (mountpoints).</summary>
+	public static ErrorID GetNTRIPBaseInformation( string mountpoint, ref string identifier, ref string shortID, ref string type, ref string format, ref string position, ref string misc, ref bool sendRover )
+	{
+		try
+		{
+			StringBuilder identifier_sb = new StringBuilder( 256 );
+			StringBuilder shortID_sb = new StringBuilder( 256 );
+			StringBuilder type_sb = new StringBuilder( 256 );
+			StringBuilder format_sb = new StringBuilder( 256 );
+			StringBuilder position_sb = new StringBuilder( 256 );
+			StringBuilder misc_sb = new StringBuilder( 256 );
+			Int32 send_rover = 0;
+
+			ErrorID err = DRVAPI_GetNTRIPBaseInformation( mountpoint, identifier_sb, identifier_sb.Capacity, shortID_sb, shortID_sb.Capacity,
+				type_sb, type_sb.Capacity, format_sb, format_sb.Capacity, position_sb, position_sb.Capacity, misc_sb, misc_sb.Capacity, ref send_rover );
+
+			if ( ErrorID.SUCCESS == err )
+			{
+				identifier = identifier_sb.ToString();
+				shortID = shortID_sb.ToString();
+				type = type_sb.ToString();
+				format = format_sb.ToString();
+				position = position_sb.ToString();
+				misc = misc_sb.ToString();
+				sendRover = ( 0 != send_rover );
+			}
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Sets the base of the current RTK network that the rover uses.</summary>
+	public static ErrorID SetCurrentRTKNetworkBase( string base_name )
+	{
+		try
+		{
+			return DRVAPI_SetCurrentRTKNetworkBase( base_name );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves the names of the NTRIP casters (broadcasters) the driver knows, comma separated.</summary>
+	public static ErrorID GetNTRIPCasters( ref string casters )
+	{
+		try
+		{
+			StringBuilder casters_sb = new StringBuilder( 1024 );
+
+			ErrorID err = DRVAPI_GetNTRIPCasters( casters_sb, casters_sb.Capacity );
+
+			// casters is left unchanged on failure.
+			if ( ErrorID.SUCCESS == err )
+				casters = casters_sb.ToString();
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves the name of the active NTRIP caster.</summary>
+	public static ErrorID GetNTRIPCaster( ref string caster )
+	{
+		try
+		{
+			StringBuilder caster_sb = new StringBuilder( 1024 );
+
+			ErrorID err = DRVAPI_GetNTRIPCaster( caster_sb, caster_sb.Capacity );
+
+			// caster is left unchanged on failure.
+			if ( ErrorID.SUCCESS == err )
+				caster = caster_sb.ToString();
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Makes the named NTRIP caster the active one.</summary>
+	public static ErrorID SetNTRIPCaster( string caster )
+	{
+		try
+		{
+			return DRVAPI_SetNTRIPCaster( caster );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Adds an NTRIP caster of this name.</summary>
+	public static ErrorID AddNTRIPCaster( string name )
+	{
+		try
+		{
+			return DRVAPI_AddNTRIPCaster( name );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Renames the active NTRIP caster.</summary>
+	public static ErrorID RenameNTRIPCaster( string new_name )
+	{
+		try
+		{
+			return DRVAPI_RenameNTRIPCaster( new_name );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Deletes the named NTRIP caster.</summary>
+	public static ErrorID DeleteNTRIPCaster( string name )
+	{
+		try
+		{
+			return DRVAPI_DeleteNTRIPCaster( name );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves the host and port of the active NTRIP caster.</summary>
+	public static ErrorID GetNTRIPCasterHostAndPort( ref string host, ref string port )
+	{
+		try
+		{
+			StringBuilder host_sb = new StringBuilder( 256 );
+			StringBuilder port_sb = new StringBuilder( 256 );
+
+			ErrorID err = DRVAPI_GetNTRIPCasterHostAndPort( host_sb, host_sb.Capacity, port_sb, port_sb.Capacity );
+
+			if ( ErrorID.SUCCESS == err )
+			{
+				host = host_sb.ToString();
+				port = port_sb.ToString();
+			}
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Sets the host and port of the active NTRIP caster.</summary>
+	public static ErrorID SetNTRIPCasterHostAndPort( string host, string port )
+	{
+		try
+		{
+			return DRVAPI_SetNTRIPCasterHostAndPort( host, port );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves the login of the active NTRIP caster.</summary>
+	public static ErrorID GetNTRIPCasterUserNameAndPassword( ref string user_name, ref string password )
+	{
+		try
+		{
+			StringBuilder user_name_sb = new StringBuilder( 256 );
+			StringBuilder password_sb = new StringBuilder( 256 );
+
+			ErrorID err = DRVAPI_GetNTRIPCasterUserNameAndPassword( user_name_sb, user_name_sb.Capacity, password_sb, password_sb.Capacity );
+
+			if ( ErrorID.SUCCESS == err )
+			{
+				user_name = user_name_sb.ToString();
+				password = password_sb.ToString();
+			}
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Sets the login of the active NTRIP caster.</summary>
+	public static ErrorID SetNTRIPCasterUserNameAndPassword( string user_name, string password )
+	{
+		try
+		{
+			return DRVAPI_SetNTRIPCasterUserNameAndPassword( user_name, password );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Reloads the saved base list, dropping bases downloaded but not saved.</summary>
+	public static ErrorID LoadRTKNetworkBasesFromFile(  )
+	{
+		try
+		{
+			return DRVAPI_LoadRTKNetworkBasesFromFile(  );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Downloads the base list (source table) of the active NTRIP caster.</summary>
+	public static ErrorID DownloadBasesFromNTRIPCaster( STATUS_CALLBACK status )
+	{
+		try
+		{
+			return DRVAPI_DownloadBasesFromNTRIPCaster( status );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Sets the RTK network type used to receive RTCM.</summary>
+	public static ErrorID SetCurrentRTKNetworkType( string network_type )
+	{
+		try
+		{
+			return DRVAPI_SetCurrentRTKNetworkType( network_type );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Connects the rover to its RTK source (radio, modem or network) with the cached settings.</summary>
+	public static ErrorID ConnectRTK( STATUS_CALLBACK status )
+	{
+		try
+		{
+			return DRVAPI_ConnectRTK( status );
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>Retrieves what the current RTK network allows: whether it has bases, whether the user may pick the base, whether there is network access and whether the user may edit the network.</summary>
+	public static ErrorID GetRTKNetworkOptions( ref bool networkHasBase, ref bool userMayEditBase, ref bool haveNetAccess, ref bool userMayEditNetwork )
+	{
+		try
+		{
+			Int32 has_base = 0, may_edit_base = 0, net_access = 0, may_edit_network = 0;
+
+			ErrorID err = DRVAPI_GetRTKNetworkOptions( ref has_base, ref may_edit_base, ref net_access, ref may_edit_network );
+
+			if ( ErrorID.SUCCESS == err )
+			{
+				networkHasBase = ( 0 != has_base );
+				userMayEditBase = ( 0 != may_edit_base );
+				haveNetAccess = ( 0 != net_access );
+				userMayEditNetwork = ( 0 != may_edit_network );
+			}
+
+			return err;
+		}
+		catch ( Exception e )
+		{
+			AddErrorString( e.ToString() );
+			return ErrorID.ERR_S;
+		}
+	}
+
+	/// <summary>
+	/// An event that StartPositionThread signals, as Win32 CreateEvent makes it; the handle is
+	/// closed with CloseHandle.
+	/// </summary>
+	public static IntPtr CreateEvent( IntPtr attributes, bool manualReset, bool initialState, string name )
+	{
+		EventWaitHandle ev = new EventWaitHandle( initialState, manualReset ? EventResetMode.ManualReset : EventResetMode.AutoReset, name );
+		IntPtr handle = ev.SafeWaitHandle.DangerousGetHandle();
+		events[handle] = ev;
+		return handle;
+	}
+
+	public static bool CloseHandle( IntPtr handle )
+	{
+		EventWaitHandle ev;
+		if ( !events.TryGetValue( handle, out ev ) )
+			return false;
+		events.Remove( handle );
+		ev.Close();
+		return true;
+	}
+
+	static readonly Dictionary<IntPtr, EventWaitHandle> events = new Dictionary<IntPtr, EventWaitHandle>();
 	#endregion
 }

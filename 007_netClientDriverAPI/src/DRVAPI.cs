@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
+using netDriverAPIClient;
 
 /// <summary>
 /// This class provides wrapper/convenience functions for those driver API functions 

@@ -765,5 +765,10 @@ public enum ErrorID
     /// and must stay last. It suits array sizes or bounds checks, for example a message table
     /// needing ERR_MAX_ERRORS entries.
     /// </summary>
-    ERR_MAX_ERRORS
+    ERR_MAX_ERRORS,
+    /// <summary>
+    /// Another name for ERR_OK (0), which DRVAPI.2.cs and some forms use; it takes no number of
+    /// its own.
+    /// </summary>
+    SUCCESS = ERR_OK
 }

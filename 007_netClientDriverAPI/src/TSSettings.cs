@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Permissions;
+using netDriverAPIClient;
 
 /// <summary>
 /// Field order and Pack = 1 must match the native settings struct byte for byte, so fields are

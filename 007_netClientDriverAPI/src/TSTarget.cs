@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Permissions;
+using netDriverAPIClient;
 
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 public struct TSTarget

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using netDriverAPIClient;
 
 /// <summary>
 /// The field order and Pack = 1 must match the native datum struct.

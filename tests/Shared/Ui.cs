@@ -45,27 +45,51 @@ namespace Tests.Shared
         }
 
         /// <summary>
-        /// Runs action while answer handles each modal form that opens in turn (the first that it
-        /// accepts, by returning true, is taken off the list).
+        /// Runs action while the answers handle, in turn, the modal forms that it opens. An answer
+        /// takes a form by returning true; what it does to the form runs after the timer's tick, on
+        /// the form's own message loop, so that the form may open further dialogs. A failure inside
+        /// an answer closes that dialog and is thrown here.
         /// </summary>
         public static void Answering(Action action, params Func<Form, bool>[] answers)
         {
             var pending = answers.ToList();
             var timer = new Timer { Interval = 50 };
+            var taken = new System.Collections.Generic.HashSet<Form>();
             DateTime deadline = DateTime.Now.AddSeconds(20);
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !taken.Contains(f)).ToList())
                     if (pending.Count > 0 && pending[0](f))
+                    {
                         pending.RemoveAt(0);
+                        taken.Add(f);
+                    }
                     else if (DateTime.Now > deadline)
                         f.DialogResult = DialogResult.Abort;   // an unanswered dialog: let the test fail
                 if (pending.Count == 0) timer.Stop();
             };
+            failure = null;
             timer.Start();
             try { action(); }
             finally { timer.Stop(); }
+            if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
             if (pending.Count > 0) throw new InvalidOperationException(pending.Count + " dialog(s) never opened");
+        }
+
+        static Exception failure;
+
+        /// <summary>Runs work on the form's message loop after this tick.</summary>
+        static void Later(Form f, Action work)
+        {
+            f.BeginInvoke((Action)(() =>
+            {
+                try { work(); }
+                catch (Exception e)
+                {
+                    failure = failure ?? e;
+                    f.DialogResult = DialogResult.Abort;
+                }
+            }));
         }
 
         /// <summary>Answers a dialog of type T: fills it, then presses its button named button (none: fill closes it).</summary>
@@ -74,8 +98,11 @@ namespace Tests.Shared
             return f =>
             {
                 if (!(f is T)) return false;
-                fill((T)f);
-                if (button != null) Press(f, button);
+                Later(f, () =>
+                {
+                    fill((T)f);
+                    if (button != null) Press(f, button);
+                });
                 return true;
             };
         }
@@ -87,7 +114,7 @@ namespace Tests.Shared
             {
                 if (f.GetType().Name != "MessageBoxForm") return false;
                 read?.Invoke(f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string);
-                Press(f, button);
+                Later(f, () => Press(f, button));
                 return true;
             };
         }
@@ -100,9 +127,11 @@ namespace Tests.Shared
                 ComboBox name = All(f).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList);
                 Button confirm = All(f).OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
                 if (name == null || confirm == null) return false;
-                name.Text = path;
-                // clicked after this tick, so that a question the dialog asks can be answered too
-                f.BeginInvoke((Action)confirm.PerformClick);
+                Later(f, () =>
+                {
+                    name.Text = path;
+                    confirm.PerformClick();
+                });
                 return true;
             };
         }
@@ -117,9 +146,7 @@ namespace Tests.Shared
 
         static void Press(Form f, string button)
         {
-            Button b = (Button)Find(f, button);
-            if (b.DialogResult != DialogResult.None) f.DialogResult = b.DialogResult;
-            else b.PerformClick();
+            ((Button)Find(f, button)).PerformClick();
         }
 
         static System.Collections.Generic.IEnumerable<Control> All(Control parent)

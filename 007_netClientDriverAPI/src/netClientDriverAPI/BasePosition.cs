@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
+using netDriverAPIClient;
 
 namespace netClientDriverAPI
 {

@@ -2,6 +2,7 @@ namespace netClientDriverAPI {
     using System;
     using System.Drawing;
     using System.Windows.Forms;
+using netDriverAPIClient;
 
     /// <summary>
     /// Test screen for the live receiver reading. A one-second timer refreshes it, either by

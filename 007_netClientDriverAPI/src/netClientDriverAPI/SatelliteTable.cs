@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using netDriverAPIClient;
 
 namespace netClientDriverAPI
 {
@@ -195,7 +196,7 @@ namespace netClientDriverAPI
         }
         private string GetSatStatusString(VisibleSatStruct sat_info)
         {
-            if (sat_info.use == SatStatus.SAT_UNUSED) { return "X - Unused"; }
+            if (sat_info.use == SatStatus.SAT_NOT_USED) { return "X - Unused"; }
             else if (sat_info.use == SatStatus.SAT_USED) { return "USED"; }
             else if (sat_info.use == SatStatus.SAT_UNHEALTHY) { return "X - Unhealthy"; }
             else if (sat_info.use == SatStatus.SAT_USER_IGNORED) { return "X - User Ignored"; }

@@ -2,6 +2,7 @@ namespace netClientDriverAPI {
     using System;
     using System.Drawing;
     using System.Windows.Forms;
+using netDriverAPIClient;
 
 
     public class SendCommand : System.Windows.Forms.Form {

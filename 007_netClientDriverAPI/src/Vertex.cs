@@ -1,0 +1,6 @@
+/// <summary>
+/// A vertex of a CircleVertex; nothing in the program reads one.
+/// </summary>
+public class Vertex
+{
+}
