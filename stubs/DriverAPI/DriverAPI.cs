@@ -49,7 +49,7 @@ public static partial class DRVAPI
         { "RadioPowerManagement", "Always on,Power save" }, { "RadioPower", "0.5 W,1 W,2 W" }, { "RadioProtocol", "Transparent,Satel,Trimtalk" },
         { "RadioRemoteAddress", "0,1,2" }, { "RadioSquelch", "Off,Low,High" }, { "RadioStationAddress", "0,1,2" },
         { "ModemAPNProvider", "Custom,Provider A,Provider B" }, { "ModemBand", "GSM 900/1800,GSM 850/1900" }, { "ModemCSDMode", "V.110,V.32" },
-        { "ModemProtocol", "TCP,UDP" }, { "AntennaManufacturer", "Generic" }, { "AntennaModel", "Survey antenna,Helix antenna" }
+        { "ModemProtocol", "TCP,UDP" }, { "GPSBaseBroadcastID", "0" }, { "AntennaManufacturer", "Generic" }, { "AntennaModel", "Survey antenna,Helix antenna" }
     };
 
     static ErrorID Put(StringBuilder sb, string text)
@@ -137,10 +137,17 @@ public static partial class DRVAPI
     /// <summary>Talking to the instrument needs a started driver, a chosen instrument and its port.</summary>
     static ErrorID Connected(STATUS_CALLBACK status)
     {
-        if (!started) return ErrorID.ERR_NO_DRIVER_SHUTTING_DOWN;
-        if (Setting("Instrument.Model") == "") return ErrorID.ERR_NO_DRIVERS;
-        if (Setting("Port.Device") == "") return ErrorID.ERR_PORT_NOT_OPEN;
+        if (!started) return Fail(ErrorID.ERR_NO_DRIVER_SHUTTING_DOWN, "The driver is not started.");
+        if (Setting("Instrument.Model") == "") return Fail(ErrorID.ERR_NO_DRIVERS, "No instrument is selected.");
+        if (Setting("Port.Device") == "") return Fail(ErrorID.ERR_PORT_NOT_OPEN, "The instrument has no port.");
         return Progress(status, "Communicating with " + Setting("Instrument.Model") + " on " + Setting("Port.Device"));
+    }
+
+    /// <summary>Records why a call failed, for GetErrors, and returns the error.</summary>
+    static ErrorID Fail(ErrorID error, string why)
+    {
+        errors.Add(why);
+        return error;
     }
 
     static IEnumerable<string> Instruments(DriverAPIInstrumentType type)
@@ -248,14 +255,14 @@ public static partial class DRVAPI
 
     static ErrorID DRVAPI_AssignInstrumentPort(string port_driver, string port_or_device, ref PortSettings settings)
     {
-        port_settings = settings; state["Port.Driver"] = port_driver; state["Port.Device"] = port_or_device; return port_or_device == "" ? ErrorID.ERR_PORT_NOT_OPEN : ErrorID.ERR_OK;
+        port_settings = settings; state["Port.Driver"] = port_driver; state["Port.Device"] = port_or_device; return port_or_device == "" ? Fail(ErrorID.ERR_PORT_NOT_OPEN, "No port chosen.") : ErrorID.ERR_OK;
     }
 
     static ErrorID DRVAPI_AssignInstrumentPort_Str(string port_driver, string port_or_device, string port_category, string baud, string parity, string data_bits, string stop_bits, string flow_control)
     {
         state["Port.Driver"] = port_driver; state["Port.Device"] = port_or_device; state["Port.Category"] = port_category; state["Port.Baud"] = baud;
         state["Port.Parity"] = parity; state["Port.DataBits"] = data_bits; state["Port.StopBits"] = stop_bits; state["Port.FlowControl"] = flow_control;
-        return port_or_device == "" ? ErrorID.ERR_PORT_NOT_OPEN : ErrorID.ERR_OK;
+        return port_or_device == "" ? Fail(ErrorID.ERR_PORT_NOT_OPEN, "No port chosen.") : ErrorID.ERR_OK;
     }
 
     static int DRVAPI_CanConfigureCurrentRadioOrModem()
@@ -515,7 +522,7 @@ public static partial class DRVAPI
 
     static ErrorID DRVAPI_GetGPSBaseBroadcastID(StringBuilder base_broadcast_id_str, int base_broadcast_id_str_len)
     {
-        return Put(base_broadcast_id_str, Setting("GPSBaseBroadcastID"));
+        return Put(base_broadcast_id_str, Current("GPSBaseBroadcastID"));
     }
 
     static ErrorID DRVAPI_GetGPSCooperativeTracking(StringBuilder label_built, int label_built_len, ref int is_option_int, ref int current_int)
@@ -1148,7 +1155,8 @@ public static partial class DRVAPI
     {
         ErrorID err = Connected(status);
         if (err != ErrorID.ERR_OK) return err;
-        // the receiver echoes the command with its acknowledgement
+        // the receiver acknowledges a command; a read with no command finds nothing more to read
+        if (cmd == "") return ErrorID.ERR_TIMEOUT;
         return Put(resultBuffer, "$ACK," + cmd);
     }
 
@@ -1215,7 +1223,10 @@ public static partial class DRVAPI
 
     static ErrorID DRVAPI_SetGPSBaseBroadcastID(string base_broadcast_id)
     {
-        return Store("GPSBaseBroadcastID", base_broadcast_id);
+        int id;
+        if (!int.TryParse(base_broadcast_id, out id) || id < 0 || id > 4095)
+            return Fail(ErrorID.ERR_INVALID_ID, "A base broadcast ID is a number from 0 to 4095, not '" + base_broadcast_id + "'.");
+        return Store("GPSBaseBroadcastID", id.ToString());
     }
 
     static ErrorID DRVAPI_SetGPSBasePosition(double lat, double lon, double elv_APC, STATUS_CALLBACK status)
