@@ -1,4 +1,4 @@
-namespace AmazonSimpleDBExample
+namespace Shapes
 {
     /// <summary>
     /// unknown is 0, so an unset value reads as unknown.

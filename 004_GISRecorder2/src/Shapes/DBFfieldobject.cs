@@ -37,7 +37,7 @@ namespace Shapes
                 case 'N': //Numeric. -.0123456789 and "space", padded with blanks to the width of the field.
                 case 'P': //Picture
                         byte[] bfield = br.ReadBytes(fa.fieldlength);
-                        svalue = GISRecorder2.global.Convert_from_UTF8_to_a_String(bfield);
+                        svalue = convert.Convert_from_UTF8_to_a_String(bfield);
                         // Stored text is space padded, so trimming returns the plain value.
                         svalue = svalue.Trim();
                     break;

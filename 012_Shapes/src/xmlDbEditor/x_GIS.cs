@@ -5,36 +5,13 @@ using System.Windows.Forms;
 using System.Data;
 using System.Drawing;
 
-namespace xmlDbEditor
+namespace GISRecorder2
 {
-    public class gridpicker
-    {
-        public string label = "";
-        public int row;
-        public System.Drawing.Rectangle rect;
-        public string stype;
-        public System.Data.DataTable dt;
-        public Control mainform;
-
-        public gridpicker(string label, string stype, int row, System.Drawing.Rectangle rect, System.Data.DataTable dt,
-            Control mainform)
-        {
-
-            this.label = label;
-            this.stype = stype;
-            this.row = row;
-            this.rect = rect;
-            this.dt = dt;
-            this.mainform = mainform;
-
-        }
-    }
-
     /// <summary>
     /// Keeps the editing state as statics, so only one overlay control can be open at a time across
     /// all grids.
     /// </summary>
-    public class GIS
+    public partial class GIS
     {
 
         public static bool control_open = false;
