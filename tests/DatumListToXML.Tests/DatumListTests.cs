@@ -125,12 +125,14 @@ namespace DatumListToXML.Tests
                 "PRIMEM[\"Greenwich\",0],UNIT[\"degree\",0.0174532925199433]],PROJECTION[\"Transverse_Mercator\"]," +
                 "PARAMETER[\"latitude_of_origin\",49],PARAMETER[\"central_meridian\",-2],PARAMETER[\"scale_factor\",0.9996012717]," +
                 "PARAMETER[\"false_easting\",400000],PARAMETER[\"false_northing\",-100000],UNIT[\"metre\",1]]";
-            Assert.True(basics.test_transformation(wkt));
-            Assert.NotNull(basics.get_coordsys(wkt, Table));
+            string csl = Path.Combine(Path.GetTempPath(), "datumlist-merge.csl");
+            File.WriteAllLines(csl, new[] { wkt, "PROJCS[\"broken\"" });
+            string counted = null;
+            Ui.Answering(() => Ui.Call(form, "button_merge_csl_file_Click"), Ui.FileDialog(csl), Ui.Message("OK", m => counted = m));
+            Assert.Equal("There are : 1 valid coordinate systems from 2 entries", counted);
             DataRow row = Table.Rows[Table.Rows.Count - 1];
             Assert.Equal(new object[] { "TM", "400000.0000", "-100000.0000", "M", "OSGB_1936" },
                 new[] { row["TYPE"], row["FE"], row["FN"], row["UN"], row["SPH"] });
-            Assert.False(basics.test_transformation("PROJCS[\"broken\""));
         }
 
         [Fact]
@@ -173,6 +175,21 @@ namespace DatumListToXML.Tests
             string message = null;
             Ui.Answering(() => Ui.Call(form, "butload_Click"), Ui.FileDialog(datumText), Ui.Message("OK", m => message = m));
             Assert.Contains("6 or 11", message);
+        }
+
+        [Fact]
+        public void MergesATextFileIntoTheProjections()
+        {
+            Ui.Call(form, "LoadProjpresXML_Click");
+            string merge = Path.Combine(Path.GetTempPath(), "datumlist-merge.txt");
+            File.WriteAllLines(merge, new[] { "NAME,FE,NOTE", "Irish Grid,200001,checked", "New Grid,100,new" });
+            string counted = null;
+            Ui.Answering(() => Ui.Call(form, "button_merge_textfile_Click"),
+                Ui.Message("OK"), Ui.FileDialog(merge), Ui.Message("OK", m => counted = m));
+            Assert.Contains("1 extra columns added", counted);
+            DataRow irish = Table.Rows.Cast<DataRow>().Single(r => (string)r["NAME"] == "Irish Grid");
+            Assert.Equal(new object[] { "200001", "checked" }, new[] { irish["FE"], irish["NOTE"] });
+            Assert.Contains(Table.Rows.Cast<DataRow>(), r => (string)r["NAME"] == "New Grid");
         }
     }
 }
