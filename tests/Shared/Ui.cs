@@ -71,7 +71,14 @@ namespace Tests.Shared
             failure = null;
             timer.Start();
             try { action(); }
-            finally { timer.Stop(); }
+            finally
+            {
+                timer.Stop();
+                // the program drops its dialogs without disposing them; dispose them now rather
+                // than leave them to finalizers that may run after their fonts are gone
+                foreach (Form f in taken)
+                    if (!f.IsDisposed) f.Dispose();
+            }
             if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
             if (pending.Count > 0) throw new InvalidOperationException(pending.Count + " dialog(s) never opened");
         }
