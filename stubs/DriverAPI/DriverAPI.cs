@@ -21,7 +21,7 @@ public static partial class DRVAPI
 {
     static readonly Dictionary<string, string> state = new Dictionary<string, string>();
     static readonly List<string> errors = new List<string>();
-    static string app_path = "", config_path = "", debug_log, downloaded_bases;
+    static string app_path = "", config_path = "", debug_log;
     static bool started, position_stream, satinfo_stream;
     static int reading_count;
     static IntPtr new_location_event;
@@ -1601,7 +1601,7 @@ public static partial class DRVAPI
     {
         if (!Listed("NTRIP.Bases", mountpoint)) return ErrorID.ERR_NOT_FOUND;
         Put(identifier, Setting("NTRIP.Caster") + " " + mountpoint); Put(shortID, mountpoint.Substring(Math.Max(0, mountpoint.Length - 4)));
-        Put(type, "RTCM 3"); Put(format, "RTCM3.2"); Put(position, Invariant(Reading().lat * 180 / Math.PI) + "," + Invariant(Reading().lon * 180 / Math.PI));
+        Put(type, "RTCM 3"); Put(format, "RTCM3.2"); GPSReading at = Reading(); Put(position, Invariant(at.lat * 180 / Math.PI) + "," + Invariant(at.lon * 180 / Math.PI));
         Put(misc, Setting(CasterKey("Host"))); send_rover = 1; return ErrorID.ERR_OK;
     }
 
@@ -1683,8 +1683,7 @@ public static partial class DRVAPI
         if (err != ErrorID.ERR_OK) return err;
         // the caster's source table: one mountpoint per base of its network
         string prefix = Setting("NTRIP.Caster").ToUpperInvariant().Replace(" ", "");
-        downloaded_bases = string.Join(",", Enumerable.Range(1, 3).Select(i => prefix + i.ToString("00")));
-        state["NTRIP.Bases"] = downloaded_bases;
+        state["NTRIP.Bases"] = string.Join(",", Enumerable.Range(1, 3).Select(i => prefix + i.ToString("00")));
         return ErrorID.ERR_OK;
     }
 
