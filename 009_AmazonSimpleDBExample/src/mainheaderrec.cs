@@ -1,4 +1,4 @@
-namespace AmazonSimpleDBExample
+namespace Shapes
 {
     public struct mainheaderrec
     {
@@ -13,7 +13,7 @@ namespace AmazonSimpleDBExample
 
         public int shapetype;
 
-        public rboxrec bound;
+        public GISRecorder2.rboxrec bound;
 
         /// <summary>
         /// The header fields are only meaningful when isok is true.

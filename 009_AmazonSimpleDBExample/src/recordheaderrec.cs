@@ -1,4 +1,4 @@
-namespace AmazonSimpleDBExample
+namespace Shapes
 {
     /// <summary>
     /// The description at the head of a shapefile record

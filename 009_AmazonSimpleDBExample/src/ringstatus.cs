@@ -1,4 +1,4 @@
-namespace AmazonSimpleDBExample
+namespace Shapes
 {
        /// <summary>
         /// the ring 1 outer, ring 2 != ring 1 as status and all permutations

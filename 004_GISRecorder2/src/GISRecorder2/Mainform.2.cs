@@ -2,30 +2,11 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using WW.Cad.Drawing;
-using WW.Cad.Drawing.GDI;
-using WW.Cad.Drawing.Printing;
-using WW.Cad.IO;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Model.Tables;
-using WW.Cad.Base;
-using kml;
 using Ionic.Zip;
-using kmzfunctions;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Text;
-using DirectShowLib;
-using photogrammetryclasses;
-using PortableImages;
-using MultipleFileOpenFormLibrary;
 using System.Security.AccessControl;
-using alglib;
-using WW.Math;
-using WW.Cad.Units;
-using WW.Math.Units;
-using CodeProject;
 using System.Linq;
 
 namespace GISRecorder2

@@ -197,8 +197,8 @@ namespace GISRecorder2
 
         public System.DateTime CurrTime = System.DateTime.Now;
         public System.DateTime LastTime = System.DateTime.Now;
-        private Label labelENL;
-        private Label label_lla;
+        internal Label labelENL;
+        internal Label label_lla;
         private Button but_draw_accept;
         private Button but_draw_cancel;
         private Button MinusPickbutton;

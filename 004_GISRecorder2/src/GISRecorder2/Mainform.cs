@@ -8,8 +8,7 @@ using System.Drawing;
 using System.Linq;
 using Ionic.Zip;
 
-using WW.Cad.Drawing;
-using constructs;
+using static GISRecorder2.constructs;
 
 
 namespace GISRecorder2
@@ -468,7 +467,7 @@ namespace GISRecorder2
                         EarthCoordinate eout = new EarthCoordinate(0, 0, 0);
                         if (global.Transform_to_earthcoord(ref eout, cout))
                         {
-                            point p = new point(eout);
+                            constructs.point p = new constructs.point(eout);
                             global.konstructs.add_new_construction(p);
 
                             update_map();

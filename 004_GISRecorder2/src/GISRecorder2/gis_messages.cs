@@ -3,7 +3,6 @@ namespace GISRecorder2
     using System;
     using System.Collections.Generic;
     using System.Windows.Forms;
-    using Minetec;
 
     /// <summary>
     /// Epoch-end message: a time-of-day value followed by a checksum byte. Only the time of day

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using WW.Cad.Model;
-using WW.Cad.Drawing;
-using WW.Cad.Base;
 using GISRecorderMobile;
-using alglib;
 
 namespace GISRecorder2
 {

@@ -3,7 +3,6 @@ namespace GISRecorder2
     using System;
     using System.Windows.Forms;
     using System.IO.Ports;
-    using Minetec;
     using System.Drawing;        // for point
 
     public class laserserialIO

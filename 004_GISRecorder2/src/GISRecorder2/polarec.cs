@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using WW;
-using WW.IO;
-using WW.IO.Cad;
-using WW.Text; 
 
 namespace GISRecorder2
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using System.Threading;
-using WW.Cad.Model.Entities;
 
 
 namespace GISRecorder2

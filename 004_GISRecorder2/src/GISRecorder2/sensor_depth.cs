@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using WW.Cad.Base;
-using WW.Cad.Model.Entities;
 using KML;
 using GISRecorderMobile;
 

@@ -1,3 +1,4 @@
+using static KML.KML;
 using System;
 using System.Linq;
 using System.Xml;

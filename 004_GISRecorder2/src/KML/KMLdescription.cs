@@ -1,3 +1,4 @@
+using static KML.KML;
 using System;
 using System.Xml;
 using System.Windows.Forms;

@@ -1,3 +1,4 @@
+using static KML.KML;
 using System;
 using System.Collections;
 using System.Collections.Generic;

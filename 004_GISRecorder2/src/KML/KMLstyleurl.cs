@@ -1,3 +1,4 @@
+using static KML.KML;
 using System.Xml;
 using GISRecorder2;
 

@@ -148,7 +148,7 @@ namespace Shapes
         /// </summary>
         public void SetFromTable(System.Data.DataTable dt, System.Data.DataColumn dc)
         {
-            name = dt.TableName;
+            name = dc.ColumnName;
             string s = dc.DataType.FullName;
 
             if (s == "System.String"){

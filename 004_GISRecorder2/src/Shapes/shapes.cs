@@ -6,13 +6,6 @@ using System.Data;
 using System.IO;
 using System.Collections;
 using System.Drawing;
-using WW.Cad.Base;
-using WW.Cad.Drawing;
-using WW.Cad.IO;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Model.Tables;
-using WW.Cad.Model.Objects;
 using GISRecorder2;
 
 

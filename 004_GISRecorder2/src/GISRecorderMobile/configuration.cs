@@ -1,0 +1,116 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using GISRecorder2;
+
+namespace GISRecorderMobile
+{
+    /// <summary>
+    /// The settings form opened from the utilities menu: one row for each setting the settings
+    /// table keeps (GIS.config_settings), applied to global on OK. A laser shot at a target of
+    /// known bearing sets the magnetic declination.
+    /// </summary>
+    public class configuration : Form
+    {
+        private readonly TableLayoutPanel table = new TableLayoutPanel();
+        private readonly Control[] editors = new Control[GIS.config_settings.Length];
+        private readonly TextBox known_bearing = new TextBox();
+        private readonly Button laser_declination = new Button();
+        private readonly Button ok = new Button();
+        private readonly Button cancel = new Button();
+
+        public configuration()
+        {
+            Text = "Configuration";
+            table.ColumnCount = 2;
+            table.AutoScroll = true;
+            table.Dock = DockStyle.Fill;
+            for (int i = 0; i < GIS.config_settings.Length; i++)
+            {
+                FieldInfo field = typeof(global).GetField(GIS.config_settings[i]);
+                object value = field.GetValue(null);
+                if (field.FieldType == typeof(bool))
+                    editors[i] = new CheckBox { Checked = (bool)value };
+                else if (field.FieldType.IsEnum)
+                {
+                    ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+                    combo.Items.AddRange(Enum.GetNames(field.FieldType));
+                    combo.SelectedItem = value.ToString();
+                    editors[i] = combo;
+                }
+                else
+                    editors[i] = new TextBox { Text = Convert.ToString(value, global.format) };
+                editors[i].Name = field.Name;
+                table.Controls.Add(new Label { Text = field.Name, AutoSize = true }, 0, i);
+                table.Controls.Add(editors[i], 1, i);
+            }
+            int row = GIS.config_settings.Length;
+            known_bearing.Name = "known_bearing";
+            known_bearing.Text = "0";
+            table.Controls.Add(new Label { Text = "known bearing", AutoSize = true }, 0, row);
+            table.Controls.Add(known_bearing, 1, row);
+            laser_declination.Text = "Declination from laser";
+            laser_declination.AutoSize = true;
+            laser_declination.Click += laser_declination_Click;
+            table.Controls.Add(laser_declination, 1, row + 1);
+            ok.Text = "OK";
+            ok.Click += ok_Click;
+            cancel.Text = "Cancel";
+            cancel.Click += delegate { Close(); };
+            table.Controls.Add(ok, 0, row + 2);
+            table.Controls.Add(cancel, 1, row + 2);
+            Controls.Add(table);
+            Size = new Size(360 * global.scale_up_factor(), 480 * global.scale_up_factor());
+            FormClosed += delegate
+            {
+                if (global.Configform == this) global.Configform = null;
+                if (global.LaserDataGoesTo == LASER_Data_Goes_To.MagDecCalc) global.LaserDataGoesTo = LASER_Data_Goes_To.Position;
+            };
+        }
+
+        /// <summary>The next laser reading goes to GotMagDecLaser.</summary>
+        private void laser_declination_Click(object sender, EventArgs e)
+        {
+            global.Configform = this;
+            global.LaserDataGoesTo = LASER_Data_Goes_To.MagDecCalc;
+        }
+
+        /// <summary>
+        /// The laser's magnetic bearing of the target against its known (true) bearing gives the
+        /// declination, in -180..180 degrees.
+        /// </summary>
+        public void GotMagDecLaser(double magnetic_bearing)
+        {
+            double known;
+            if (!global.TryParse(known_bearing.Text, out known)) return;
+            double declination = (known - magnetic_bearing) % 360.0;
+            if (declination > 180) declination -= 360;
+            if (declination < -180) declination += 360;
+            Control editor = editors[Array.IndexOf(GIS.config_settings, "magnetic_declination")];
+            editor.Text = declination.ToString("F2", global.format);
+            global.LaserDataGoesTo = LASER_Data_Goes_To.Position;
+        }
+
+        /// <summary>Applies every row; a value that does not read as its setting's type leaves that setting.</summary>
+        private void ok_Click(object sender, EventArgs e)
+        {
+            for (int i = 0; i < editors.Length; i++)
+            {
+                FieldInfo field = typeof(global).GetField(GIS.config_settings[i]);
+                try
+                {
+                    if (editors[i] is CheckBox) field.SetValue(null, ((CheckBox)editors[i]).Checked);
+                    else if (field.FieldType.IsEnum) field.SetValue(null, Enum.Parse(field.FieldType, (string)((ComboBox)editors[i]).SelectedItem));
+                    else field.SetValue(null, Convert.ChangeType(editors[i].Text, field.FieldType, global.format));
+                }
+                catch (FormatException)
+                {
+                }
+            }
+            GIS.save_config_table();
+            Close();
+            if (global.mainform != null) global.mainform.update_map();
+        }
+    }
+}
