@@ -217,7 +217,7 @@ namespace GISRecorder2
 
         public static string ImageDir()
         {
-            return (ResRootDir() + "\\Images");
+            return (ResRootDir() + "/Images");
 
         }
 

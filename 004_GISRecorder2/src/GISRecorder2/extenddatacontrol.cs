@@ -658,7 +658,7 @@ namespace GISRecorder2
 
         private string get_image_file(string name)
         {
-            string filepath = global.ImageDir() + "\\" + name + png;
+            string filepath = global.ImageDir() + "/" + name + png;
             return filepath;
         }
 

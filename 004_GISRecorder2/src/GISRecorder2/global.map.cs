@@ -277,7 +277,7 @@ namespace GISRecorder2
         {
             try
             {
-                using (Icon icon = new Icon(ImageDir() + "\\" + iconname))
+                using (Icon icon = new Icon(ImageDir() + "/" + iconname))
                     g.DrawIcon(icon, p.X - hotx, p.Y - hoty);
             }
             catch (Exception e)

@@ -68,7 +68,7 @@ namespace GISRecorder2
         /// </summary>
         static string get_image_file (string name)
         {
-            string file = global.ImageDir() + "\\" + name + png;
+            string file = global.ImageDir() + "/" + name + png;
             return file;                      
         }
 

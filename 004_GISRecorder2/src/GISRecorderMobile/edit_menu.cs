@@ -109,7 +109,7 @@ namespace GISRecorderMobile
         string get_image_file(string name)
         {
             string imagedir = GISRecorder2.global.ImageDir();
-            string fullpath = imagedir + "\\" + name + png;
+            string fullpath = imagedir + "/" + name + png;
             return fullpath;
         }
         #region mouse_handlers

@@ -30,7 +30,7 @@ namespace GISRecorderMobile
             inverted_images = new Image[names.Length];
             for (int i = 0; i < names.Length; i++)
             {
-                saved_images[i] = new Bitmap(global.ImageDir() + @"\" + names[i] + ".png");
+                saved_images[i] = new Bitmap(global.ImageDir() + "/" + names[i] + ".png");
                 inverted_images[i] = global.InvertImage(saved_images[i]);
                 buttons[i] = new PictureBox();
                 buttons[i].Name = "pictureBox_" + names[i];

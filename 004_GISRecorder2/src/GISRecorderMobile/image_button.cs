@@ -45,9 +45,9 @@ namespace GISRecorderMobile
 
         string get_image_file(string name)
         {
-            // Builds the path as image directory + "\" + name + ".png"; for example, "ok" becomes
-            // ImageDir()\ok.png.
-            string fn = global.ImageDir() + "\\" + name + png;
+            // Builds the path as image directory + "/" + name + ".png"; for example, "ok" becomes
+            // ImageDir()/ok.png.
+            string fn = global.ImageDir() + "/" + name + png;
             return (fn);
         }
 

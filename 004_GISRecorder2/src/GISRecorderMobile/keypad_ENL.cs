@@ -853,7 +853,7 @@ namespace GISRecorderMobile
 		}
 		private string get_image_file(string name)
 		{
-            string s = GISRecorder2.global.ImageDir() + @"\" + name + jpg;
+            string s = GISRecorder2.global.ImageDir() + "/" + name + jpg;
             return s;
 		}
 

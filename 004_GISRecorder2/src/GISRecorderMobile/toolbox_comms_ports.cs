@@ -385,8 +385,8 @@ namespace GISRecorderMobile
         /*get icon locations from folder----------------------------------------**/
         private string get_image_file(string name)
         {
-            // For example, name "okhilite" gives ImageDir + "\okhilite.png".
-            string fileName = @global.ImageDir() + "\\" + name + png;
+            // For example, name "okhilite" gives ImageDir + "/okhilite.png".
+            string fileName = @global.ImageDir() + "/" + name + png;
             return fileName;
         }
 

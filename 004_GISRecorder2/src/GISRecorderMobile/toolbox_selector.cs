@@ -241,7 +241,7 @@ namespace GISRecorderMobile {
 		}
 		string get_image_file(string name) {
 			string imagedir = global.ImageDir();
-			string image = imagedir + @"\" + name + png;
+			string image = imagedir + "/" + name + png;
 			return image;
 		}
 		/// <summary>

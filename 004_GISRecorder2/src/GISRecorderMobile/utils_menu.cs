@@ -26,7 +26,7 @@ namespace GISRecorderMobile
 
             imagemap = new System.Drawing.Bitmap(get_image_file("small_map"));
             imagesat = new System.Drawing.Bitmap(get_image_file("satmap"));
-            nomapping = new System.Drawing.Bitmap(global.ImageDir() + @"\NoMap.jpg");
+            nomapping = new System.Drawing.Bitmap(global.ImageDir() + "/NoMap.jpg");
             // Image type 2 shows the street map icon; any other value shows the satellite icon.
             pictureBox_satmap.Image = global.imagetype == 2?imagemap:imagesat;
 
@@ -81,7 +81,7 @@ namespace GISRecorderMobile
 
         private string get_image_file(string name)
         {
-            string str = global.ImageDir() + @"\" + name + png;
+            string str = global.ImageDir() + "/" + name + png;
             return str;
         }
     

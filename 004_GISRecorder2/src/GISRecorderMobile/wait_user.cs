@@ -73,7 +73,7 @@ namespace GISRecorderMobile
         }
         private string get_icon_filepath(string name)
         {
-            string filepath = global.ImageDir() + "\\" + name + png;
+            string filepath = global.ImageDir() + "/" + name + png;
             return filepath;
         }
 

@@ -157,7 +157,7 @@ namespace GISRecorderMobile
         }
         private string get_image_file(string name)
         {
-            string image_file=global.ImageDir()+"\\"+name+png;
+            string image_file=global.ImageDir()+"/"+name+png;
             return image_file;
         }
         /// <summary>

@@ -73,10 +73,10 @@ namespace Shapes
             {
                 //ASCII characters field name in ASCII (terminated by byte CHR(0)).
                 string s = name;
-                // The name is padded to 11 characters and the last one is forced to zero, so at
+                // The name is padded to 11 characters with zeros and the last one is forced to zero, so at
                 // most 10 name characters are kept.
                 if (s.Length < 11){
-                    s = s.PadRight(11, ' ');
+                    s = s.PadRight(11, (char)0);
                 }
                 
                 s = s.Substring(0, 11);

@@ -1995,7 +1995,7 @@ namespace Shapes
             {
                 if (indexfile)
                 {
-                    filename = name;
+                    filename = Path.ChangeExtension(name, ".shx");
                 }
                 else
                 {
