@@ -11,7 +11,7 @@ using System.Drawing;
 
 
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     /// <summary>
     /// Loaded bitmaps are cached by leaf name only, so folder and extension play no part in a

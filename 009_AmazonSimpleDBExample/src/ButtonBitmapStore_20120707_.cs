@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     /// <summary>
     /// Holds index entries for a packed image file; each image or icon is read from the data file

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     public static class COMstuff
     {

@@ -1,4 +1,4 @@
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     public enum EmailRecordStatus
     {

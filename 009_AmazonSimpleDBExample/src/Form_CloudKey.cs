@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CompLibX;
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     /// <summary>
     /// Dialog for entering a named pair of

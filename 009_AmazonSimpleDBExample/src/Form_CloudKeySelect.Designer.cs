@@ -1,12 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using AmazonSimpleDBExample;
-using Amazon;
-using Amazon.S3;
-using Amazon.S3.Model;
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     partial class Form_CloudKeySelect
     {
@@ -40,10 +36,10 @@ namespace AmazonSimpleDBExample
         	// BI_Cancel
         	// 
         	this.BI_Cancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-        	this.BI_Cancel.Arrow = CompLibX.SOL_arrowpos.None;
+        	this.BI_Cancel.Arrow = CompLibX.SOL_arrowpos.none;
         	this.BI_Cancel.BackColor = System.Drawing.Color.White;
         	this.BI_Cancel.butTag = null;
-        	this.BI_Cancel.ButtonFunction = ((CompLibX.SOL_buttonfn)(0));
+        	this.BI_Cancel.ButtonFunction = 0;
         	this.BI_Cancel.ButtonID = -1;
         	this.BI_Cancel.ClickInterval = 80;
         	this.BI_Cancel.ContentAlign = System.Windows.Forms.HorizontalAlignment.Center;
@@ -71,10 +67,10 @@ namespace AmazonSimpleDBExample
         	// BI_OK
         	// 
         	this.BI_OK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-        	this.BI_OK.Arrow = CompLibX.SOL_arrowpos.None;
+        	this.BI_OK.Arrow = CompLibX.SOL_arrowpos.none;
         	this.BI_OK.BackColor = System.Drawing.Color.White;
         	this.BI_OK.butTag = null;
-        	this.BI_OK.ButtonFunction = ((CompLibX.SOL_buttonfn)(0));
+        	this.BI_OK.ButtonFunction = 0;
         	this.BI_OK.ButtonID = -1;
         	this.BI_OK.ClickInterval = 80;
         	this.BI_OK.ContentAlign = System.Windows.Forms.HorizontalAlignment.Center;
@@ -102,10 +98,10 @@ namespace AmazonSimpleDBExample
         	// BI_AddNew
         	// 
         	this.BI_AddNew.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-        	this.BI_AddNew.Arrow = CompLibX.SOL_arrowpos.None;
+        	this.BI_AddNew.Arrow = CompLibX.SOL_arrowpos.none;
         	this.BI_AddNew.BackColor = System.Drawing.Color.White;
         	this.BI_AddNew.butTag = null;
-        	this.BI_AddNew.ButtonFunction = ((CompLibX.SOL_buttonfn)(0));
+        	this.BI_AddNew.ButtonFunction = 0;
         	this.BI_AddNew.ButtonID = -1;
         	this.BI_AddNew.ClickInterval = 80;
         	this.BI_AddNew.ContentAlign = System.Windows.Forms.HorizontalAlignment.Center;
@@ -133,10 +129,10 @@ namespace AmazonSimpleDBExample
         	// BI_Edit
         	// 
         	this.BI_Edit.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-        	this.BI_Edit.Arrow = CompLibX.SOL_arrowpos.None;
+        	this.BI_Edit.Arrow = CompLibX.SOL_arrowpos.none;
         	this.BI_Edit.BackColor = System.Drawing.Color.White;
         	this.BI_Edit.butTag = null;
-        	this.BI_Edit.ButtonFunction = ((CompLibX.SOL_buttonfn)(0));
+        	this.BI_Edit.ButtonFunction = 0;
         	this.BI_Edit.ButtonID = -1;
         	this.BI_Edit.ClickInterval = 80;
         	this.BI_Edit.ContentAlign = System.Windows.Forms.HorizontalAlignment.Center;
@@ -176,10 +172,10 @@ namespace AmazonSimpleDBExample
         	// BI_Delete
         	// 
         	this.BI_Delete.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-        	this.BI_Delete.Arrow = CompLibX.SOL_arrowpos.None;
+        	this.BI_Delete.Arrow = CompLibX.SOL_arrowpos.none;
         	this.BI_Delete.BackColor = System.Drawing.Color.White;
         	this.BI_Delete.butTag = null;
-        	this.BI_Delete.ButtonFunction = ((CompLibX.SOL_buttonfn)(0));
+        	this.BI_Delete.ButtonFunction = 0;
         	this.BI_Delete.ButtonID = -1;
         	this.BI_Delete.ClickInterval = 80;
         	this.BI_Delete.ContentAlign = System.Windows.Forms.HorizontalAlignment.Center;

@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
 using CompLibX;
-using LibX;
-using GlobalX;
-using MainZX;
 using System.Windows.Forms;
-using AmazonSimpleDBExample;
-using Amazon;
-using Amazon.S3;
-using Amazon.S3.Model;
 
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     public partial class Form_CloudKeySelect : Form
     {

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.IO;
 
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     //
     //  Easily accessible icons on demand with single call using icon name only

@@ -4,7 +4,7 @@ using System;
 using System.Runtime.InteropServices;
 
 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     /// <summary>
     /// this class will run once in order to register the DriverAPI_U.dll if desired.

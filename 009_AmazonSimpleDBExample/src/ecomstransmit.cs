@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Globalization;
 using SharpKml.Dom;
+using KML;
 using System.Collections.Generic;
 
 
@@ -18,7 +19,7 @@ using System.Collections.Generic;
 /// unless we all agree on a new schema change
 /// 
 /// 
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     /// <summary>
     /// Writes a placemark as an XML DataSet of Name/Value rows for exchange.

@@ -1,7 +1,6 @@
 using System;
-using EarthUtilitiesLib;
 
-namespace AmazonSimpleDBExample{
+namespace GISRecorder2{
     public class krovak_projection
     {
         double ferro_deg = 0.0;

@@ -1,4 +1,4 @@
-namespace AmazonSimpleDBExample
+namespace GISRecorder2
 {
     /// <summary>
     /// forms of the Krovak cartography projection base upon scale factor 
