@@ -14,9 +14,10 @@ namespace GISRecorder2
     public partial class @global
     {
         #region start and shutdown
-        /// <summary>Creates what the main form's constructor uses before anything is drawn.</summary>
+        /// <summary>Reads the kept settings and creates what the main form's constructor uses before anything is drawn.</summary>
         public static void prelude_loading()
         {
+            GIS.load_config_table();
             laser_ace = new laser_ace();
             gps_change_device();
             zoomlevel = zoomdefault;
