@@ -145,7 +145,9 @@ namespace GISRecorder2
             last_gps_coord = new EarthCoordinate(ec);
             if (pickob == null) return;
             pickob.add(new EarthCoordinate(ec));
-            if (pickob != null && (pickob.Pickmode == pickmode.point || pickob.Pickmode == pickmode.point_with_gis)) pickob = null;
+            // add completes a plain point itself; a GIS point is completed here, as a tap does.
+            if (pickob.Pickmode == pickmode.point_with_gis) pickob.complete();
+            if (pickob.Pickmode == pickmode.point || pickob.Pickmode == pickmode.point_with_gis) pickob = null;
         }
 
         /// <summary>Shows the home position on the main form in map coordinates and DMS.</summary>

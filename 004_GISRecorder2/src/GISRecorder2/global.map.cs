@@ -94,7 +94,10 @@ namespace GISRecorder2
         #endregion
 
         #region menus and forms
-        /// <summary>The layouts are drawn for a 240 pixel wide screen and scaled by this.</summary>
+        /// <summary>
+        /// The handheld layouts are multiplied by this: 1 on screens narrower than 960 pixels, then
+        /// one more for every further 480 (a VGA handheld's width).
+        /// </summary>
         public static int scale_up_factor()
         {
             return Math.Max(1, Screen.PrimaryScreen.Bounds.Width / 480);
