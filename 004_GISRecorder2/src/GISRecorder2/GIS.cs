@@ -59,12 +59,17 @@ namespace GISRecorder2
             ds.ReadXml(config_file());
             foreach (DataRow row in ds.Tables["config_table"].Rows)
             {
-                FieldInfo field = typeof(global).GetField((string)row["Name"]);
-                if (field == null || Array.IndexOf(config_settings, field.Name) < 0) continue;
-                string value = row["Value"] as string ?? "";
-                field.SetValue(null, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, global.format));
+                string name = (string)row["Name"];
+                if (Array.IndexOf(config_settings, name) >= 0) set_config(name, row["Value"] as string ?? "");
             }
             return true;
+        }
+
+        /// <summary>Sets the named setting of global from its text, as the settings table and form hold it.</summary>
+        public static void set_config(string name, string value)
+        {
+            FieldInfo field = typeof(global).GetField(name);
+            field.SetValue(null, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, global.format));
         }
 
         /// <summary>Loads SchemaDir\name.xsd as the dataset of GIS tables.</summary>

@@ -105,7 +105,7 @@ namespace GISRecorder2
             return Mainform.coincidentxy(a, b);
         }
 
-        /// <summary>Earth positions closer than a millimetre of a degree's millionth coincide.</summary>
+        /// <summary>Earth positions within 1e-9 degrees (about 0.1 mm) in latitude and longitude coincide.</summary>
         public static bool coincidentxy(EarthCoordinate a, EarthCoordinate b)
         {
             return Math.Abs(a.lat - b.lat) <= 1e-9 && Math.Abs(a.lon - b.lon) <= 1e-9;
@@ -124,27 +124,26 @@ namespace GISRecorder2
 
         public static double get_cartesian_distancexy(coord a, coord b)
         {
-            return Math.Sqrt(distancesq(a, b));
+            return distancexy(a, b);
         }
 
         /// <summary>The distance to the nearest of the coords, whose index is put in nearest.</summary>
         public static double get_nearest_coordinate(coord c, List<coord> coords, ref int nearest)
         {
-            double best = double.MaxValue;
-            for (int i = 0; i < coords.Count; i++)
-            {
-                double d = distancesq(c, coords[i]);
-                if (d < best) { best = d; nearest = i; }
-            }
-            return Math.Sqrt(best);
+            return nearest_of(c, coords, distancesq, ref nearest);
         }
 
         public static double get_nearest_earthcoordinate(EarthCoordinate ec, List<EarthCoordinate> list, ref int nearest)
         {
+            return nearest_of(ec, list, distancesq, ref nearest);
+        }
+
+        static double nearest_of<T>(T c, List<T> list, Func<T, T, double> distancesq, ref int nearest)
+        {
             double best = double.MaxValue;
             for (int i = 0; i < list.Count; i++)
             {
-                double d = distancesq(ec, list[i]);
+                double d = distancesq(c, list[i]);
                 if (d < best) { best = d; nearest = i; }
             }
             return Math.Sqrt(best);

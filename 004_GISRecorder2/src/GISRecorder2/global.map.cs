@@ -394,7 +394,7 @@ namespace GISRecorder2
         /// </summary>
         public static bool get_snap(ref EarthCoordinate ec, Point p)
         {
-            if (kml == null) { kml = new KML.KML(); kml.New_kmlfile(); }
+            make_kml();
             List<EarthCoordinate> found = kml.coords_within_search_radius(p);
             if (found.Count == 0)
             {

@@ -25,7 +25,8 @@ namespace GISRecorder2
         public static construct_group construct_group = new construct_group();
         public static KML.KML.nodeobject searchnode = null;
         public static laser_ace laser_ace = null;
-        public static gps_basic gps_used = new gps_nmea();
+        /// <summary>Made by gps_change_device, from prelude_loading on.</summary>
+        public static gps_basic gps_used = null;
         public static GISRecorder2.GPSscript gpsscript = null;
         public static binwriter bw = null;
         public static GISRecorderMobile.keypad keypadform = null;

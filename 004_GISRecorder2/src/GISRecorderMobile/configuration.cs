@@ -97,12 +97,10 @@ namespace GISRecorderMobile
         {
             for (int i = 0; i < editors.Length; i++)
             {
-                FieldInfo field = typeof(global).GetField(GIS.config_settings[i]);
                 try
                 {
-                    if (editors[i] is CheckBox) field.SetValue(null, ((CheckBox)editors[i]).Checked);
-                    else if (field.FieldType.IsEnum) field.SetValue(null, Enum.Parse(field.FieldType, (string)((ComboBox)editors[i]).SelectedItem));
-                    else field.SetValue(null, Convert.ChangeType(editors[i].Text, field.FieldType, global.format));
+                    CheckBox check = editors[i] as CheckBox;
+                    GIS.set_config(GIS.config_settings[i], check != null ? check.Checked.ToString() : editors[i].Text);
                 }
                 catch (FormatException)
                 {
