@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using BitMiracle.LibTiff.Classic;
+using GISRecorder2;
 
 namespace CartoTIFF
 {
@@ -203,8 +204,7 @@ namespace CartoTIFF
       lrg                                        = global_gps.convert_from_LLA_to_ENL_google( lr ) ;
       global_tiff.valid_corner_count++;
     
-      // The fourth argument is Lower_Left, not Lower_Right; the same call appears in decode_items.
-      UTMbox                                     = new rboxrec( Upper_Left, Lower_Left, Upper_Right, Lower_Left ) ;
+      UTMbox                                     = new rboxrec( Upper_Left, Lower_Left, Upper_Right, Lower_Right ) ;
       double w1                                  = Upper_Right.x - Upper_Left.x ;
       double h1                                  = Upper_Left.y  - Lower_Left.y ;
     }
@@ -627,7 +627,7 @@ namespace CartoTIFF
         string sssq                         = "Center Earth GOOGLE2         : "+cg.CSVoutput ;
       }
       
-      UTMbox                                = new rboxrec( Upper_Left, Lower_Left, Upper_Right, Lower_Left ) ;
+      UTMbox                                = new rboxrec( Upper_Left, Lower_Left, Upper_Right, Lower_Right ) ;
       double wd                             = Upper_Right.x - Upper_Left.x ;
       double hd                             = Upper_Left.y  - Lower_Left.y ;
       // These spans are in web-map metres. The top and bottom widths differ, and so do the left

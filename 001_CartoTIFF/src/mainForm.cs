@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
+using GISRecorder2;
 
 namespace CartoTIFF
 {
@@ -38,11 +39,11 @@ namespace CartoTIFF
             //
             // - Reduced resolution levels: See if we can further reduced the images below four levels if Google tile viewing is considered        
 
-            global_tiff.utmzone_selected = global.nearest_int(numericUpDown_utmzone.Value);
+            global_tiff.utmzone_selected = global.nearest_int((double)numericUpDown_utmzone.Value);
             // The zone, hemisphere and level count on screen are captured before the file is
             // chosen, so they apply to this load even if a later step changes the controls.
             global_tiff.utmhemisphere_selected = radioNorth.Checked ? hemisphere.north : hemisphere.south;
-            global_tiff.extralevels = global.nearest_int(numericUpDown_extralevels.Value);
+            global_tiff.extralevels = global.nearest_int((double)numericUpDown_extralevels.Value);
 
             OpenFileDialog openfile = new OpenFileDialog();
             openfile.Filter = "TIFF files|*.tif";

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BitMiracle.LibTiff;
 using BitMiracle.LibTiff.Classic;
+using GISRecorder2;
 
 namespace CartoTIFF
 {
@@ -60,14 +61,14 @@ namespace CartoTIFF
                         FieldValue[] valFromTIFF = tif.GetField(tifftag);
                         if (valFromTIFF != null)
                         {
-                            if (iFieldDefn == (int)tiff_tags.TIFFTAG_IMAGELENGTH)
+                            if (iFieldDefn == (int)tiff_tags.ImageHeight)
                             {
                                 imageheight = valFromTIFF[0].ToInt();
                                 // The border is removed on both sides. For example, a height of
                                 // 1000 with bordery 10 gives 980.
                                 imageheight -= 2 * global_tiff.bordery;
                             }
-                            if (iFieldDefn == (int)tiff_tags.TIFFTAG_IMAGEWIDTH)
+                            if (iFieldDefn == (int)tiff_tags.ImageWidth)
                             {
                                 imagewidth = valFromTIFF[0].ToInt();
                                 imagewidth -= 2 * global_tiff.borderx;
@@ -78,19 +79,19 @@ namespace CartoTIFF
                             if (valFromTIFF.Length > 1)
                             {
                                 // The field's defined on the TIFF, so we do something with it.
-                                if (iFieldDefn == (int)tiff_tags.TIFFTAG_GEOASCIIPARAMS)
+                                if (iFieldDefn == (int)tiff_tags.GeoAsciiParamsTag)
                                 {
                                     GeoAsciiParams = valFromTIFF[1].ToString();
                                 }
-                                if (iFieldDefn == (int)tiff_tags.TIFFTAG_GEOPIXELSCALE)
+                                if (iFieldDefn == (int)tiff_tags.ModelPixelScaleTag)
                                 {
                                     ModelPixelScale = valFromTIFF[1].ToDoubleArray();
                                 }
-                                if (iFieldDefn == (int)tiff_tags.TIFFTAG_GEOTRANSMATRIX)
+                                if (iFieldDefn == (int)tiff_tags.ModelTransformationTag)
                                 {
                                     ModelTransformation = valFromTIFF[1].ToDoubleArray();
                                 }
-                                if (iFieldDefn == (int)tiff_tags.TIFFTAG_GEOTIEPOINTS)
+                                if (iFieldDefn == (int)tiff_tags.ModelTiepointTag)
                                 {
                                     ModelTiepointTag = valFromTIFF[1].ToDoubleArray();
                                 }
@@ -150,12 +151,12 @@ namespace CartoTIFF
                         FieldValue[] valFromTIFF = tif.GetField(tifftag);
                         if (valFromTIFF != null)
                         {
-                            if (iFieldDefn == (int)tiff_tags.TIFFTAG_IMAGELENGTH)
+                            if (iFieldDefn == (int)tiff_tags.ImageHeight)
                             {
                                 imageheight = valFromTIFF[0].ToInt();
                                 imageheight -= 2 * global_tiff.bordery;
                             }
-                            if (iFieldDefn == (int)tiff_tags.TIFFTAG_IMAGEWIDTH)
+                            if (iFieldDefn == (int)tiff_tags.ImageWidth)
                             {
                                 imagewidth = valFromTIFF[0].ToInt();
                                 imagewidth -= 2 * global_tiff.borderx;
@@ -164,7 +165,7 @@ namespace CartoTIFF
                             if (valFromTIFF.Length > 1)
                             {
                                 // The field's defined on the TIFF, so we do something with it.
-                                if (iFieldDefn == (int)tiff_tags.TIFFTAG_GEOASCIIPARAMS)
+                                if (iFieldDefn == (int)tiff_tags.GeoAsciiParamsTag)
                                 {
                                     GeoAsciiParams = valFromTIFF[1].ToString();
                                 }

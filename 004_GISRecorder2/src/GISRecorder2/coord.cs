@@ -562,6 +562,11 @@ namespace GISRecorder2
             }
 
         }
+        public string CSVoutputLatLonDec
+        {
+            get { return lat.ToString("F8", global.format) + "," + lon.ToString("F8", global.format); }
+        }
+
         public string CSVoutputDMS
         {
             get

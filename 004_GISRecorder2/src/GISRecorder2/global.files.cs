@@ -137,6 +137,9 @@ namespace GISRecorder2
         {
             TileStore store = new TileStore();
             if (!store.read_tile_set(filename)) return false;
+            // The map draws only tiles of the current image type; a made map (CartoTIFF writes
+            // type 4) is drawn as that type.
+            foreach (Tile tile in store.tlist) tile.tiletype = imagetype;
             tilestore = store;
             mainform.update_map();
             return true;

@@ -149,6 +149,24 @@ namespace GISRecorder2
         {
             return (Rads * 180.0) / Math.PI;
         }
+
+        /// <summary>
+        /// Spherical Web Mercator (EPSG:3857, R = 6378137): metres east and north of 0,0 from the
+        /// zoom-0 tile position, whose one tile (scalefactor units) spans 2 pi R.
+        /// </summary>
+        public static coord convert_from_LLA_to_ENL_google(EarthCoordinate ec)
+        {
+            double span = 2 * Math.PI * 6378137.0;
+            TileCoordinate tc = new TileCoordinate(ec, 0);
+            return new coord((tc.column / scalefactor - 0.5) * span, (0.5 - tc.row / scalefactor) * span, 0);
+        }
+
+        public static EarthCoordinate convert_from_ENL_to_LLA_google(coord google)
+        {
+            double span = 2 * Math.PI * 6378137.0;
+            return new TileCoordinate(scalefactor * (0.5 + google.x / span), scalefactor * (0.5 - google.y / span), 0).EarthCoord();
+        }
+
         /// <summary>
         /// Fills pset from an already known zone and segment. Segments above 10 are treated as
         /// northern, with no false northing; segments 10 and below get a 10,000 km false northing.
@@ -173,13 +191,12 @@ namespace GISRecorder2
         //but false northings are but are 10000Km or 10 Million metres
         public static bool GetUTMData(EarthCoordinate e, ref preset pset)
         {
-            // The sign of lat decides the false northing. lat is in radians, but only its sign is
-            // used here, so the units do not matter for this test.
+            // The sign of lat decides the false northing.
             if (e.lat >= 0) pset.fn = 0; else pset.fn = 10000000;
             pset.fe = 500000;  //500km false easting at the central meridian
             pset.sf = 0.9996;     //scale factor 0.9996m     
-            double latdeg = RadiansToDegrees(e.lat);
-            double londeg = RadiansToDegrees(e.lon);
+            double latdeg = e.lat;
+            double londeg = e.lon;
             pset.ol = 0;      //phi "centre of projection lat" not used for Transverse Mercator        
             double cml;   //Central Meridian        
             double dpz;

@@ -285,7 +285,7 @@ namespace GISRecorder2
             return ' ';
         }
 
-        private int GetSegmentIndex(char c)
+        public static int GetSegmentIndex(char c)
         {
             // UTM GRID SQUARE SEGMENTS
             string seg = "CDEFGHJKLMNPQRSTUVWX";   // UTM grid Square letters excluding "I" and "O" anyway .. "ABYZ" don't exist because our zones start at 20..
