@@ -84,7 +84,7 @@ namespace DirectShowNETCF
 
 						if (letter != null)
 						{
-							IntPtr ptr = new IntPtr(pText.ToInt32() + oft);
+							IntPtr ptr = new IntPtr(pText.ToInt64() + oft);
 							// Copies row cnty of the glyph, stored row by row at its own width. A
 							// glyph 6 wide starts row 2 at byte 12, so the output line is the
 							// glyph rows laid side by side.
