@@ -695,7 +695,7 @@ namespace xmlDbEditor
 			// The palette opens just below the button. The point is turned into screen coordinates
 			// because the dialog is placed by absolute position.
 			Point TargetPoint = new Point ( CB.Left, CB.Top+CB.Height );
-			TargetPoint = PointToScreen(TargetPoint);
+			TargetPoint = CB.Parent.PointToScreen(TargetPoint);
 			
 			ColorPaletteDialog CPD = new ColorPaletteDialog(TargetPoint.X,TargetPoint.Y);
 			CPD.ShowDialog();
