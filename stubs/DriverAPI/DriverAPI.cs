@@ -167,11 +167,11 @@ public static partial class DRVAPI
         return Setting("Instrument.Model").Replace(" ", "_") + ".ini";
     }
 
-    /// <summary>Saves the settings whose names start with prefix ("" for all) as name=value lines.</summary>
+    /// <summary>Saves the settings whose names start with a prefix ("" for all; several split by '|') as name=value lines.</summary>
     static ErrorID SaveIni(string file, string prefix)
     {
         if (!started) return ErrorID.ERR_NO_DRIVER_SHUTTING_DOWN;
-        File.WriteAllLines(Path.Combine(config_path, file), state.Where(s => s.Key.StartsWith(prefix)).Select(s => s.Key + "=" + s.Value));
+        File.WriteAllLines(Path.Combine(config_path, file), state.Where(s => prefix.Split('|').Any(s.Key.StartsWith)).Select(s => s.Key + "=" + s.Value));
         return ErrorID.ERR_OK;
     }
 
@@ -182,7 +182,7 @@ public static partial class DRVAPI
         foreach (string line in File.ReadAllLines(path))
         {
             int eq = line.IndexOf('=');
-            if (eq > 0 && line.StartsWith(prefix)) state[line.Substring(0, eq)] = line.Substring(eq + 1);
+            if (eq > 0 && prefix.Split('|').Any(line.StartsWith)) state[line.Substring(0, eq)] = line.Substring(eq + 1);
         }
         return ErrorID.ERR_OK;
     }
@@ -318,7 +318,7 @@ public static partial class DRVAPI
 
     static ErrorID DRVAPI_GetCachedGPSReading(ref GPSReading gps_reading, ref int secs, ref int msecs)
     {
-        if (!position_stream) return ErrorID.ERR_NOT_LOGGING_DATA; gps_reading = Reading(); secs = reading_count / 10; msecs = reading_count % 10 * 100; return ErrorID.ERR_OK;
+        if (!position_stream) return ErrorID.ERR_NOT_LOGGING_DATA; gps_reading = Reading(); secs = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); msecs = DateTime.UtcNow.Millisecond; return ErrorID.ERR_OK;
     }
 
     static ErrorID DRVAPI_GetConfigurationPath(StringBuilder pathBuffer, int pathBuffer_len)
@@ -570,7 +570,7 @@ public static partial class DRVAPI
     {
         ErrorID err = Connected(status);
         if (err != ErrorID.ERR_OK) return err;
-        gps = Reading(); secs = reading_count / 10; msecs = reading_count % 10 * 100;
+        gps = Reading(); secs = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); msecs = DateTime.UtcNow.Millisecond;
         return ErrorID.ERR_OK;
     }
 
@@ -886,12 +886,12 @@ public static partial class DRVAPI
             if (i >= Satellites.Length) continue;
             // a constellation slowly turning over the receiver
             satinfo[i].prn = Satellites[i];
-            satinfo[i].azi = (i * 47.0 + reading_count) % 360.0;
-            satinfo[i].elv = 10.0 + (i * 23.0) % 75.0;
+            satinfo[i].azi = (i * 47.0 + reading_count) % 360.0 * Math.PI / 180.0;
+            satinfo[i].elv = (10.0 + (i * 23.0) % 75.0) * Math.PI / 180.0;
             satinfo[i].rising = i % 2 == 0 ? RisingStatus.RS_RISING : RisingStatus.RS_SETTING;
             satinfo[i].l1_sn = 35 + i % 15;
             satinfo[i].l2_sn = 30 + i % 12;
-            satinfo[i].use = satinfo[i].elv > Double(Setting("GPSElevationMask"), 0.0) * 180.0 / Math.PI ? SatStatus.SAT_USED : SatStatus.SAT_NOT_USED;
+            satinfo[i].use = satinfo[i].elv > Double(Setting("GPSElevationMask"), 0.0) ? SatStatus.SAT_USED : SatStatus.SAT_NOT_USED;
         }
         return ErrorID.ERR_OK;
     }
@@ -1039,7 +1039,7 @@ public static partial class DRVAPI
 
     static ErrorID DRVAPI_LoadInstrumentSettingsFromINI()
     {
-        return LoadIni(InstrumentIni(), "Instrument.");
+        return LoadIni(InstrumentIni(), "Instrument.|Port.");
     }
 
     static ErrorID DRVAPI_LoadSettingsFromINI()
@@ -1123,7 +1123,7 @@ public static partial class DRVAPI
 
     static ErrorID DRVAPI_SaveInstrumentSettingsToINI()
     {
-        return SaveIni(InstrumentIni(), "Instrument.");
+        return SaveIni(InstrumentIni(), "Instrument.|Port.");
     }
 
     static ErrorID DRVAPI_SaveSettingsToINI()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Tests.Shared;
@@ -16,8 +17,14 @@ namespace netClientDriverAPI.Tests
         public DriverClientTests()
         {
             // a new machine: the driver has no settings yet
-            ((Dictionary<string, string>)typeof(DRVAPI).GetField("state", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            NewProcess();
             foreach (string ini in Directory.GetFiles(Dir, "*.ini")) File.Delete(ini);
+        }
+
+        /// <summary>The driver as a new start of the program finds it: nothing kept but its ini files.</summary>
+        static void NewProcess()
+        {
+            ((Dictionary<string, string>)typeof(DRVAPI).GetField("state", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         public void Dispose()
@@ -37,18 +44,26 @@ namespace netClientDriverAPI.Tests
         }
 
         [Fact]
-        public void FirstStartSelectsAndConfiguresTheReceiverAndTheNextStartReconnects()
+        public void FirstStartSelectsTheReceiverAndItsPortAndTheNextStartReconnectsToThem()
         {
-            FirstStart();
+            // the first start leaves the receiver's setup unfinished
+            Ui.Answering(() => form = new Form1(),
+                Ui.Dialog<SelectInstrument>(f => { }, "OK_button"),
+                Ui.Dialog<PortSettingsForm>(f => { }, "OK_button"),
+                Ui.Message("OK"),
+                Ui.Dialog<ReceiverSettingsForm>(f => { }, "Cancel_button"));
             DriverAPIInstrumentType type = DriverAPIInstrumentType.INST_TYPE_NONE;
             string manufacturer = "", model = "";
             Assert.Equal(ErrorID.ERR_OK, DRVAPI.GetSavedInstrumentDriver(ref type, ref manufacturer, ref model));
             Assert.Equal(DriverAPIInstrumentType.INST_TYPE_GPS_ROVER, type);
             Assert.True(File.Exists(Path.Combine(Dir, "driver.ini")));
             form.Dispose();
+            NewProcess();
 
+            // Help > About after the start keeps an answer waiting, so a port dialog (unanswered) is closed, not left open
             string message = null;
-            Ui.Answering(() => form = new Form1(), Ui.Message("Yes"), Ui.Message("OK", m => message = m));
+            Ui.Answering(() => { form = new Form1(); Ui.Call(form, "menuHelpAbout_Click"); },
+                Ui.Message("Yes"), Ui.Message("OK", m => message = m), Ui.Message("OK"));
             Assert.Equal("Communication Established", message);
         }
 
@@ -196,6 +211,7 @@ namespace netClientDriverAPI.Tests
             Wait(1500);
             string polled = Ui.Find(ports, "LatitudeText").Text;
             Assert.NotEqual("", polled);
+            Assert.Equal(DateTime.Today, DateTime.Parse(Ui.Find(ports, "TimeText").Text).Date);
             Press(ports, "button1");   // Send Position (QuickStart)
             Press(ports, "PollingButton");
             Press(ports, "StartStreamButton");
@@ -211,14 +227,19 @@ namespace netClientDriverAPI.Tests
         public void ShowsTheSatelliteTable()
         {
             FirstStart();
-            int shown = 0;
+            var shown = new List<ListViewItem>();
             Ui.Answering(() => Ui.Call(form, "menuFileSatelliteTable_Click"), Ui.Dialog<SatelliteTable>(f =>
             {
                 Wait(300);
-                shown = ((ListView)Ui.Find(f, "SatInfo_listView")).Items.Count;
+                shown.AddRange(((ListView)Ui.Find(f, "SatInfo_listView")).Items.Cast<ListViewItem>());
                 f.DialogResult = DialogResult.OK;
             }, null));
-            Assert.Equal(9, shown);
+            Assert.Equal(9, shown.Count);
+            foreach (ListViewItem sat in shown)
+            {
+                Assert.InRange(int.Parse(sat.SubItems[2].Text), 0, 359);              // azimuth, degrees
+                Assert.InRange(int.Parse(sat.SubItems[3].Text.Split(' ')[0]), 0, 90);  // elevation, degrees, then rising/setting
+            }
         }
 
         [Fact]
