@@ -8,7 +8,6 @@ using System.IO;
 using Ionic.Zip;
 
 using GISRecorder2;
-using CGPS_Loader;
 
 using WelbeLor;
 
@@ -91,6 +90,7 @@ namespace WelbeLor
         public List<EarthCoordinate> fixed_points = new List<EarthCoordinate>();
         public List<string> fixed_point_names = new List<string>();
         public int span = 1;
+        public int mod_selector = 0;   // 2 or 3 picks solution2 or solution3 (calculate_correction); nothing sets it
 
         public bool double_diff_multi_epochs = false;
         private List<string> debug_input = null;
@@ -145,7 +145,7 @@ namespace WelbeLor
                     ofd.FileName += str;
                 }
                 this.reffile = ofd.FileName;
-                this.ref_group = new GISRecorder2.gpsgroup();
+                this.ref_group = new gpsgroup();
                 this.ref_group.load_from_file(ofd.FileName);
                 this.ref_group.output_complete_message_list("new_ref_messages.txt");
                 Cursor.Current = Cursors.WaitCursor;
