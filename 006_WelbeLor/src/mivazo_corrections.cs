@@ -379,6 +379,7 @@ namespace WelbeLor
 
             // The index starts at -1 so that the first increment lands on item 0.
             global_cor.CurrentRovFileBeingProcessed = -1;
+            global_cor.CorFilesNames.Clear();
 
             foreach (FilesTimesandPos RovFile in global_cor.RovFilesData) {
                 global_cor.CurrentRovFileBeingProcessed++;
@@ -429,7 +430,7 @@ namespace WelbeLor
                         corfile = rovfile.Substring(0, dot);
                         corfile += ".cor";
                         // The name is added once per matching reference, so the same .cor path can
-                        // appear several times in the list.
+                        // appear several times in the list; the KMZ takes it once (UpdateFile).
                         global_cor.CorFilesNames.Add(corfile);
                         if (!rov_group.load_from_file(global_cor.RovFilesData[global_cor.CurrentRovFileBeingProcessed].Fullpath)) {
                             rovfile = "";
@@ -482,11 +483,12 @@ namespace WelbeLor
                     using (ZipFile zip = ZipFile.Read(global_cor.CurrentKMZFile))
                     {
                         // Only .cor files that exist on disk are added, so names of corrections
-                        // that were never written are skipped. The empty directory argument stores
-                        // each file at the root of the archive.
+                        // that were never written are skipped; an entry of the same name (an
+                        // earlier run's) is replaced. The empty directory argument stores each
+                        // file at the root of the archive.
                         foreach (string SingeCorrectionfile in global_cor.CorFilesNames) {
                             if (File.Exists(SingeCorrectionfile)) {
-                                ZipEntry e = zip.AddFile(SingeCorrectionfile, "");
+                                ZipEntry e = zip.UpdateFile(SingeCorrectionfile, "");
                             }
                         }
                         zip.Save();

@@ -245,9 +245,41 @@ namespace GISRecorder2
             return not_read(filename);
         }
 
+        /// <summary>
+        /// A fixed-point text (WelbeLor's control points: one point a line, "PRESET:name:" lines
+        /// switching to easting/northing in that projection) as point placemarks; the map keeps
+        /// its own projection.
+        /// </summary>
         public static bool Load_In_FXD_file(string filename)
         {
-            return not_read(filename);
+            make_kml();
+            int added = 0;
+            bool using_preset = false;
+            Transforms kept = transform;
+            string kept_preset = presetused, kept_datum = datumused;
+            foreach (string line in ReadTextListFromFile_NoCRadded(filename))
+            {
+                if (line.StartsWith("PRESET:"))
+                {
+                    transform_load(line.Split(':')[1].Trim());
+                    using_preset = true;
+                    continue;
+                }
+                string name = "";
+                EarthCoordinate ec = using_preset ? convert_a_string_ENL_into_a_coordinate(ref name, line)
+                                                  : convert_a_string_into_a_coordinate(ref name, line);
+                if (ec == null) continue;
+                KML.KMLplacemark pm = kml.Create_new_placemark();
+                if (pm == null) continue;
+                if (name.Length > 0) pm.populate_with_name(name);
+                pm.populate_with_point(ec);
+                added++;
+            }
+            transform = kept;
+            presetused = kept_preset;
+            datumused = kept_datum;
+            mainform.update_map_without_generation();
+            return added > 0;
         }
 
         /// <summary>No file of the program describes this format, so it is not read.</summary>
