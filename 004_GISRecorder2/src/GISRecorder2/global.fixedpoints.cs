@@ -26,12 +26,22 @@ namespace GISRecorder2
             }
         }
 
-        /// <summary>Decimal degrees as whole degrees, whole minutes and seconds, each carrying the angle's sign.</summary>
+        /// <summary>
+        /// Decimal degrees as whole degrees, whole minutes and seconds (to a millionth of a second),
+        /// each carrying the angle's sign.
+        /// </summary>
         public static void DegreesToDegreeParts(double degrees, ref double d, ref double m, ref double s)
         {
-            d = Math.Truncate(degrees);
-            m = Math.Truncate((degrees - d) * 60.0);
-            s = (degrees - d - m / 60.0) * 3600.0;
+            double seconds = Math.Round(Math.Abs(degrees) * 3600.0, 6);
+            d = Math.Floor(seconds / 3600.0);
+            m = Math.Floor((seconds - d * 3600.0) / 60.0);
+            s = Math.Round(seconds - d * 3600.0 - m * 60.0, 6);
+            if (degrees < 0)
+            {
+                d = -d;
+                m = -m;
+                s = -s;
+            }
         }
 
         /// <summary>Degrees, minutes and seconds as decimal degrees; a negative part makes the angle negative.</summary>
