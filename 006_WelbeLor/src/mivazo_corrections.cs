@@ -8,7 +8,6 @@ using System.IO;
 using Ionic.Zip;
 
 using GISRecorder2;
-using CGPS_Loader;
 
 using WelbeLor;
 
@@ -91,6 +90,7 @@ namespace WelbeLor
         public List<EarthCoordinate> fixed_points = new List<EarthCoordinate>();
         public List<string> fixed_point_names = new List<string>();
         public int span = 1;
+        public int mod_selector = 0;   // 2 or 3 picks solution2 or solution3 (calculate_correction); nothing sets it
 
         public bool double_diff_multi_epochs = false;
         private List<string> debug_input = null;
@@ -145,7 +145,7 @@ namespace WelbeLor
                     ofd.FileName += str;
                 }
                 this.reffile = ofd.FileName;
-                this.ref_group = new GISRecorder2.gpsgroup();
+                this.ref_group = new gpsgroup();
                 this.ref_group.load_from_file(ofd.FileName);
                 this.ref_group.output_complete_message_list("new_ref_messages.txt");
                 Cursor.Current = Cursors.WaitCursor;
@@ -379,6 +379,7 @@ namespace WelbeLor
 
             // The index starts at -1 so that the first increment lands on item 0.
             global_cor.CurrentRovFileBeingProcessed = -1;
+            global_cor.CorFilesNames.Clear();
 
             foreach (FilesTimesandPos RovFile in global_cor.RovFilesData) {
                 global_cor.CurrentRovFileBeingProcessed++;
@@ -429,7 +430,7 @@ namespace WelbeLor
                         corfile = rovfile.Substring(0, dot);
                         corfile += ".cor";
                         // The name is added once per matching reference, so the same .cor path can
-                        // appear several times in the list.
+                        // appear several times in the list; the KMZ takes it once (UpdateFile).
                         global_cor.CorFilesNames.Add(corfile);
                         if (!rov_group.load_from_file(global_cor.RovFilesData[global_cor.CurrentRovFileBeingProcessed].Fullpath)) {
                             rovfile = "";
@@ -482,11 +483,12 @@ namespace WelbeLor
                     using (ZipFile zip = ZipFile.Read(global_cor.CurrentKMZFile))
                     {
                         // Only .cor files that exist on disk are added, so names of corrections
-                        // that were never written are skipped. The empty directory argument stores
-                        // each file at the root of the archive.
+                        // that were never written are skipped; an entry of the same name (an
+                        // earlier run's) is replaced. The empty directory argument stores each
+                        // file at the root of the archive.
                         foreach (string SingeCorrectionfile in global_cor.CorFilesNames) {
                             if (File.Exists(SingeCorrectionfile)) {
-                                ZipEntry e = zip.AddFile(SingeCorrectionfile, "");
+                                ZipEntry e = zip.UpdateFile(SingeCorrectionfile, "");
                             }
                         }
                         zip.Save();
