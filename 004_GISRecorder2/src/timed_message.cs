@@ -53,7 +53,6 @@ GISRecorderMobile
             message_label2.Text = message;
 
             // With no timeout the timer stays off, so the caller must close the window.
-            timer2.Interval = 0;
             timer2.Enabled = false;
 
 

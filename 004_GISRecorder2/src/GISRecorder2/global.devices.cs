@@ -25,6 +25,8 @@ namespace GISRecorder2
         /// <summary>Opens the GPS port; false (with the reason shown) when it cannot be opened.</summary>
         public static bool gps_select_port(string port)
         {
+            // Nothing picked keeps no port: the dialog looks the kept port up in its list.
+            if (port == null) gpscomport = "";
             return port_opened(serialIO.open_commport(port), port);
         }
 
@@ -45,7 +47,9 @@ namespace GISRecorder2
 
         public static bool sensor_select_port(string port)
         {
-            if (sensor_type == SENSOR_type.depth_sensor && sensor_used == null) sensor_used = new sensor_depth();
+            if (port == null) sensorcomport = "";
+            // The dialog sets the type after the port: the depth sensor, the one sensor type, reads from the start.
+            if (sensor_used == null) sensor_used = new sensor_depth();
             return port_opened(sensorserialIO.open_commport(port), port);
         }
 
@@ -79,6 +83,8 @@ namespace GISRecorder2
                     break;
             }
             if (old != null) old.script_mode_end();
+            // A chosen GPS script keeps playing into the new reader.
+            if (gpsscript != null) gps_used.script_mode_start(GISRecorderMobile.read_type.fromscript);
         }
 
         public static GPS_type gps_gettype(string name)

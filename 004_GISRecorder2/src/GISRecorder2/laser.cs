@@ -110,6 +110,7 @@ namespace GISRecorder2
                 }
 
             close_commport();
+            HasErrored=false;
 
             try
                 {
@@ -121,7 +122,6 @@ namespace GISRecorder2
                 comport.StopBits=global.laserstopbits;
                 comport.Handshake=global.laserhandshake;
                 comport.ReadTimeout=100;
-                comport.ReceivedBytesThreshold=1;
                 comport.ReadBufferSize=20000;
                 comport.PortName=newportname;
                 comport.Open();
@@ -173,8 +173,7 @@ namespace GISRecorder2
 
 
         /// <summary>
-        /// Sets HasErrored, which permanently blocks reads, sends and buffer calls, because nothing
-        /// shown here clears it.
+        /// Sets HasErrored, which blocks reads, sends and buffer calls until the port is opened again.
         /// </summary>
         protected static void ErrorHandler(int which, string mess)
             {
@@ -544,10 +543,10 @@ namespace GISRecorder2
                     global.pickob.add(actual);
 
                     // Single-point picks end after one reading; other pick modes stay open and
-                    // collect more.
+                    // collect more. add completes a plain point itself; a GIS point is completed here.
                     if(global.pickob.Pickmode==pickmode.point||global.pickob.Pickmode==pickmode.point_with_gis)
                         {
-                        global.pickob.complete();
+                        if(global.pickob.Pickmode==pickmode.point_with_gis)global.pickob.complete();
                         global.pickob=null;
                         }
                     }

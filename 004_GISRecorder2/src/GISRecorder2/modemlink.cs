@@ -91,7 +91,6 @@ namespace GISRecorder2
                 }
 
                 comport.ReadTimeout = 100;
-                comport.ReceivedBytesThreshold = 1;
                 comport.ReadBufferSize = 20000;
 
                 comport.PortName = newportname;

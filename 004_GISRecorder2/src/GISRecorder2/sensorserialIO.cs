@@ -61,8 +61,8 @@ namespace GISRecorder2
         protected static System.Windows.Forms.Timer readTimer = new System.Windows.Forms.Timer();
         
         /// <summary>
-        /// Once this is set, reads, sends and buffer discards all stop. No code here ever clears
-        /// it, so the link stays silent until the process restarts.
+        /// Once this is set, reads, sends and buffer discards all stop until the port is opened
+        /// again.
         /// </summary>
         private static bool HasErrored = false;
         private static string LastError = "";
@@ -114,6 +114,7 @@ namespace GISRecorder2
 
             // The old port is closed first so the new SerialPort can claim the same name.
             close_commport();
+            HasErrored = false;
 
             try
             {
@@ -128,7 +129,6 @@ namespace GISRecorder2
                 // Reads go through ReadExisting on a timer, so ReadTimeout and the byte threshold
                 // do not control when data is read.
                 comport.ReadTimeout = 100;
-                comport.ReceivedBytesThreshold = 1;
                 comport.ReadBufferSize = 20000;
                 
                 comport.PortName = newportname;
@@ -191,7 +191,6 @@ namespace GISRecorder2
                 comport.Handshake = @global.sensorhandshake;
 
                 comport.ReadTimeout = 100;
-                comport.ReceivedBytesThreshold = 1;
                 comport.ReadBufferSize = 20000;
                 
                 comport.PortName = newportname;

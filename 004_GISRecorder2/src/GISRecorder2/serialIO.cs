@@ -148,9 +148,6 @@ namespace GISRecorder2
                 comport.StopBits = global.gpsstopbits;
                 comport.Handshake = global.gpshandshake;
                 comport.ReadTimeout = 500;
-                // A threshold of one byte raises DataReceived as soon as anything arrives, which
-                // the binary mode depends on.
-                comport.ReceivedBytesThreshold = 1;
                 comport.ReadBufferSize = 50000;
                 comport.PortName = newportname;
                 comport.Open();
@@ -275,6 +272,8 @@ namespace GISRecorder2
         {
             try
             {
+                // Mono's SerialPort never raises DataReceived: there the tick takes in what has arrived.
+                if (Type.GetType("Mono.Runtime") != null) commport_DataReceived(myObject, null);
                 if (global.gps_used != null)
                     global.gps_used.Read_Serial_Bytes(read_buffer);
             }
