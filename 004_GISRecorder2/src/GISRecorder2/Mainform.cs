@@ -147,11 +147,9 @@ namespace GISRecorder2
                 tiles = global.generate_tiles(mapbox, ecentre, tiles);
             }
 
-            // With no tiles, a default rectangle built from the view, zoom and centre stands in,
-            // so screen and earth conversions still have bounds.
-            global.tilerect = tiles.Count > 0 ?
-                              TileProgram.GetTileRect(tiles) :
-                              TileProgram.GetStandardDefaultBounds(mapbox.ClientRectangle, global.zoomlevel, ecentre);
+            // The view's rectangle follows the centre and the zoom, so screen and earth
+            // conversions match the tiles drawn under them.
+            global.tilerect = TileProgram.GetStandardDefaultBounds(mapbox.ClientRectangle, global.zoomlevel, ecentre);
 
             //draw from global bitmap onto screen
             global.draw_tiles_to_bitmap(mapbox, move_offset, current_pos, ecentre, tiles, true);
@@ -1109,9 +1107,9 @@ namespace GISRecorder2
             {
                 string outputfile = saveFileDialog1.FileName;
 
-                // The whole path is lower-cased, so the extension tests below do not need to allow
+                // The extension is lower-cased, so the extension tests below do not need to allow
                 // for case.
-                outputfile = outputfile.ToLower();
+                outputfile = outputfile.Substring(0, outputfile.Length - Path.GetExtension(outputfile).Length) + Path.GetExtension(outputfile).ToLower();
 
                 //rather forcefully replace extensions here
                 if ((saveFileDialog1.FilterIndex == 2) && (outputfile.Contains(".kml")))

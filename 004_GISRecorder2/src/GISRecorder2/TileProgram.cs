@@ -51,19 +51,14 @@ namespace GISRecorder2
             return EarthPos(new Point(x, y));
         }
 
-        /// <summary>The whole-world pixels that the tiles cover.</summary>
-        public static Rectangle GetTileRect(TileList tiles)
+        /// <summary>
+        /// Where the tile lies on the map at the map's zoom: a tile of another zoom (the nearest
+        /// that a tile file holds) is scaled to it.
+        /// </summary>
+        public static Rectangle GetTileRect(Tile tile)
         {
-            int left = int.MaxValue, top = int.MaxValue, right = int.MinValue, bottom = int.MinValue;
-            foreach (Tile t in tiles)
-            {
-                left = Math.Min(left, t.x);
-                top = Math.Min(top, t.y);
-                right = Math.Max(right, t.x + 1);
-                bottom = Math.Max(bottom, t.y + 1);
-            }
-            int bs = global.blocksize;
-            return new Rectangle(left * bs, top * bs, (right - left) * bs, (bottom - top) * bs);
+            double size = global.blocksize * Math.Pow(2, global.zoomlevel - tile.zoom);
+            return new Rectangle((int)Math.Round(tile.x * size) - global.tilerect.X, (int)Math.Round(tile.y * size) - global.tilerect.Y, (int)Math.Ceiling(size), (int)Math.Ceiling(size));
         }
 
         /// <summary>The whole-world pixels of a view of the client's size centred on centre.</summary>

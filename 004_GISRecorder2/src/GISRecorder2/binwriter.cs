@@ -684,8 +684,8 @@ namespace GISRecorder2
                 Write((int)Col.ToArgb());
                 for (int n = 0; n < list.Count; n++)
                 {
-                    Write((double)list[n].dlat);
-                    Write((double)list[n].dlon);
+                    Write(list[n].dlat);
+                    Write(list[n].dlon);
                 }
             }
         }

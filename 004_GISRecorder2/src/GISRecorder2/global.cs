@@ -371,14 +371,14 @@ namespace GISRecorder2
 
         #region integer offsets
         /// <summary>
-        /// The power of two by which a span is scaled so that it fills the integer word (less the
-        /// sign bit): integer offset = span * shifts.
+        /// The factor by which a span is scaled so that it fills the integer word (less the sign
+        /// bit): integer offset = span * shifts = 2^(integer_word_length - 1) at the far edge, as
+        /// LLI_tile_drawer.bilinear reads it.
         /// </summary>
         public static double get_scale_shifts(double span)
         {
-            double full = Math.Pow(2, integer_word_length - 1) - 1;
             if (span <= 0) return 1;
-            return Math.Pow(2, Math.Floor(Math.Log(full / span, 2)));
+            return Math.Pow(2, integer_word_length - 1) / span;
         }
 
         public static uint get_nearest_scaled_value_32(double value, double scale)

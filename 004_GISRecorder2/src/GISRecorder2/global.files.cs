@@ -128,7 +128,7 @@ namespace GISRecorder2
             }
             Shapes.shapes.ShapeList shapelist = new Shapes.shapes.ShapeList();
             bool ok = shapelist.Load_in_shapelist(filename, datum);
-            mainform.update_map();
+            centre_on_kml();
             return ok;
         }
 
@@ -142,17 +142,23 @@ namespace GISRecorder2
             return true;
         }
 
-        /// <summary>An .LLM drawing with its .LLI tiles (same name) is drawn over the map.</summary>
+        /// <summary>
+        /// An .LLM drawing is drawn over the map with the tiles LLI_tile_maker wrote beside it:
+        /// for name_0.LLM, name_1.LLI, name_2.LLI, … and the small objects' name_1.lls, ….
+        /// </summary>
         public static bool Load_In_LLI_file(string filename)
         {
-            string lli = Path.ChangeExtension(filename, ".LLI");
-            if (!File.Exists(lli))
+            string stem = filename.Substring(0, filename.LastIndexOf('_') + 1);
+            List<string> found = new List<string>();
+            foreach (string ext in new string[] { ".LLI", ".lls" })
+                for (int n = 1; File.Exists(stem + n + ext); n++) found.Add(stem + n + ext);
+            if (found.Count == 0)
             {
-                MessageBox.Show("The drawing " + lli + " is missing.");
+                MessageBox.Show("The drawing " + stem + "1.LLI is missing.");
                 return false;
             }
             llm_files.Add(filename);
-            lli_files.Add(lli);
+            lli_files.AddRange(found);
             lli_drawer = new LLI_tile_drawer(llm_files, lli_files);
             mainform.update_map_without_generation();
             return true;
@@ -179,7 +185,7 @@ namespace GISRecorder2
                 pm.populate_with_point(new EarthCoordinate(lat, lon, alt));
                 added++;
             }
-            mainform.update_map_without_generation();
+            centre_on_kml();
             return added > 0;
         }
 
@@ -231,7 +237,7 @@ namespace GISRecorder2
                     added++;
                 }
             }
-            mainform.update_map_without_generation();
+            centre_on_kml();
             return added > 0;
         }
 
@@ -255,6 +261,23 @@ namespace GISRecorder2
         {
             MessageBox.Show("Files of type " + Path.GetExtension(filename) + " cannot be read by this version.");
             return false;
+        }
+
+        /// <summary>Centres the map on the mean of the loaded positions, as a KML load does.</summary>
+        static void centre_on_kml()
+        {
+            rboxrec rbox = new rboxrec();
+            rbox.initialise();
+            EarthCoordinate sum = new EarthCoordinate(0, 0, 0);
+            int count = 0;
+            kml.summed_mean(ref sum, ref count, ref rbox);
+            if (count > 0)
+            {
+                mainform.ecentre = new EarthCoordinate(sum.lat / count, sum.lon / count, sum.alt / count);
+                mainform.new_centre();
+                mainform.tiles.Clear();
+            }
+            mainform.update_map();
         }
 
         static void make_kml()

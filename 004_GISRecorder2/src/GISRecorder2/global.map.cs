@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Windows.Forms;
 
 namespace GISRecorder2
@@ -20,7 +21,7 @@ namespace GISRecorder2
             GIS.load_config_table();
             laser_ace = new laser_ace();
             gps_change_device();
-            zoomlevel = zoomdefault;
+            zoomdefault = zoomlevel;
         }
 
         /// <summary>Starts a new, empty map: no placemarks, constructions or picks.</summary>
@@ -68,6 +69,8 @@ namespace GISRecorder2
             konstructs.intersections.Clear();
             Distearth1 = null;
             Distearth2 = null;
+            // the main form's clear empties the map box's controls: the GPS button goes back
+            if (gpsonoff != null && mainform != null) mainform.mapbox.Controls.Add(gpsonoff);
         }
 
         /// <summary>Saves the placemarks to AutoSaveFilePath (or AppDir\emergency.kml) after a failure.</summary>
@@ -223,20 +226,23 @@ namespace GISRecorder2
                 g.Clear(MappingDisplay ? Color.White : Color.LightGray);
                 foreach (Tile tile in tiles)
                 {
-                    if (tile.blank || (tile.Buffer == null && tile.bmp == null)) continue;
-                    tile.DrawTile(g, new Point(tile.x * blocksize - tilerect.X, tile.y * blocksize - tilerect.Y));
+                    if (tile.blank || tile.Buffer == null) continue;
+                    using (MemoryStream mem = new MemoryStream(tile.Buffer))
+                    using (Bitmap bmp = new Bitmap(mem))
+                        RTTint.DrawBrightBitmap(bmp, TileProgram.GetTileRect(tile), new Rectangle(Point.Empty, bmp.Size), g);
                 }
                 last_bounds = mapbox.ClientRectangle;
                 grid_lla grid = map_grid_type == map_grid_type.wgs84 ? new grid_lla(g, last_bounds) : new grid_enl(g, last_bounds);
                 grid.draw_grid(g);
                 if (kml != null) kml.draw_kml_stuff(g, tilerect, zoomlevel);
-                if (lli_drawer != null) lli_drawer.draw_primitives(g);
+                if (lli_drawer != null) lli_drawer.draw_all_tile_groups(g);
                 konstructs.draw(g, tilerect, zoomlevel);
                 foreach (correction_difference cd in correction_differences) cd.draw(g, tilerect, zoomlevel);
                 if (pickob != null) pickob.draw(g, tilerect, zoomlevel);
                 if (wdata != null) wdata.draw(g);
             }
             construct_group.draw();
+            DrawDistance();
         }
 
         /// <summary>The ruler: a line between the two measured points and its length in metres.</summary>

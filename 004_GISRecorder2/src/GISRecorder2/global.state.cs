@@ -181,9 +181,9 @@ namespace GISRecorder2
         #region integer coordinates and DXF import
         /// <summary>The bits of the integer offsets that LLI files store.</summary>
         public static int integer_word_length = 32;
-        public static double sensible_tile_width = 1000;
-        public static double small_tile_threshold = 1000;
-        public static double ignore_small_objects_less_than = 500;
+        public static double sensible_tile_width = 100;
+        public static double small_tile_threshold = 5;
+        public static double ignore_small_objects_less_than = 0;
         #endregion
     }
 }

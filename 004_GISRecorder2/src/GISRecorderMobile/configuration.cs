@@ -105,6 +105,9 @@ namespace GISRecorderMobile
                 catch (FormatException)
                 {
                 }
+                catch (OverflowException)
+                {
+                }
             }
             GIS.save_config_table();
             Close();

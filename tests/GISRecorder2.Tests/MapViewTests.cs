@@ -1,0 +1,230 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GISRecorderMobile;
+using Tests.Shared;
+using Xunit;
+
+namespace GISRecorder2.Tests
+{
+    /// <summary>
+    /// The map as the user moves it: a tile map panned and zoomed, the ruler, loads shown where
+    /// their data is, the settings form, and graphics › DXF/DWG: a drawing in map coordinates
+    /// converted to XYZ, LLA and LLI, each loaded back onto the map.
+    /// </summary>
+    public class MapViewTests : IDisposable
+    {
+        readonly Mainform form;
+        readonly PictureBox mapbox;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "gisrecorder2mapview");
+        readonly string dxfdir = Path.Combine(Path.GetTempPath(), "gisrecorder2dxf");
+
+        public MapViewTests()
+        {
+            Directory.CreateDirectory(dir);
+            global.kml = null;
+            global.tilestore = null;
+            form = new Mainform();
+            form.Show();
+            Application.DoEvents();
+            mapbox = (PictureBox)Ui.Find(form, "mapbox");
+        }
+
+        public void Dispose()
+        {
+            global.tilestore = null;
+            form.Dispose();
+        }
+
+        static MouseEventArgs At(int x, int y)
+        {
+            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        void Press(Control control, string down, string up)
+        {
+            Ui.Call(control, down, control, At(5, 5));
+            Ui.Call(control, up, control, At(5, 5));
+        }
+
+        Control Submenu(string tap, string name)
+        {
+            Press(form.image_menu1, "pictureBox_" + tap + "_MouseDown", "pictureBox_" + tap + "_MouseUp");
+            return form.Controls.Cast<Control>().Single(c => c.Name == name || c.GetType().Name == name);
+        }
+
+        void Drag(Point from, Point to)
+        {
+            Ui.Call(form, "mapbox_MouseDown", mapbox, At(from.X, from.Y));
+            Ui.Call(form, "mapbox_MouseMove", mapbox, At(to.X, to.Y));
+            Ui.Call(form, "mapbox_MouseUp", mapbox, At(to.X, to.Y));
+        }
+
+        static bool Red(Bitmap bitmap, Point p)
+        {
+            Color c = bitmap.GetPixel(p.X, p.Y);
+            return c.R > 200 && c.G < 120 && c.B < 120;
+        }
+
+        [Fact]
+        public void ATileMapPansAndZoomsUnderTheMap()
+        {
+            // one red tile at the map's zoom, its home at the tile's middle
+            int zoom = global.zoomlevel;
+            TileCoordinate at = new TileCoordinate(new EarthCoordinate(54.8613, -4.2571, 0), zoom);
+            Tile tile = new Tile(zoom, (int)at.column, (int)at.row, global.imagetype);
+            tile.bmp = new Bitmap(global.blocksize, global.blocksize);
+            using (Graphics g = Graphics.FromImage(tile.bmp)) g.Clear(Color.Red);
+            TileStore store = new TileStore();
+            store.homeearthcoord = new TileCoordinate(tile.x + 0.5, tile.y + 0.5, zoom).EarthCoord();
+            store.tlist.Add(tile);
+            string file = Path.Combine(dir, "red.tiles");
+            Assert.True(store.write_tile_set(file));
+
+            Load(file);
+            EarthCoordinate home = global.tilestore.homeearthcoord;
+            Point before = TileProgram.ScreenPixelPos(home);
+            Assert.True(Red(global.mapbox_bitmap, before));
+
+            Drag(new Point(150, 150), new Point(90, 110));
+            Point after = TileProgram.ScreenPixelPos(home);
+            Assert.InRange(after.X - before.X, -61, -59);   // the map follows the drag to the pixel
+            Assert.InRange(after.Y - before.Y, -41, -39);
+            Assert.True(Red(global.mapbox_bitmap, after));
+
+            // past the file's zooms its tile is drawn scaled, under the map's positions
+            global.zslider.mousePlus();
+            Assert.Equal(zoom + 1, global.zoomlevel);
+            Point zoomed = TileProgram.ScreenPixelPos(home);
+            Assert.True(Red(global.mapbox_bitmap, zoomed));
+            Assert.True(Red(global.mapbox_bitmap, new Point(zoomed.X + global.blocksize * 3 / 4, zoomed.Y)));
+        }
+
+        [Fact]
+        public void TheRulersLineIsOnTheMapAsItIsShown()
+        {
+            Control edit = Submenu("edit", "edit_menu");
+            Press(edit, "pictureBoxRuler_MouseDown", "pictureBoxRuler_MouseUp");
+
+            // what each paint of the map box puts on the screen
+            Bitmap shown = null;
+            MethodInfo paint = typeof(Mainform).GetMethod("mapbox_Paint", BindingFlags.Instance | BindingFlags.NonPublic);
+            PaintEventHandler theirs = (PaintEventHandler)Delegate.CreateDelegate(typeof(PaintEventHandler), form, paint);
+            mapbox.Paint -= theirs;
+            mapbox.Paint += (s, e) => shown = (Bitmap)global.mapbox_bitmap.Clone();
+            mapbox.Paint += theirs;
+
+            Drag(new Point(60, 150), new Point(60, 150));
+            Drag(new Point(260, 150), new Point(260, 150));
+            Application.DoEvents();
+            Assert.NotNull(global.Distearth2);
+            Assert.True(Red(shown, new Point(110, 150)));
+        }
+
+        [Fact]
+        public void ACsvFarFromTheViewIsShownAndTheGpsButtonStaysAfterLoads()
+        {
+            string kml = Path.Combine(dir, "wells.kml");
+            File.WriteAllText(kml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<kml xmlns=\"http://earth.google.com/kml/2.2\"><Document><name>survey</name>" +
+                "<Placemark><name>Wells</name><Point><coordinates>-4.25,54.86,10</coordinates></Point></Placemark></Document></kml>");
+            Load(kml);
+            Control file = Submenu("file", "file_menu");
+            Press(file, "pictureBox_new_MouseDown", "pictureBox_new_MouseUp");
+
+            string csv = Path.Combine(dir, "tower.csv");
+            File.WriteAllText(csv, "Tower,51.5081,-0.0761,12\n");
+            Load(csv);
+            Assert.True(mapbox.ClientRectangle.Contains(TileProgram.ScreenPixelPos(new EarthCoordinate(51.5081, -0.0761, 0))));
+            Assert.Contains(global.gpsonoff, mapbox.Controls.Cast<Control>());
+            File.Delete(GIS.config_file());
+        }
+
+        [Fact]
+        public void TheSettingsFormRefusesANumberTooLargeForItsSetting()
+        {
+            Control utils = Submenu("utilities", "utils_menu");
+            Press(utils, "pictureBox_configuration_MouseDown", "pictureBox_configuration_MouseUp");
+            configuration settings = Application.OpenForms.OfType<configuration>().Single();
+            int radius = global.searchradius;
+            double grid = global.GridSize;
+            Ui.Find(settings, "searchradius").Text = "99999999999999";
+            Ui.Find(settings, "GridSize").Text = "250";
+            Ui.Call(settings, "ok_Click");
+            Assert.Equal(radius, global.searchradius);
+            Assert.Equal(250, global.GridSize);
+            Assert.True(settings.IsDisposed);
+            global.GridSize = grid;
+            File.Delete(GIS.config_file());
+        }
+
+        /// <summary>A line, a closed polyline and a circle, a few hundred metres across, in British National Grid metres.</summary>
+        string Drawing()
+        {
+            Directory.CreateDirectory(dxfdir);
+            string path = Path.Combine(dxfdir, "site.dxf");
+            File.WriteAllText(path, string.Join("\n", new[] {
+                "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "8", "0", "62", "1", "10", "260000", "20", "565000", "11", "260300", "21", "565300",
+                "0", "LWPOLYLINE", "8", "0", "62", "5", "70", "1", "10", "260000", "20", "565300", "10", "260300", "20", "565300", "10", "260300", "20", "565000",
+                "0", "CIRCLE", "8", "0", "62", "1", "10", "260150", "20", "565150", "40", "100",
+                "0", "ENDSEC", "0", "EOF" }) + "\n");
+            return path;
+        }
+
+        void Load(string file)
+        {
+            Ui.Answering(form.LoadKML, Ui.FileDialog(file));
+        }
+
+        /// <summary>graphics › DXF/DWG, Load the drawing, press a Convert button, then OK.</summary>
+        void ConvertDrawing(string dxf, string button)
+        {
+            Ui.Answering(() =>
+            {
+                Control menu = Submenu("graphic", "graphics_menu");
+                Control dxfbutton = Ui.Find(menu, "pictureBox_dxf");
+                Ui.Call(menu, "button_MouseDown", dxfbutton, At(5, 5));
+                Ui.Call(menu, "button_MouseUp", dxfbutton, At(5, 5));
+            },
+            Ui.Dialog<DXFConvert>(f =>
+            {
+                Ui.Call(f, "Loadbutton_Click");
+                Ui.Call(f, button);
+                Ui.Call(f, "pictureBoxok_Click");
+            }, null),
+            Ui.FileDialog(dxf));
+        }
+
+        [Fact]
+        public void ADrawingConvertsToXyzLlaAndLliAndEachLoadsOntoTheMap()
+        {
+            global_gps.transform_load("British National Grid");
+            string dxf = Drawing();
+            foreach (string old in Directory.GetFiles(dxfdir).Where(f => f != dxf)) File.Delete(old);
+            ConvertDrawing(dxf, "button1_Click");
+            ConvertDrawing(dxf, "button2_Click");
+            ConvertDrawing(dxf, "button_convertLLI_Click");
+
+            EarthCoordinate middle = new EarthCoordinate(), quarter = new EarthCoordinate();
+            Assert.True(global.Transform_to_earthcoord(ref middle, new coord(260150, 565150, 0)));
+            Assert.True(global.Transform_to_earthcoord(ref quarter, new coord(260075, 565075, 0)));
+
+            Load(Path.Combine(dxfdir, "site.XYZ"));
+            Assert.Equal(3, global.kml.rootnode.nodes.Count);
+            Assert.True(mapbox.ClientRectangle.Contains(TileProgram.ScreenPixelPos(middle)));
+            Load(Path.Combine(dxfdir, "site.LLA"));
+            Assert.Equal(6, global.kml.rootnode.nodes.Count);
+
+            // file › New, then the tiles the LLI conversion wrote, drawn as the map zooms in
+            Press(Submenu("file", "file_menu"), "pictureBox_new_MouseDown", "pictureBox_new_MouseUp");
+            Load(Path.Combine(dxfdir, "site_0.LLM"));
+            while (global.zoomlevel < 18) global.zslider.mousePlus();
+            Point p = TileProgram.ScreenPixelPos(quarter);
+            Assert.True(Enumerable.Range(-2, 5).Any(d => global.mapbox_bitmap.GetPixel(p.X + d, p.Y).R > 200 && global.mapbox_bitmap.GetPixel(p.X + d, p.Y).G < 100));
+            File.Delete(GIS.config_file());
+        }
+    }
+}
