@@ -287,7 +287,7 @@ namespace GISRecorder2
             transform = kept;
             presetused = kept_preset;
             datumused = kept_datum;
-            mainform.update_map_without_generation();
+            centre_on_kml();
             return added > 0;
         }
 
