@@ -18,7 +18,7 @@ namespace GISRecorder2
     {
         /// <summary>The global settings that the settings table keeps between runs.</summary>
         public static readonly string[] config_settings = {
-            "last_schema", "gpscomport", "gpsbaudrate", "gps_type", "gpsextantenna",
+            "last_schema", "presetused", "gpscomport", "gpsbaudrate", "gps_type", "gpsextantenna",
             "lasercomport", "laserbaudrate", "laser_type", "sensorcomport", "sensorbaudrate", "sensor_type",
             "zoomlevel", "imagetype", "MappingDisplay", "DoubleTapMeans", "searchradius", "map_grid_type",
             "GridSize", "grid_font_size", "MapLineThickness", "DataLineThickness", "DataPointSize",
@@ -38,7 +38,7 @@ namespace GISRecorder2
             dt.Columns.Add("Name", typeof(string));
             dt.Columns.Add("Value", typeof(string));
             foreach (string name in config_settings)
-                add_config(dt, name, Convert.ToString(typeof(global).GetField(name).GetValue(null), global.format));
+                add_config(dt, name, Convert.ToString(config_field(name).GetValue(null), global.format));
             try
             {
                 ds.WriteXml(config_file());
@@ -68,8 +68,14 @@ namespace GISRecorder2
         /// <summary>Sets the named setting of global from its text, as the settings table and form hold it.</summary>
         public static void set_config(string name, string value)
         {
-            FieldInfo field = typeof(global).GetField(name);
+            FieldInfo field = config_field(name);
             field.SetValue(null, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, global.format));
+        }
+
+        /// <summary>The setting's field: global's own or one global takes from global_gps (presetused).</summary>
+        public static FieldInfo config_field(string name)
+        {
+            return typeof(global).GetField(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
         }
 
         /// <summary>Loads SchemaDir\name.xsd as the dataset of GIS tables.</summary>

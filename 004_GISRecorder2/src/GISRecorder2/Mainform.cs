@@ -607,11 +607,11 @@ namespace GISRecorder2
                         global.pickob.add(global.tilerect, pos, global.zoomlevel);
                         update_map_without_generation();
 
-                        // Point picks need only one tap, so they complete at once. Area picks wait
-                        // for the accept button.
+                        // Point picks need only one tap, so they complete at once (add completes a
+                        // plain point itself). Area picks wait for the accept button.
                         if ((global.pickob.Pickmode == pickmode.point) || (global.pickob.Pickmode == pickmode.point_with_gis))
                         {
-                            global.pickob.complete();
+                            if (global.pickob.Pickmode == pickmode.point_with_gis) global.pickob.complete();
                             global.pickob = null;
                         }
                     }
@@ -649,6 +649,10 @@ namespace GISRecorder2
 
 
                         update_map();
+                        // the found placemark's record opens on the map
+                        using (Graphics g = Graphics.FromImage(global.mapbox_bitmap))
+                            global.searchnode.draw_kml_tables(mapbox, g, global.tilerect, global.zoomlevel);
+                        mapbox.Invalidate();
                         return;
                     }
 
@@ -656,7 +660,7 @@ namespace GISRecorder2
                     else //normal picking up of touch
                     {
                         CurrTime = System.DateTime.Now;
-                        Mup_Current_pos = current_pos;
+                        Mup_Current_pos = pos;
                         int ABSDistX;
                         int ABSDistY;
                         long TimeDiff;

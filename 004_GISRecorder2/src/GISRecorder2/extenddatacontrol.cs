@@ -8,8 +8,8 @@ namespace GISRecorder2
 {
     /// <summary>
     /// Editor panel for one feature's attribute table. Column 0 holds the field name and column 1
-    /// its value, and the panel adds itself to the main control when shown. OK and cancel both end
-    /// in pictureBoxok_MouseUp, so each one writes the edits back.
+    /// its value, and the panel adds itself to the main control when shown. OK writes the edits
+    /// back; cancel drops them.
     /// </summary>
     public class extenddatacontrol: UserControl
 	{
@@ -871,8 +871,8 @@ namespace GISRecorder2
         }
 
         /// <summary>
-        /// Shared by OK and cancel: it commits editor values, optionally waits out an occupation
-        /// time, runs the calculations, writes back to the placemark and removes the panel.
+        /// OK: it commits editor values, optionally waits out an occupation time, runs the
+        /// calculations, writes back to the placemark and removes the panel.
         /// </summary>
         private void pictureBoxok_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
@@ -977,6 +977,12 @@ namespace GISRecorder2
                 // update placemarks from KMLdata
                 placemark.populate_with_extendeddata(li);
             }
+            close_record();
+        }
+
+        /// <summary>Removes the panel and shows the map and its menu again.</summary>
+        private void close_record()
+        {
             try
             {
                 this.Hide();
@@ -1005,9 +1011,11 @@ namespace GISRecorder2
 
         private void pictureBoxcancel_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            // Cancel runs the full OK path, so edits are saved on cancel as well.
-            pictureBoxok_MouseUp(sender, e);
-            global.show_image_menu();
+            timer1.Enabled = false;
+            down_state_cancel(false);
+            result = DialogResult.Cancel;
+            if (placemark != null) placemark.paint_invert = false;
+            close_record();
         }
         private void dataGridGIS_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {

@@ -18,6 +18,8 @@ namespace GISRecorder2
         public static void prelude_loading()
         {
             GIS.load_config_table();
+            if (presetused != "") Transform_change(presetused);
+            if (last_schema != "") GIS.loadschema(last_schema, false);
             laser_ace = new laser_ace();
             gps_change_device();
             zoomlevel = zoomdefault;

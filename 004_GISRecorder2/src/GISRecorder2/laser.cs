@@ -543,11 +543,11 @@ namespace GISRecorder2
                     {
                     global.pickob.add(actual);
 
-                    // Single-point picks end after one reading; other pick modes stay open and
-                    // collect more.
+                    // Single-point picks end after one reading (add completes a plain point
+                    // itself); other pick modes stay open and collect more.
                     if(global.pickob.Pickmode==pickmode.point||global.pickob.Pickmode==pickmode.point_with_gis)
                         {
-                        global.pickob.complete();
+                        if(global.pickob.Pickmode==pickmode.point_with_gis) global.pickob.complete();
                         global.pickob=null;
                         }
                     }

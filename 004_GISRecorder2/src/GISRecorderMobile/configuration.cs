@@ -9,7 +9,8 @@ namespace GISRecorderMobile
     /// <summary>
     /// The settings form opened from the utilities menu: one row for each setting the settings
     /// table keeps (GIS.config_settings), applied to global on OK. A laser shot at a target of
-    /// known bearing sets the magnetic declination.
+    /// known bearing sets the magnetic declination. The projection and the GIS schema are chosen
+    /// in toolbox_selector.
     /// </summary>
     public class configuration : Form
     {
@@ -17,6 +18,8 @@ namespace GISRecorderMobile
         private readonly Control[] editors = new Control[GIS.config_settings.Length];
         private readonly TextBox known_bearing = new TextBox();
         private readonly Button laser_declination = new Button();
+        private readonly Button projection = new Button();
+        private readonly Button schema = new Button();
         private readonly Button ok = new Button();
         private readonly Button cancel = new Button();
 
@@ -28,7 +31,7 @@ namespace GISRecorderMobile
             table.Dock = DockStyle.Fill;
             for (int i = 0; i < GIS.config_settings.Length; i++)
             {
-                FieldInfo field = typeof(global).GetField(GIS.config_settings[i]);
+                FieldInfo field = GIS.config_field(GIS.config_settings[i]);
                 object value = field.GetValue(null);
                 if (field.FieldType == typeof(bool))
                     editors[i] = new CheckBox { Checked = (bool)value };
@@ -54,12 +57,20 @@ namespace GISRecorderMobile
             laser_declination.AutoSize = true;
             laser_declination.Click += laser_declination_Click;
             table.Controls.Add(laser_declination, 1, row + 1);
+            projection.Text = "Projection";
+            projection.AutoSize = true;
+            projection.Click += delegate { choose(selectortype.datums, "presetused"); };
+            table.Controls.Add(projection, 0, row + 2);
+            schema.Text = "Schema";
+            schema.AutoSize = true;
+            schema.Click += delegate { choose(selectortype.schemas, "last_schema"); };
+            table.Controls.Add(schema, 1, row + 2);
             ok.Text = "OK";
             ok.Click += ok_Click;
             cancel.Text = "Cancel";
             cancel.Click += delegate { Close(); };
-            table.Controls.Add(ok, 0, row + 2);
-            table.Controls.Add(cancel, 1, row + 2);
+            table.Controls.Add(ok, 0, row + 3);
+            table.Controls.Add(cancel, 1, row + 3);
             Controls.Add(table);
             Size = new Size(360 * global.scale_up_factor(), 480 * global.scale_up_factor());
             FormClosed += delegate
@@ -67,6 +78,18 @@ namespace GISRecorderMobile
                 if (global.Configform == this) global.Configform = null;
                 if (global.LaserDataGoesTo == LASER_Data_Goes_To.MagDecCalc) global.LaserDataGoesTo = LASER_Data_Goes_To.Position;
             };
+        }
+
+        /// <summary>
+        /// toolbox_selector loads the chosen projection or schema; the choice is kept at once and
+        /// shown in its setting's row.
+        /// </summary>
+        private void choose(selectortype stype, string setting)
+        {
+            using (toolbox_selector selector = new toolbox_selector(gistype.unknown, stype))
+                if (selector.ShowDialog() != DialogResult.OK) return;
+            editors[Array.IndexOf(GIS.config_settings, setting)].Text = (string)GIS.config_field(setting).GetValue(null);
+            GIS.save_config_table();
         }
 
         /// <summary>The next laser reading goes to GotMagDecLaser.</summary>

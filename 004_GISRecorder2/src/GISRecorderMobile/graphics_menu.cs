@@ -7,7 +7,8 @@ namespace GISRecorderMobile
 {
     /// <summary>
     /// The graphics submenu: picks the graphical item (point, line or polygon) that taps and
-    /// entered coordinates build, and opens the DXF/DWG import. Like its sibling menus each
+    /// entered coordinates build (with a GIS schema loaded, the GIS ones, which offer its tables),
+    /// and opens the DXF/DWG import. Like its sibling menus each
     /// button inverts on MouseDown and acts on MouseUp; the chosen item's picture stands on the
     /// top menu until the item is completed.
     /// </summary>
@@ -19,6 +20,7 @@ namespace GISRecorderMobile
         private readonly Image[] inverted_images;
         private static readonly string[] names = { "point", "line", "polygon", "dxf" };
         private static readonly pickmode[] modes = { pickmode.point, pickmode.lineconnect, pickmode.boundary };
+        private static readonly pickmode[] gis_modes = { pickmode.point_with_gis, pickmode.lineconnect_with_gis, pickmode.boundary_with_gis };
         private bool mousedown = false;
 
         public graphics_menu(image_menu topmenu)
@@ -64,8 +66,10 @@ namespace GISRecorderMobile
             global.close_all_submenus();
             if (i < modes.Length)
             {
-                global.pickob = new pickobject(modes[i]);
+                global.pickob = new pickobject(GIS.dataset != null ? gis_modes[i] : modes[i]);
                 topmenu.replace_picture(saved_images[i], "graphics_menu");
+                // a line or polygon is finished (or dropped) with the accept / cancel buttons
+                if (i > 0) global.mainform.draw_buttons_show();
             }
             else
             {

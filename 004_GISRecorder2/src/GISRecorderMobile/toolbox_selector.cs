@@ -181,6 +181,7 @@ namespace GISRecorderMobile {
 			}
 			else if (stype == selectortype.schemas) {
 				List<string> schemas = global.populate_schemalist();
+				schemas.Insert(0, noselect);
 				foreach (string s in schemas) {
 					string ss = s;
 					comboBoxselector.Items.Add(ss);

@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GISRecorderMobile;
+using Tests.Shared;
+using Xunit;
+
+namespace GISRecorder2.Tests
+{
+    /// <summary>
+    /// The GIS side as a user drives it: the projection and the shipped schema (Schemas\Survey.xsd)
+    /// chosen in the configuration, points, lines and polygons digitised with their records, the
+    /// schema's calculation program (008 Lanbetia as Schemas\SurveyStationCalculations.exe), and
+    /// a placemark's record opened again from the edit menu.
+    /// </summary>
+    public class GisRecordTests : IDisposable
+    {
+        readonly Mainform form;
+
+        public GisRecordTests()
+        {
+            global.kml = null;
+            form = new Mainform();
+            form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            File.Delete(GIS.config_file());
+            global.transform = null;
+            global.presetused = "";
+            global.last_schema = "";
+            GIS.dataset = null;
+            global.pickob = null;
+            global.methodtype = method_type.none;
+            global.edittables = false;
+        }
+
+        static MouseEventArgs At(int x, int y)
+        {
+            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        /// <summary>A press and release on a picture button of a menu; the graphics menu shares one handler pair.</summary>
+        static void Tap(Control menu, string button)
+        {
+            Control picture = Ui.Find(menu, "pictureBox_" + button);
+            string handler = menu is graphics_menu ? "button" : "pictureBox_" + button;
+            Ui.Call(menu, handler + "_MouseDown", picture, At(5, 5));
+            Ui.Call(menu, handler + "_MouseUp", picture, At(5, 5));
+        }
+
+        /// <summary>Opens a submenu from the image menu and taps one of its buttons.</summary>
+        void Menu(string top, string submenu, string button)
+        {
+            Tap(form.image_menu1, top);
+            Tap(form.Controls.Cast<Control>().Single(c => c.GetType().Name == submenu && c.Visible), button);
+        }
+
+        /// <summary>A tap on the map at x, y.</summary>
+        void TapMap(int x, int y)
+        {
+            Control mapbox = Ui.Find(form, "mapbox");
+            Ui.Call(form, "mapbox_MouseDown", mapbox, At(x, y));
+            Ui.Call(form, "mapbox_MouseUp", mapbox, At(x, y));
+        }
+
+        /// <summary>Answers toolbox_selector: chooses the item and presses its OK picture.</summary>
+        static Func<Form, bool> Choose(string item)
+        {
+            return Ui.Dialog<toolbox_selector>(s =>
+            {
+                s.selected_string = item;
+                Ui.Call(s, "pictureBoxOK_MouseUp", null, At(5, 5));
+            }, null);
+        }
+
+        static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in Descendants(c)) yield return d;
+            }
+        }
+
+        /// <summary>The record form open on the main window, if any.</summary>
+        extenddatacontrol OpenRecord()
+        {
+            return Descendants(form).OfType<extenddatacontrol>().FirstOrDefault(r => r.Visible && r.result == DialogResult.None);
+        }
+
+        /// <summary>
+        /// Runs action; when it opens the record form (which waits for its OK or cancel picture),
+        /// fill gets the record's Name/Value rows and the picture ("ok" or "cancel") is pressed.
+        /// </summary>
+        void AnsweringRecord(Action action, Action<DataTable> fill, string picture, params Func<Form, bool>[] dialogs)
+        {
+            bool answered = false;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                extenddatacontrol record = OpenRecord();
+                if (record == null) return;
+                timer.Stop();
+                answered = true;
+                fill(Ui.Field<DataTable>(record, "dt"));
+                Ui.Call(record, "pictureBox" + picture + "_MouseUp", null, At(5, 5));
+            };
+            timer.Start();
+            try { Ui.Answering(action, dialogs); }
+            finally { timer.Stop(); }
+            Assert.True(answered, "the record form never opened");
+        }
+
+        static string Value(DataTable record, string name)
+        {
+            return (string)record.Rows.Cast<DataRow>().Single(r => (string)r[0] == name)[1];
+        }
+
+        static void Set(DataTable record, string name, string value)
+        {
+            record.Rows.Cast<DataRow>().Single(r => (string)r[0] == name)[1] = value;
+        }
+
+        static List<KML.KMLplacemark> Placemarks()
+        {
+            var found = new List<KML.KMLplacemark>();
+            Collect(global.kml.rootnode, found);
+            return found;
+        }
+
+        static void Collect(KML.KML.nodeobject node, List<KML.KMLplacemark> found)
+        {
+            if (node is KML.KMLplacemark) found.Add((KML.KMLplacemark)node);
+            foreach (KML.KML.nodeobject child in node.nodes) Collect(child, found);
+        }
+
+        static string Data(KML.KMLplacemark placemark, string name)
+        {
+            return placemark.extendeddata.datalist.Single(d => d.name == name).value;
+        }
+
+        /// <summary>utilities › configuration: Projection "British National Grid", Schema "Survey".</summary>
+        void ChooseProjectionAndSchema()
+        {
+            Menu("utilities", "utils_menu", "configuration");
+            using (configuration settings = Application.OpenForms.OfType<configuration>().Single())
+            {
+                Ui.Answering(((Button)Ui.Find(settings, "Projection")).PerformClick, Choose("British National Grid"));
+                Ui.Answering(((Button)Ui.Find(settings, "Schema")).PerformClick, Choose("Survey"));
+            }
+        }
+
+        /// <summary>Types a number on keypad_ENL's key pictures into the ordinate selected by its box.</summary>
+        static void Type(keypad_ENL pad, string box, string number)
+        {
+            Ui.Call(pad, box + "_MouseDown", null, At(5, 5));
+            var keys = Ui.Field<Rectangle[,]>(pad, "start");
+            var labels = Ui.Field<string[,]>(pad, "s");
+            foreach (char c in number + (box == "levelbox" ? "e" : ""))
+                for (int i = 0; i < 6; i++)
+                    for (int j = 0; j < 4; j++)
+                        if (labels[i, j] == c.ToString())
+                        {
+                            Rectangle key = keys[i, j];
+                            Ui.Call(pad, "keypadbox_MouseUp", null, At(key.X + key.Width / 2, key.Y + key.Height / 2));
+                        }
+        }
+
+        [Fact]
+        public void TheProjectionAndSchemaChosenInTheConfigurationAreLoadedAtTheNextStart()
+        {
+            ChooseProjectionAndSchema();
+            Assert.Equal("British National Grid", global.transform.preset_name);
+            Assert.Equal(new[] { "Station", "Boundary", "Parcel" }, GIS.dataset.Tables.Cast<DataTable>().Select(t => t.TableName));
+
+            global.transform = null;
+            global.presetused = "";
+            global.last_schema = "";
+            GIS.dataset = null;
+            using (Mainform next = new Mainform())
+            {
+                Assert.Equal("British National Grid", global.transform.preset_name);
+                Assert.NotEqual("", Ui.Field<Label>(next, "labelENL").Text);
+                Assert.NotNull(GIS.find_datatable_in_dataset("Station"));
+            }
+        }
+
+        [Fact]
+        public void AnEnteredPointGetsItsRecordWithTheReservedFieldsAndThePlugInsReference()
+        {
+            ChooseProjectionAndSchema();
+            Menu("graphic", "graphics_menu", "point");
+            AnsweringRecord(() => Menu("method", "method_menu", "enterpoint"),
+                record =>
+                {
+                    Assert.Equal("240500.000", Value(record, "EASTINGS"));
+                    Assert.Equal("565500.000", Value(record, "NORTHINGS"));
+                    Assert.NotEqual("", Value(record, "Survey Date"));
+                    Assert.Equal("0500.5500", Value(record, "REFERENCE"));   // the plug-in's 1 m reference
+                    Set(record, "COUNT", "2.7");
+                },
+                "ok",
+                Ui.Dialog<keypad_ENL>(pad =>
+                {
+                    Type(pad, "eastbox", "240500");
+                    Type(pad, "northbox", "565500");
+                    Type(pad, "levelbox", "0");
+                }, null),
+                Ui.Message("OK"),
+                Choose("Station"));
+
+            KML.KMLplacemark point = Placemarks().Single();
+            Assert.Equal("Station", point.name);
+            Assert.Equal("0500.5500", Data(point, "REFERENCE"));
+            Assert.Equal("3", Data(point, "COUNT"));   // the plug-in rounds it again on OK
+        }
+
+        [Fact]
+        public void ATapWithThePointPickMakesOnePlacemark()
+        {
+            Menu("graphic", "graphics_menu", "point");
+            Menu("method", "method_menu", "tappoint");
+            TapMap(200, 200);
+            Assert.Single(Placemarks());
+        }
+
+        [Fact]
+        public void ALineAndAPolygonAreAcceptedWithTheirRecords()
+        {
+            ChooseProjectionAndSchema();
+            Menu("method", "method_menu", "tappoint");
+            foreach (var shape in new[] { Tuple.Create("line", "Boundary", "LENGTH"), Tuple.Create("polygon", "Parcel", "AREA") })
+            {
+                Menu("graphic", "graphics_menu", shape.Item1);
+                Button accept = (Button)Ui.Find(form, "but_draw_accept");
+                Assert.True(accept.Visible, "no accept button for a " + shape.Item1);
+                TapMap(100, 100);
+                TapMap(300, 120);
+                TapMap(250, 300);
+                AnsweringRecord(accept.PerformClick, record =>
+                {
+                    Assert.NotEqual(0, double.Parse(Value(record, shape.Item3), global.format));
+                    Set(record, "NAME", "North " + shape.Item1);
+                }, "ok", Choose(shape.Item2));
+                Assert.False(accept.Visible);
+            }
+
+            Assert.Equal(new[] { "Boundary", "Parcel" }, Placemarks().Select(p => p.name));
+            Assert.Equal("North line", Data(Placemarks()[0], "NAME"));
+            Assert.Equal("North polygon", Data(Placemarks()[1], "NAME"));
+        }
+
+        [Fact]
+        public void TwoTapsFarApartPlaceNothingADoubleTapPlacesAPointAndCancelKeepsNoRecord()
+        {
+            TapMap(150, 120);
+            System.Threading.Thread.Sleep(300);
+            TapMap(450, 320);
+            Assert.Empty(Placemarks());
+
+            ChooseProjectionAndSchema();
+            System.Threading.Thread.Sleep(1100);
+            TapMap(450, 320);
+            System.Threading.Thread.Sleep(300);
+            AnsweringRecord(() => TapMap(450, 320), record => Set(record, "COUNT", "5"), "cancel", Choose("Station"));
+            KML.KMLplacemark point = Placemarks().Single();
+            Assert.NotEqual("Station", point.name);
+            Assert.Null(point.extendeddata);
+        }
+
+        [Fact]
+        public void EditThenATapOnAPlacemarkOpensItsRecordAndOkSavesTheChange()
+        {
+            ChooseProjectionAndSchema();
+            string file = Path.Combine(Path.GetTempPath(), "gisrecorder2tests", "station.kml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<kml xmlns=\"http://earth.google.com/kml/2.2\"><Document>" +
+                "<Placemark><name>Station</name><ExtendedData><Data name=\"REFERENCE\"><value>4300.5200</value></Data>" +
+                "<Data name=\"KIND\"><value>Peg</value></Data><Data name=\"COUNT\"><value>1</value></Data></ExtendedData>" +
+                "<Point><coordinates>-4.25,54.86,10</coordinates></Point></Placemark></Document></kml>");
+            Ui.Answering(form.LoadKML, Ui.FileDialog(file));
+            Point at = TileProgram.ScreenPixelPos(new EarthCoordinate(54.86, -4.25, 10));
+
+            Menu("edit", "edit_menu", "edit");
+            TapMap(at.X, at.Y);
+            extenddatacontrol record = OpenRecord();
+            Assert.NotNull(record);
+            DataTable rows = Ui.Field<DataTable>(record, "dt");
+            Assert.Equal("Peg", Value(rows, "KIND"));
+            Set(rows, "COUNT", "7");
+            Ui.Call(record, "pictureBoxok_MouseUp", null, At(5, 5));
+
+            Assert.Equal("7", Data(Placemarks().Single(), "COUNT"));
+            Assert.Null(OpenRecord());
+        }
+    }
+}
