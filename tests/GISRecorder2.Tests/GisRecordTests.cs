@@ -158,7 +158,7 @@ namespace GISRecorder2.Tests
             }
         }
 
-        /// <summary>Types a number on keypad_ENL's key pictures into the ordinate selected by its box.</summary>
+        /// <summary>Types a number on keypad_ENL's key pictures (each on the keypad picture) into the ordinate selected by its box.</summary>
         static void Type(keypad_ENL pad, string box, string number)
         {
             Ui.Call(pad, box + "_MouseDown", null, At(5, 5));
@@ -169,8 +169,9 @@ namespace GISRecorder2.Tests
                     for (int j = 0; j < 4; j++)
                         if (labels[i, j] == c.ToString())
                         {
-                            Rectangle key = keys[i, j];
-                            Ui.Call(pad, "keypadbox_MouseUp", null, At(key.X + key.Width / 2, key.Y + key.Height / 2));
+                            Point centre = new Point(keys[i, j].X + keys[i, j].Width / 2, keys[i, j].Y + keys[i, j].Height / 2);
+                            Assert.True(Ui.Find(pad, "keypadbox").ClientRectangle.Contains(centre), "key " + c + " lies off the keypad picture");
+                            Ui.Call(pad, "keypadbox_MouseUp", null, At(centre.X, centre.Y));
                         }
         }
 

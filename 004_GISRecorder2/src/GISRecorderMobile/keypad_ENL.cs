@@ -162,6 +162,10 @@ namespace GISRecorderMobile
 
             scale = GISRecorder2.global.scale_up_factor();
             initialise_array();
+            // The pictures the key rectangles lie on are scaled with them, as keypad does.
+            foreach (Control box in new Control[] { keypadbox, eastbox, northbox, levelbox })
+                box.Bounds = new Rectangle(box.Left * scale, box.Top * scale, box.Width * scale, box.Height * scale);
+            ClientSize = new Size(ClientSize.Width * scale, ClientSize.Height * scale);
             // Each cursor starts at the left edge of start[0,0], 2*scale below its top. With scale
             // 2 that is (62, 10).
             e_cursor = new Point(start[0, 0].Left, start[0, 0].Top + 2*scale);
