@@ -27,6 +27,7 @@ namespace GISRecorder2.Tests
         public void Dispose()
         {
             form.Dispose();
+            GIS.dataset = null;   // a schema made here would turn the next tests' picks into GIS picks
         }
 
         static MouseEventArgs Left()
