@@ -42,33 +42,20 @@ namespace GISRecorder2.Tests
             global.edittables = false;
         }
 
-        static MouseEventArgs At(int x, int y)
-        {
-            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-        }
-
-        /// <summary>A press and release on a picture button of a menu; the graphics menu shares one handler pair.</summary>
-        static void Tap(Control menu, string button)
-        {
-            Control picture = Ui.Find(menu, "pictureBox_" + button);
-            string handler = menu is graphics_menu ? "button" : "pictureBox_" + button;
-            Ui.Call(menu, handler + "_MouseDown", picture, At(5, 5));
-            Ui.Call(menu, handler + "_MouseUp", picture, At(5, 5));
-        }
-
-        /// <summary>Opens a submenu from the image menu and taps one of its buttons.</summary>
+        /// <summary>Opens a submenu from the image menu and taps one of its buttons; the graphics menu's buttons share one handler pair.</summary>
         void Menu(string top, string submenu, string button)
         {
-            Tap(form.image_menu1, top);
-            Tap(form.Controls.Cast<Control>().Single(c => c.GetType().Name == submenu && c.Visible), button);
+            Ui.Tap(form.image_menu1, top);
+            Control menu = form.Controls.Cast<Control>().Single(c => c.GetType().Name == submenu && c.Visible);
+            Ui.Tap(menu, button, menu is graphics_menu ? "button" : null);
         }
 
         /// <summary>A tap on the map at x, y.</summary>
         void TapMap(int x, int y)
         {
             Control mapbox = Ui.Find(form, "mapbox");
-            Ui.Call(form, "mapbox_MouseDown", mapbox, At(x, y));
-            Ui.Call(form, "mapbox_MouseUp", mapbox, At(x, y));
+            Ui.Call(form, "mapbox_MouseDown", mapbox, Ui.At(x, y));
+            Ui.Call(form, "mapbox_MouseUp", mapbox, Ui.At(x, y));
         }
 
         /// <summary>Answers toolbox_selector: chooses the item and presses its OK picture.</summary>
@@ -77,23 +64,14 @@ namespace GISRecorder2.Tests
             return Ui.Dialog<toolbox_selector>(s =>
             {
                 s.selected_string = item;
-                Ui.Call(s, "pictureBoxOK_MouseUp", null, At(5, 5));
+                Ui.Call(s, "pictureBoxOK_MouseUp", null, Ui.At(5, 5));
             }, null);
-        }
-
-        static IEnumerable<Control> Descendants(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control d in Descendants(c)) yield return d;
-            }
         }
 
         /// <summary>The record form open on the main window, if any.</summary>
         extenddatacontrol OpenRecord()
         {
-            return Descendants(form).OfType<extenddatacontrol>().FirstOrDefault(r => r.Visible && r.result == DialogResult.None);
+            return Ui.All(form).OfType<extenddatacontrol>().FirstOrDefault(r => r.Visible && r.result == DialogResult.None);
         }
 
         /// <summary>
@@ -111,7 +89,7 @@ namespace GISRecorder2.Tests
                 timer.Stop();
                 answered = true;
                 fill(Ui.Field<DataTable>(record, "dt"));
-                Ui.Call(record, "pictureBox" + picture + "_MouseUp", null, At(5, 5));
+                Ui.Call(record, "pictureBox" + picture + "_MouseUp", null, Ui.At(5, 5));
             };
             timer.Start();
             try { Ui.Answering(action, dialogs); }
@@ -161,7 +139,7 @@ namespace GISRecorder2.Tests
         /// <summary>Types a number on keypad_ENL's key pictures (each on the keypad picture) into the ordinate selected by its box.</summary>
         static void Type(keypad_ENL pad, string box, string number)
         {
-            Ui.Call(pad, box + "_MouseDown", null, At(5, 5));
+            Ui.Call(pad, box + "_MouseDown", null, Ui.At(5, 5));
             var keys = Ui.Field<Rectangle[,]>(pad, "start");
             var labels = Ui.Field<string[,]>(pad, "s");
             foreach (char c in number + (box == "levelbox" ? "e" : ""))
@@ -171,7 +149,7 @@ namespace GISRecorder2.Tests
                         {
                             Point centre = new Point(keys[i, j].X + keys[i, j].Width / 2, keys[i, j].Y + keys[i, j].Height / 2);
                             Assert.True(Ui.Find(pad, "keypadbox").ClientRectangle.Contains(centre), "key " + c + " lies off the keypad picture");
-                            Ui.Call(pad, "keypadbox_MouseUp", null, At(centre.X, centre.Y));
+                            Ui.Call(pad, "keypadbox_MouseUp", null, Ui.At(centre.X, centre.Y));
                         }
         }
 
@@ -297,7 +275,7 @@ namespace GISRecorder2.Tests
             DataTable rows = Ui.Field<DataTable>(record, "dt");
             Assert.Equal("Peg", Value(rows, "KIND"));
             Set(rows, "COUNT", "7");
-            Ui.Call(record, "pictureBoxok_MouseUp", null, At(5, 5));
+            Ui.Call(record, "pictureBoxok_MouseUp", null, Ui.At(5, 5));
 
             Assert.Equal("7", Data(Placemarks().Single(), "COUNT"));
             Assert.Null(OpenRecord());

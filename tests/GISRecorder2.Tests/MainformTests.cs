@@ -30,19 +30,6 @@ namespace GISRecorder2.Tests
             GIS.dataset = null;   // a schema made here would turn the next tests' picks into GIS picks
         }
 
-        static MouseEventArgs Left()
-        {
-            return new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
-        }
-
-        /// <summary>A press and release on one of a menu's picture buttons.</summary>
-        static void Tap(Control menu, string button)
-        {
-            Control picture = Ui.Find(menu, "pictureBox_" + button);
-            Ui.Call(menu, "pictureBox_" + button + "_MouseDown", picture, Left());
-            Ui.Call(menu, "pictureBox_" + button + "_MouseUp", picture, Left());
-        }
-
         string WellsKml()
         {
             string path = Path.Combine(dir, "wells.kml");
@@ -63,7 +50,7 @@ namespace GISRecorder2.Tests
             foreach (var menu in new[] { Tuple.Create("file", "file_menu"), Tuple.Create("edit", "edit_menu"), Tuple.Create("method", "method_menu"),
                                          Tuple.Create("graphic", "graphics_menu"), Tuple.Create("utilities", "utils_menu") })
             {
-                Tap(form.image_menu1, menu.Item1);
+                Ui.Tap(form.image_menu1, menu.Item1);
                 Control[] open = form.Controls.Cast<Control>().Where(c => c.GetType().Name == menu.Item2 && c.Visible).ToArray();
                 Assert.True(open.Length == 1, menu.Item2 + " did not open");
             }

@@ -39,28 +39,17 @@ namespace GISRecorder2.Tests
             form.Dispose();
         }
 
-        static MouseEventArgs At(int x, int y)
-        {
-            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-        }
-
-        void Press(Control control, string down, string up)
-        {
-            Ui.Call(control, down, control, At(5, 5));
-            Ui.Call(control, up, control, At(5, 5));
-        }
-
         Control Submenu(string tap, string name)
         {
-            Press(form.image_menu1, "pictureBox_" + tap + "_MouseDown", "pictureBox_" + tap + "_MouseUp");
+            Ui.Tap(form.image_menu1, tap);
             return form.Controls.Cast<Control>().Single(c => c.Name == name || c.GetType().Name == name);
         }
 
         void Drag(Point from, Point to)
         {
-            Ui.Call(form, "mapbox_MouseDown", mapbox, At(from.X, from.Y));
-            Ui.Call(form, "mapbox_MouseMove", mapbox, At(to.X, to.Y));
-            Ui.Call(form, "mapbox_MouseUp", mapbox, At(to.X, to.Y));
+            Ui.Call(form, "mapbox_MouseDown", mapbox, Ui.At(from.X, from.Y));
+            Ui.Call(form, "mapbox_MouseMove", mapbox, Ui.At(to.X, to.Y));
+            Ui.Call(form, "mapbox_MouseUp", mapbox, Ui.At(to.X, to.Y));
         }
 
         static bool Red(Bitmap bitmap, Point p)
@@ -107,7 +96,8 @@ namespace GISRecorder2.Tests
         public void TheRulersLineIsOnTheMapAsItIsShown()
         {
             Control edit = Submenu("edit", "edit_menu");
-            Press(edit, "pictureBoxRuler_MouseDown", "pictureBoxRuler_MouseUp");
+            Ui.Call(edit, "pictureBoxRuler_MouseDown", edit, Ui.At(5, 5));
+            Ui.Call(edit, "pictureBoxRuler_MouseUp", edit, Ui.At(5, 5));
 
             // what each paint of the map box puts on the screen
             Bitmap shown = null;
@@ -132,7 +122,7 @@ namespace GISRecorder2.Tests
                 "<Placemark><name>Wells</name><Point><coordinates>-4.25,54.86,10</coordinates></Point></Placemark></Document></kml>");
             Load(kml);
             Control file = Submenu("file", "file_menu");
-            Press(file, "pictureBox_new_MouseDown", "pictureBox_new_MouseUp");
+            Ui.Tap(file, "new");
 
             string csv = Path.Combine(dir, "tower.csv");
             File.WriteAllText(csv, "Tower,51.5081,-0.0761,12\n");
@@ -146,7 +136,7 @@ namespace GISRecorder2.Tests
         public void TheSettingsFormRefusesANumberTooLargeForItsSetting()
         {
             Control utils = Submenu("utilities", "utils_menu");
-            Press(utils, "pictureBox_configuration_MouseDown", "pictureBox_configuration_MouseUp");
+            Ui.Tap(utils, "configuration");
             configuration settings = Application.OpenForms.OfType<configuration>().Single();
             int radius = global.searchradius;
             double grid = global.GridSize;
@@ -185,9 +175,7 @@ namespace GISRecorder2.Tests
             Ui.Answering(() =>
             {
                 Control menu = Submenu("graphic", "graphics_menu");
-                Control dxfbutton = Ui.Find(menu, "pictureBox_dxf");
-                Ui.Call(menu, "button_MouseDown", dxfbutton, At(5, 5));
-                Ui.Call(menu, "button_MouseUp", dxfbutton, At(5, 5));
+                Ui.Tap(menu, "dxf", "button");
             },
             Ui.Dialog<DXFConvert>(f =>
             {
@@ -219,7 +207,7 @@ namespace GISRecorder2.Tests
             Assert.Equal(6, global.kml.rootnode.nodes.Count);
 
             // file › New, then the tiles the LLI conversion wrote, drawn as the map zooms in
-            Press(Submenu("file", "file_menu"), "pictureBox_new_MouseDown", "pictureBox_new_MouseUp");
+            Ui.Tap(Submenu("file", "file_menu"), "new");
             Load(Path.Combine(dxfdir, "site_0.LLM"));
             while (global.zoomlevel < 18) global.zslider.mousePlus();
             Point p = TileProgram.ScreenPixelPos(quarter);

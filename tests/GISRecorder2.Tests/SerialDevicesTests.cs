@@ -69,23 +69,11 @@ namespace GISRecorder2.Tests
             form.Dispose();
         }
 
-        static MouseEventArgs Left()
-        {
-            return new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
-        }
-
-        static void Tap(Control owner, string picture, string handler = null)
-        {
-            Control box = Ui.Find(owner, "pictureBox_" + picture);
-            Ui.Call(owner, (handler ?? "pictureBox_" + picture) + "_MouseDown", box, Left());
-            Ui.Call(owner, (handler ?? "pictureBox_" + picture) + "_MouseUp", box, Left());
-        }
-
         /// <summary>Opens utilities › ports, as the user taps them.</summary>
         void OpenPorts()
         {
-            Tap(form.image_menu1, "utilities");
-            Tap(form.Controls.Cast<Control>().Single(c => c is utils_menu && c.Visible), "serialport");
+            Ui.Tap(form.image_menu1, "utilities");
+            Ui.Tap(form.Controls.Cast<Control>().Single(c => c is utils_menu && c.Visible), "serialport");
         }
 
         /// <summary>Fills the ports dialog with a port and type per device (null: left unselected) and presses OK.</summary>
@@ -99,7 +87,7 @@ namespace GISRecorder2.Tests
                 Ui.Field<ComboBox>(f, "comboBoxLASERtype").SelectedItem = laserdevice;
                 Ui.Field<ComboBox>(f, "comboBoxSENSORselector").SelectedItem = sensor;
                 Ui.Field<ComboBox>(f, "comboBoxSENSORtype").SelectedItem = sensordevice;
-                Ui.Call(f, "pictureBoxOK_MouseUp", Ui.Field<PictureBox>(f, "pictureBoxOK"), Left());
+                Ui.Call(f, "pictureBoxOK_MouseUp", Ui.Field<PictureBox>(f, "pictureBoxOK"), Ui.At(5, 5));
             }, null);
         }
 
@@ -134,16 +122,16 @@ namespace GISRecorder2.Tests
         /// <summary>GPS on, then graphics › point and the GPS log button: the next fix becomes the point.</summary>
         void RecordAGpsPoint()
         {
-            Tap(global.gpsonoff, "gpsactive");
+            Ui.Tap(global.gpsonoff, "gpsactive");
             Assert.True(global.gps_active);
             global.last_gps_coord = new EarthCoordinate(0, 0, 0);
             Until(() => IsStandInFix(global.last_gps_coord));
             Assert.True(IsStandInFix(form.ecentre));   // the map follows the fix
 
             int before = Placemarks();
-            Tap(form.image_menu1, "graphic");
-            Tap(form.Controls.Cast<Control>().Single(c => c is graphics_menu && c.Visible), "point", "button");
-            Tap(global.gpsonoff, "gps");
+            Ui.Tap(form.image_menu1, "graphic");
+            Ui.Tap(form.Controls.Cast<Control>().Single(c => c is graphics_menu && c.Visible), "point", "button");
+            Ui.Tap(global.gpsonoff, "gps");
             Until(() => Placemarks() == before + 1);
             KML.KMLplacemark point = global.kml.rootnode.nodes.OfType<KML.KMLplacemark>().Last();
             Assert.True(IsStandInFix(point.get_nodes()[0]));
@@ -177,8 +165,8 @@ namespace GISRecorder2.Tests
             Until(() => global.konstructs.items.Count > constructions);
 
             int before = Placemarks();
-            Tap(form.image_menu1, "graphic");
-            Tap(form.Controls.Cast<Control>().Single(c => c is graphics_menu && c.Visible), "point", "button");
+            Ui.Tap(form.image_menu1, "graphic");
+            Ui.Tap(form.Controls.Cast<Control>().Single(c => c is graphics_menu && c.Visible), "point", "button");
             Until(() => global.pickob == null);
             Assert.Equal(before + 1, Placemarks());
             EarthCoordinate expected = laserserialIO.Add_bearing_offset(global.lastearthcoord, new polarec(laser_basic.hng, laser_basic.vng, laser_basic.dst));
@@ -212,7 +200,7 @@ namespace GISRecorder2.Tests
             Ui.Answering(OpenPorts, Ports(SerialDevices.Topcon, "Topcon GRS-1"), NoPort(), NoPort());
             Assert.IsType<gps_topcon>(global.gps_used);
             // the receiver sends NMEA only once it has been set up and asked for it
-            Tap(global.gpsonoff, "gpsactive");
+            Ui.Tap(global.gpsonoff, "gpsactive");
             global.last_gps_coord = new EarthCoordinate(0, 0, 0);
             Until(() => IsStandInFix(global.last_gps_coord));
         }
@@ -222,12 +210,12 @@ namespace GISRecorder2.Tests
         {
             // the GPS-active button with no GPS applies the dialog's choices without showing it
             global.gpscomport = "";
-            Ui.Answering(() => Tap(global.gpsonoff, "gpsactive"), NoPort());
+            Ui.Answering(() => Ui.Tap(global.gpsonoff, "gpsactive"), NoPort());
             bool opened = false;
             Ui.Answering(OpenPorts, Ui.Dialog<toolbox_comms_ports>(f =>
             {
                 opened = true;
-                Ui.Call(f, "pictureBoxCancel_MouseUp", Ui.Field<PictureBox>(f, "pictureBoxCancel"), Left());
+                Ui.Call(f, "pictureBoxCancel_MouseUp", Ui.Field<PictureBox>(f, "pictureBoxCancel"), Ui.At(5, 5));
             }, null));
             Assert.True(opened);
         }

@@ -143,6 +143,24 @@ namespace Tests.Shared
             };
         }
 
+        /// <summary>A left-button mouse event at x, y, as a picture button's or the map's mouse handlers get it.</summary>
+        public static MouseEventArgs At(int x, int y)
+        {
+            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        /// <summary>
+        /// A press and release on the picture button pictureBox_name of owner, through its handlers
+        /// pictureBox_name_MouseDown/Up, or handler_MouseDown/Up where the owner's buttons share one pair.
+        /// </summary>
+        public static void Tap(Control owner, string name, string handler = null)
+        {
+            Control picture = Find(owner, "pictureBox_" + name);
+            handler = handler ?? "pictureBox_" + name;
+            Call(owner, handler + "_MouseDown", picture, At(5, 5));
+            Call(owner, handler + "_MouseUp", picture, At(5, 5));
+        }
+
         public static Control Find(Control parent, string name)
         {
             Control c = parent.Controls.Find(name, true).FirstOrDefault()
@@ -156,7 +174,8 @@ namespace Tests.Shared
             ((Button)Find(f, button)).PerformClick();
         }
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        /// <summary>The controls inside parent, at every depth.</summary>
+        public static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
             {
