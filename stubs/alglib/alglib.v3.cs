@@ -19,10 +19,7 @@ public static partial class alglib
             pivots = new int[k];
             for (int j = 0; j < k; j++)
             {
-                int p = j;
-                for (int i = j + 1; i < m; i++)
-                    if (Math.Abs(a[i, j]) > Math.Abs(a[p, j]))
-                        p = i;
+                int p = Pivot(a, j, m);
                 pivots[j] = p;
                 if (p != j)
                     Swap(a, p, j, n);
