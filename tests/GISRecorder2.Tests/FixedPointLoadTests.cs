@@ -16,10 +16,7 @@ namespace GISRecorder2.Tests
         public FixedPointLoadTests()
         {
             Directory.CreateDirectory(dir);
-            global.kml = null;
-            form = new Mainform();
-            form.Show();
-            Application.DoEvents();
+            form = MainformTests.Start();
         }
 
         public void Dispose()

@@ -23,10 +23,7 @@ namespace GISRecorder2.Tests
 
         public GisRecordTests()
         {
-            global.kml = null;
-            form = new Mainform();
-            form.Show();
-            Application.DoEvents();
+            form = MainformTests.Start();
         }
 
         public void Dispose()

@@ -18,10 +18,17 @@ namespace GISRecorder2.Tests
         public MainformTests()
         {
             Directory.CreateDirectory(dir);
-            global.kml = null;   // each test starts the program afresh, without the last test's map
-            form = new Mainform();
-            form.Show();
+            form = Start();
+        }
+
+        /// <summary>Starts the program afresh, without the last test's map, and shows its window.</summary>
+        internal static Mainform Start()
+        {
+            global.kml = null;
+            Mainform started = new Mainform();
+            started.Show();
             Application.DoEvents();
+            return started;
         }
 
         public void Dispose()

@@ -25,11 +25,8 @@ namespace GISRecorder2.Tests
         public MapViewTests()
         {
             Directory.CreateDirectory(dir);
-            global.kml = null;
             global.tilestore = null;
-            form = new Mainform();
-            form.Show();
-            Application.DoEvents();
+            form = MainformTests.Start();
             mapbox = (PictureBox)Ui.Find(form, "mapbox");
         }
 

@@ -45,10 +45,7 @@ namespace GISRecorder2.Tests
 
         public SerialDevicesTests()
         {
-            global.kml = null;
-            form = new Mainform();
-            form.Show();
-            Application.DoEvents();
+            form = MainformTests.Start();
         }
 
         public void Dispose()
