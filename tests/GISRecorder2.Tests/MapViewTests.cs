@@ -13,7 +13,7 @@ namespace GISRecorder2.Tests
     /// <summary>
     /// The map as the user moves it: a tile map panned and zoomed, the ruler, loads shown where
     /// their data is, the settings form, and graphics › DXF/DWG: a drawing in map coordinates
-    /// converted to XYZ, LLA and LLI, each loaded back onto the map.
+    /// converted to XYZ, LLA and LLI, each loaded back onto the map; method › GIS walk's outline.
     /// </summary>
     public class MapViewTests : IDisposable
     {
@@ -210,6 +210,25 @@ namespace GISRecorder2.Tests
             Point p = TileProgram.ScreenPixelPos(quarter);
             Assert.True(Enumerable.Range(-2, 5).Any(d => global.mapbox_bitmap.GetPixel(p.X + d, p.Y).R > 200 && global.mapbox_bitmap.GetPixel(p.X + d, p.Y).G < 100));
             File.Delete(GIS.config_file());
+        }
+
+        [Fact]
+        public void TheWalksCompletedOutlineHasNoEdgeToTheCorner()
+        {
+            Bitmap drawn = null;
+            Ui.Answering(() => Ui.Tap(Submenu("method", "method_menu"), "giswalk"), Ui.Message("OK"), Ui.Dialog<walkabout>(walk =>
+            {
+                foreach (string turn in new[] { "up", "right", "down" })
+                {
+                    Ui.Call(walk, "picture" + turn + "arrow_MouseDown", null, Ui.At(5, 5));
+                    Ui.Answering(() => Ui.Call(walk, "picturewalk_MouseUp", null, Ui.At(5, 5)),
+                        Ui.Dialog<keypad>(pad => { pad.doubleval = 20; pad.DialogResult = DialogResult.OK; }, null));
+                }
+                Ui.Call(walk, "picturecomplete_MouseUp", null, Ui.At(5, 5));
+                drawn = new Bitmap(Ui.Field<Bitmap>(walk, "screen"));
+                Ui.Call(walk, "picturecancel_MouseUp", null, Ui.At(5, 5));
+            }, null));
+            Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(1, 1).ToArgb());
         }
     }
 }

@@ -153,7 +153,7 @@ namespace GISRecorder2
         public static List<coord> completepolygon(List<coord> coords)
         {
             List<coord> closed = new List<coord>(coords);
-            if (closed.Count > 0 && !coincidentxy(closed[0], closed[closed.Count - 1])) closed.Add(closed[0]);
+            if (closed.Count > 0 && !coincidentxy(closed[0], closed[closed.Count - 1])) closed.Add(new coord(closed[0]));
             return closed;
         }
 

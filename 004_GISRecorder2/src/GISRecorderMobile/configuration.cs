@@ -69,10 +69,13 @@ namespace GISRecorderMobile
             ok.Click += ok_Click;
             cancel.Text = "Cancel";
             cancel.Click += delegate { Close(); };
-            table.Controls.Add(ok, 0, row + 3);
-            table.Controls.Add(cancel, 1, row + 3);
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+            buttons.Controls.AddRange(new Control[] { ok, cancel });
             Controls.Add(table);
-            Size = new Size(360 * global.scale_up_factor(), 480 * global.scale_up_factor());
+            Controls.Add(buttons);
+            Rectangle screen = Screen.FromControl(this).WorkingArea;
+            StartPosition = FormStartPosition.CenterScreen;
+            Size = new Size(Math.Min(360 * global.scale_up_factor(), screen.Width), Math.Min(480 * global.scale_up_factor(), screen.Height));
             FormClosed += delegate
             {
                 if (global.Configform == this) global.Configform = null;
