@@ -55,7 +55,7 @@ namespace xmlDbEditor.Tests
             DataTable trees = new DataTable("Trees");
             trees.Columns.Add("Species", typeof(string)).ExtendedProperties["listbox"] = "Oak,Ash,Beech";
             trees.Columns.Add("Girth", typeof(decimal));
-            trees.Columns.Add("Note", typeof(string));
+            trees.Columns.Add("Note", typeof(string)).ExtendedProperties["FieldParam"] = "False,False,False,False,False,False,False,,NONE,-8355712,False,False";
             trees.Rows.Add("Oak", 1m, "old");
             using (GISForm form = new GISForm(trees, 0))
             {

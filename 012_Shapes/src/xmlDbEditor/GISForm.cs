@@ -182,6 +182,7 @@ namespace xmlDbEditor
                             case "textbox":
                             case "listbox":
                             case "string":
+                            case "fieldparam":
                                 dro[iii] = st;
                                 break;
                             case "decimal":
