@@ -223,14 +223,12 @@ namespace GISRecorder2
             }
             //
             if (inKR != null)
-            {
                 KR.Update(inKR);
-                if (existingKeys != null)
-                    foreach (KeyRecord oneKR in existingKeys)
-                    {
-                        currentnames.Add(oneKR.KeyName);
-                    }
-            }
+            if (existingKeys != null)
+                foreach (KeyRecord oneKR in existingKeys)
+                {
+                    currentnames.Add(oneKR.KeyName);
+                }
             textBox_Name.Text = KR.KeyName;
             textBox_Akey.Text = KR.AWSAccessKey;
             textBox_Skey.Text = KR.AWSSecretKey;
@@ -244,13 +242,12 @@ namespace GISRecorder2
         private void BI_OK_Click(object sender, System.EventArgs e)
         {
             bool nameexists = false;
-            // Checks the record's name as it was when the dialog opened, before the edited text is
-            // applied, against every existing name; the list includes the record itself if the
-            // caller passed it.
+            // Checks the typed name against every name in existingKeys, so a caller that passes
+            // none (Edit) lets a record keep its own name.
             foreach (string one in currentnames)
                 if (!nameexists)
                 {
-                    if (KR.MatchingName(one))
+                    if (new KeyRecord(textBox_Name.Text, "", "").MatchingName(one))
                         nameexists = true;
                 }
             if (nameexists)

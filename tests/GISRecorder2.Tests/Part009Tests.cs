@@ -9,11 +9,12 @@ namespace GISRecorder2.Tests
     public class Part009Tests
     {
         [Fact]
-        public void AddsACloudKeyAndMakesItTheCurrentOne()
+        public void AddsCloudKeysUnderUnusedNamesAndMakesTheLastTheCurrentOne()
         {
             string keyfile = global.RefDir() + "/CloudKeys.txt";
             File.Delete(keyfile);
             STORES.BITMAP = new ButtonBitmapStore("buttons", true);   // what the dialogs' host sets up
+            string message = null;
             using (Form_CloudKeySelect select = new Form_CloudKeySelect())
             {
                 select.Show();
@@ -25,11 +26,21 @@ namespace GISRecorder2.Tests
                         Ui.Find(f, "textBox_Skey").Text = "SKEY";
                         Ui.Call(f, "BI_OK_Click");
                     }, null));
+                Ui.Answering(() => Ui.Call(select, "BI_AddNew_Click"),
+                    Ui.Dialog<Form_CloudKey>(f =>
+                    {
+                        Ui.Find(f, "textBox_Name").Text = "survey";
+                        Ui.Call(f, "BI_OK_Click");   // refused, the dialog stays open
+                        Ui.Find(f, "textBox_Name").Text = "survey-b";
+                        Ui.Call(f, "BI_OK_Click");
+                    }, null),
+                    Ui.Message("OK", m => message = m));
                 Ui.Call(select, "BI_OK_Click");
                 Assert.Equal(DialogResult.OK, select.DialogResult);
             }
-            Assert.Equal("survey@#1@AKEY@#2@SKEY@#3@", File.ReadAllText(keyfile).Trim());
-            Assert.Equal("survey", global.CloudKey.KeyName);
+            Assert.Equal("This name already exists, please use a unique name", message);
+            Assert.Equal(new[] { "survey@#1@AKEY@#2@SKEY@#3@", "survey-b@#1@@#2@@#3@" }, File.ReadAllLines(keyfile));
+            Assert.Equal("survey-b", global.CloudKey.KeyName);
         }
 
         [Fact]
