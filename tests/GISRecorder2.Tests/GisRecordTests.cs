@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using GISRecorderMobile;
 using Tests.Shared;
 using Xunit;
@@ -20,6 +21,7 @@ namespace GISRecorder2.Tests
     public class GisRecordTests : IDisposable
     {
         readonly Mainform form;
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gisrecorder2tests")).FullName;
 
         public GisRecordTests()
         {
@@ -252,30 +254,39 @@ namespace GISRecorder2.Tests
             Assert.Null(point.extendeddata);
         }
 
+        /// <summary>Taps the shape's corners with the tap pick and accepts it into a record of the table.</summary>
+        void Record(string shape, string table, params Point[] taps)
+        {
+            Menu("graphic", "graphics_menu", shape);
+            foreach (Point tap in taps) TapMap(tap.X, tap.Y);
+            AnsweringRecord(((Button)Ui.Find(form, "but_draw_accept")).PerformClick, record => { }, "ok", Choose(table));
+        }
+
         [Fact]
-        public void EditThenATapOnAPlacemarkOpensItsRecordAndOkSavesTheChange()
+        public void EditThenATapOnARecordedPointOpensItsOwnRecordAndOkSavesItOnce()
         {
             ChooseProjectionAndSchema();
-            string file = Path.Combine(Path.GetTempPath(), "gisrecorder2tests", "station.kml");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<kml xmlns=\"http://earth.google.com/kml/2.2\"><Document>" +
-                "<Placemark><name>Station</name><ExtendedData><Data name=\"REFERENCE\"><value>4300.5200</value></Data>" +
-                "<Data name=\"KIND\"><value>Peg</value></Data><Data name=\"COUNT\"><value>1</value></Data></ExtendedData>" +
-                "<Point><coordinates>-4.25,54.86,10</coordinates></Point></Placemark></Document></kml>");
-            Ui.Answering(form.LoadKML, Ui.FileDialog(file));
-            Point at = TileProgram.ScreenPixelPos(new EarthCoordinate(54.86, -4.25, 10));
+            Menu("method", "method_menu", "tappoint");
+            Menu("graphic", "graphics_menu", "point");
+            AnsweringRecord(() => TapMap(200, 200), record => { }, "ok", Choose("Station"));
+            string east = Data(Placemarks()[0], "EASTINGS");
+            Record("line", "Boundary", new Point(400, 300), new Point(450, 350));
 
             Menu("edit", "edit_menu", "edit");
-            TapMap(at.X, at.Y);
-            extenddatacontrol record = OpenRecord();
-            Assert.NotNull(record);
-            DataTable rows = Ui.Field<DataTable>(record, "dt");
-            Assert.Equal("Peg", Value(rows, "KIND"));
+            TapMap(200, 200);
+            DataTable rows = Ui.Field<DataTable>(OpenRecord(), "dt");
+            Assert.Equal(east, Value(rows, "EASTINGS"));
             Set(rows, "COUNT", "7");
-            Ui.Call(record, "pictureBoxok_MouseUp", null, Ui.At(5, 5));
+            Ui.Call(OpenRecord(), "pictureBoxok_MouseUp", null, Ui.At(5, 5));
 
-            Assert.Equal("7", Data(Placemarks().Single(), "COUNT"));
             Assert.Null(OpenRecord());
+            string saved = Path.Combine(dir, "edited.kml");
+            Ui.Answering(form.SaveKML, Ui.FileDialog(saved));
+            XElement point = XDocument.Load(saved).Descendants().First(e => e.Name.LocalName == "Placemark");
+            Assert.Equal(new[] { "Station" }, point.Elements().Where(e => e.Name.LocalName == "name").Select(e => e.Value));
+            var values = point.Elements().Single(e => e.Name.LocalName == "ExtendedData").Elements().ToDictionary(d => (string)d.Attribute("name"), d => d.Value);
+            Assert.Equal(east, values["EASTINGS"]);
+            Assert.Equal("7", values["COUNT"]);
         }
     }
 }

@@ -296,9 +296,9 @@ namespace GISRecorder2
 
             if (dt != null)
             {
-                // The reserved fields are refreshed before binding, so the grid first shows the
-                // measured values.
-                update_reserved_fields();
+                // A new record's reserved fields are filled before binding, so the grid first
+                // shows the measured values; a placemark's own record keeps its values.
+                if (placemark == null) update_reserved_fields();
                 dataGridGIS.DataSource = dt;
                 label_name.Text = dt.TableName;
             }
@@ -974,8 +974,15 @@ namespace GISRecorder2
                 List<KML.KMLdata> li = get_KMLextendeddatalist();
                 // update name on the placemark
                 placemark.name = str;
+                // the edited record and its own table's name take the place of the placemark's
+                placemark.tag.RemoveChild(ex.tag);
+                System.Xml.XmlNode ownname = placemark.tag.SelectSingleNode("*[local-name()='name']");
+                if (ownname != null) placemark.tag.RemoveChild(ownname);
+                string chosen = global.last_gis_selection;
+                global.last_gis_selection = TableName;
                 // update placemarks from KMLdata
                 placemark.populate_with_extendeddata(li);
+                global.last_gis_selection = chosen;
             }
             close_record();
         }
