@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using GISRecorderMobile;
+using Ionic.Zip;
 using Tests.Shared;
 using Xunit;
 
@@ -287,6 +288,30 @@ namespace GISRecorder2.Tests
             var values = point.Elements().Single(e => e.Name.LocalName == "ExtendedData").Elements().ToDictionary(d => (string)d.Attribute("name"), d => d.Value);
             Assert.Equal(east, values["EASTINGS"]);
             Assert.Equal("7", values["COUNT"]);
+        }
+
+        [Fact]
+        public void APolygonOfFourTapsIsOneClosedRingInTheZippedShapefileAndCsv()
+        {
+            ChooseProjectionAndSchema();
+            Menu("method", "method_menu", "tappoint");
+            Record("polygon", "Parcel", new Point(100, 100), new Point(300, 100), new Point(300, 300), new Point(100, 300));
+
+            // saved as parcel.zip or parcel.csv, both are zipped as parcel.zip
+            Func<string, string, string> exported = (name, file) =>
+            {
+                string unzipped = Path.Combine(dir, "unzipped");
+                if (Directory.Exists(unzipped)) Directory.Delete(unzipped, true);
+                Ui.Answering(form.SaveKML, Ui.FileDialog(Path.Combine(dir, name)));
+                using (ZipFile archive = ZipFile.Read(Path.Combine(dir, "parcel.zip"))) archive.ExtractAll(unzipped);
+                return Path.Combine(unzipped, file);
+            };
+            List<coord> ring = new Shapes.shapes.ShapeList().ReadShapeFile_exploded(exported("parcel.zip", "Parcel.shp")).Single().Single();
+            Assert.Equal(5, ring.Count);
+            Assert.True(ring[0].x == ring[4].x && ring[0].y == ring[4].y, "the shapefile's ring is not closed");
+            string[] tuples = File.ReadAllLines(exported("parcel.csv", "Parcel.csv"))[1].Split(new[] { ',' }, 5)[4].Split(' ');
+            Assert.Equal(5, tuples.Length);
+            Assert.Equal(tuples[0], tuples[4]);
         }
     }
 }

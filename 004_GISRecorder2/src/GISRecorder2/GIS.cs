@@ -162,6 +162,12 @@ namespace GISRecorder2
             return records;
         }
 
+        /// <summary>A placemark's nodes; a polygon's are its ring alone, which its outline line repeats.</summary>
+        static List<EarthCoordinate> nodes_of(KML.KMLplacemark pm)
+        {
+            return pm.polygon != null ? pm.polygon.get_nodes() : pm.get_nodes();
+        }
+
         /// <summary>dir\table.shp, .shx, .prj and .dbf of the table's placemarks, in WGS84.</summary>
         public static bool create_shapefile_from_data_table(datatable table, string dir)
         {
@@ -172,7 +178,7 @@ namespace GISRecorder2
             foreach (KML.KMLplacemark pm in placemarks)
             {
                 List<coord> part = new List<coord>();
-                foreach (EarthCoordinate ec in pm.get_nodes()) part.Add(new coord(ec.lon, ec.lat, ec.alt));
+                foreach (EarthCoordinate ec in nodes_of(pm)) part.Add(new coord(ec.lon, ec.lat, ec.alt));
                 shapelist.CreateShapeFromCoordList(new List<List<coord>> { part }, shapetype);
             }
             if (!shapelist.WriteShapeFile(shpfile)) return false;
@@ -194,7 +200,7 @@ namespace GISRecorder2
             {
                 StringBuilder line = new StringBuilder();
                 foreach (object value in records.Rows[i].ItemArray) line.Append(Convert.ToString(value).Replace(',', ';')).Append(',');
-                lines.Add(line.Append(global.convert_coordinates_into_string(placemarks[i].get_nodes())).ToString());
+                lines.Add(line.Append(global.convert_coordinates_into_string(nodes_of(placemarks[i]))).ToString());
             }
             return global.WriteTextListToFile(Path.Combine(dir, table.name + ".csv"), lines);
         }
