@@ -297,8 +297,9 @@ namespace GISRecorder2
             if (dt != null)
             {
                 // A new record's reserved fields are filled before binding, so the grid first
-                // shows the measured values; a placemark's own record keeps its values.
+                // shows the measured values; a placemark's own record keeps its values and its table.
                 if (placemark == null) update_reserved_fields();
+                else if (TableName == "") TableName = dt.TableName;
                 dataGridGIS.DataSource = dt;
                 label_name.Text = dt.TableName;
             }
