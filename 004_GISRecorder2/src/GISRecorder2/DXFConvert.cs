@@ -150,10 +150,9 @@ namespace GISRecorder2
                 textBox1.Refresh();
                 string InPfilename = s;
                 conv = OutPutPathbutton1.Text + "\\" + Path.GetFileName(s);
-                // The whole path is lower-cased before the extension is swapped, so the output
-                // name, folder included, is in lower case, and any ".dxf" or ".dwg" inside a
-                // folder name is swapped too.
-                conv = conv.ToLower();
+                // The extension is lower-cased before it is swapped, so the tests below do not
+                // need to allow for case; any ".dxf" or ".dwg" inside a folder name is swapped too.
+                conv = conv.Substring(0, conv.Length - Path.GetExtension(conv).Length) + Path.GetExtension(conv).ToLower();
                 if (conv.Contains(".dxf"))
                 {
 
@@ -487,7 +486,7 @@ namespace GISRecorder2
                 textBox1.Refresh();
                 string InPfilename = s;
                 conv = OutPutPathbutton1.Text + "\\" + Path.GetFileName(s);
-                conv = conv.ToLower();
+                conv = conv.Substring(0, conv.Length - Path.GetExtension(conv).Length) + Path.GetExtension(conv).ToLower();
                 if (conv.Contains(".dxf"))
                 {
 
@@ -529,7 +528,7 @@ namespace GISRecorder2
                 textBox1.Refresh();
                 string InPfilename = s;
                 conv = OutPutPathbutton1.Text + "\\" + Path.GetFileName(s);
-                conv = conv.ToLower();
+                conv = conv.Substring(0, conv.Length - Path.GetExtension(conv).Length) + Path.GetExtension(conv).ToLower();
                 if (conv.Contains(".dxf"))
                 {
 

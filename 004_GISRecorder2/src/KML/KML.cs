@@ -914,9 +914,8 @@ namespace KML
             {
                 GIS.create_csvfile_from_data_table(dt, tempdestnation);
             }
-            // Only the extension is replaced, but the whole path is lowercased too, so "Data.CSV"
-            // becomes "data.zip".
-            string csvfilename = CSVfile.ToLower().Replace(".csv", ".zip");
+            // Only the extension is lower-cased and replaced, so "Data.CSV" becomes "Data.zip".
+            string csvfilename = CSVfile.Substring(0, CSVfile.Length - Path.GetExtension(CSVfile).Length) + Path.GetExtension(CSVfile).ToLower().Replace(".csv", ".zip");
             KML_parcel_shapefiles_to_compressed_file(csvfilename, tempdestnation);
         }
         public bool KML_parcel_shapefiles_to_compressed_file(string final_destination, string dirpath)
