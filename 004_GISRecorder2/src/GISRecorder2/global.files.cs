@@ -124,7 +124,7 @@ namespace GISRecorder2
             using (GISRecorderMobile.toolbox_selector selector = new GISRecorderMobile.toolbox_selector(gistype.unknown, selectortype.shape_datum))
             {
                 if (selector.ShowDialog() != DialogResult.OK) return false;
-                datum = selector.selected_string;
+                datum = selector.selected_string.StartsWith("Lat,Lon,Alt in: ") ? shape_local : selector.selected_string;
             }
             Shapes.shapes.ShapeList shapelist = new Shapes.shapes.ShapeList();
             bool ok = shapelist.Load_in_shapelist(filename, datum);
