@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GISRecorderMobile;
+using Tests.Shared;
+using Xunit;
+
+namespace GISRecorder2.Tests
+{
+    /// <summary>Files in a folder named with capitals, and a shapefile in the projection's own latitude and longitude.</summary>
+    public class FilePathTests : IDisposable
+    {
+        readonly Mainform form;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "gisrecorder2paths", "DxfIn");
+
+        public FilePathTests()
+        {
+            Directory.CreateDirectory(dir);
+            foreach (string old in Directory.GetFiles(dir)) File.Delete(old);
+            form = MainformTests.Start();
+            global_gps.transform_load("British National Grid");
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            global.transform = null;
+            global.presetused = "";
+            File.Delete(GIS.config_file());
+        }
+
+        [Fact]
+        public void ADrawingConvertsBesideItselfAndACsvSavesThereInAFolderWithCapitals()
+        {
+            string dxf = Path.Combine(dir, "Site.dxf");
+            File.WriteAllText(dxf, "0\nSECTION\n2\nENTITIES\n0\nLINE\n8\n0\n10\n260000\n20\n565000\n11\n260300\n21\n565300\n0\nENDSEC\n0\nEOF\n");
+            using (var closer = new Timer { Interval = 500, Enabled = true })
+            {
+                // a message box here tells of a failure: close it, so that the test fails rather than waits
+                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.DialogResult = DialogResult.Abort);
+                foreach (string button in new[] { "button1_Click", "button2_Click", "button_convertLLI_Click" })
+                    Ui.Answering(() =>
+                    {
+                        Ui.Tap(form.image_menu1, "graphic");
+                        Ui.Tap(form.Controls.OfType<graphics_menu>().Single(m => m.Visible), "dxf", "button");
+                    },
+                    Ui.Dialog<DXFConvert>(f =>
+                    {
+                        Ui.Call(f, "Loadbutton_Click");
+                        Ui.Call(f, button);
+                        Ui.Call(f, "pictureBoxok_Click");
+                    }, null),
+                    Ui.FileDialog(dxf));
+                Ui.Answering(form.LoadKML, Ui.FileDialog(Path.Combine(dir, "Site.XYZ")));
+                Ui.Answering(form.SaveKML, Ui.FileDialog(Path.Combine(dir, "Site.csv")));
+            }
+            Assert.Subset(Directory.GetFiles(dir).Select(Path.GetFileName).ToHashSet(), new HashSet<string> { "Site.XYZ", "Site.LLA", "Site_0.LLM", "Site.zip" });
+        }
+
+        [Fact]
+        public void AShapefileInTheGridsLatitudeAndLongitudeLoadsWhereItIs()
+        {
+            EarthCoordinate wgs84 = new EarthCoordinate(52.6576, 1.7179, 0), local = null;
+            Assert.True(global.transform.from_wgs84_to_local_lla(ref local, ref wgs84));
+            string shp = Path.Combine(dir, "mark.shp");
+            var shapes = new Shapes.shapes.ShapeList(shp);
+            shapes.CreateShapeFromCoordList(new List<List<coord>> { new List<coord> { new coord(local.lon, local.lat, 0) } }, 1);
+            Assert.True(shapes.WriteShapeFile(shp));
+            DataTable records = new DataTable("mark");
+            var field = new Shapes.DBFfieldattribs();
+            field.SetFromTable(records, records.Columns.Add("NAME"));
+            field.fieldlength = 10;
+            records.Columns[0].ExtendedProperties["fieldattribs"] = field.ToString();
+            records.Rows.Add("Mark");
+            new Shapes.DBFwriter(records, Path.ChangeExtension(shp, ".dbf")).WriteDBFfile();
+
+            Func<string, Func<Form, bool>> choose = item => Ui.Dialog<toolbox_selector>(s =>
+            {
+                s.selected_string = item;
+                Ui.Call(s, "pictureBoxOK_MouseUp", null, Ui.At(5, 5));
+            }, null);
+            Ui.Answering(form.LoadKML, Ui.FileDialog(shp), choose("Lat,Lon,Alt in: British National Grid"), choose("NAME"));
+            EarthCoordinate loaded = global.kml.rootnode.nodes.OfType<KML.KMLplacemark>().Single().point.ecoord;
+            Assert.Equal(wgs84.lat, loaded.lat, 3e-5);   // 3e-5 degree is a few metres
+            Assert.Equal(wgs84.lon, loaded.lon, 3e-5);
+        }
+    }
+}
