@@ -22,7 +22,7 @@ namespace GISRecorder2.Tests
     public class GisRecordTests : IDisposable
     {
         readonly Mainform form;
-        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gisrecorder2tests")).FullName;
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gisrecorder2tests", "Records")).FullName;
 
         public GisRecordTests()
         {
@@ -297,7 +297,7 @@ namespace GISRecorder2.Tests
             Menu("method", "method_menu", "tappoint");
             Record("polygon", "Parcel", new Point(100, 100), new Point(300, 100), new Point(300, 300), new Point(100, 300));
 
-            // saved as parcel.zip or parcel.csv, both are zipped as parcel.zip
+            // saved as parcel.zip or parcel.csv into a folder with capitals, both are zipped as parcel.zip
             Func<string, string, string> exported = (name, file) =>
             {
                 string unzipped = Path.Combine(dir, "unzipped");

@@ -13,14 +13,15 @@ namespace GISRecorder2.Tests
     /// <summary>
     /// The map as the user moves it: a tile map panned and zoomed, the ruler, loads shown where
     /// their data is, the settings form, and graphics › DXF/DWG: a drawing in map coordinates
-    /// converted to XYZ, LLA and LLI, each loaded back onto the map; method › GIS walk's outline.
+    /// in a folder with capitals converted to XYZ, LLA and LLI beside it, each loaded back onto the
+    /// map; method › GIS walk's outline.
     /// </summary>
     public class MapViewTests : IDisposable
     {
         readonly Mainform form;
         readonly PictureBox mapbox;
         readonly string dir = Path.Combine(Path.GetTempPath(), "gisrecorder2mapview");
-        readonly string dxfdir = Path.Combine(Path.GetTempPath(), "gisrecorder2dxf");
+        readonly string dxfdir = Path.Combine(Path.GetTempPath(), "gisrecorder2dxf", "DxfIn");
 
         public MapViewTests()
         {
@@ -151,7 +152,7 @@ namespace GISRecorder2.Tests
         string Drawing()
         {
             Directory.CreateDirectory(dxfdir);
-            string path = Path.Combine(dxfdir, "site.dxf");
+            string path = Path.Combine(dxfdir, "Site.dxf");
             File.WriteAllText(path, string.Join("\n", new[] {
                 "0", "SECTION", "2", "ENTITIES",
                 "0", "LINE", "8", "0", "62", "1", "10", "260000", "20", "565000", "11", "260300", "21", "565300",
@@ -197,15 +198,15 @@ namespace GISRecorder2.Tests
             Assert.True(global.Transform_to_earthcoord(ref middle, new coord(260150, 565150, 0)));
             Assert.True(global.Transform_to_earthcoord(ref quarter, new coord(260075, 565075, 0)));
 
-            Load(Path.Combine(dxfdir, "site.XYZ"));
+            Load(Path.Combine(dxfdir, "Site.XYZ"));
             Assert.Equal(3, global.kml.rootnode.nodes.Count);
             Assert.True(mapbox.ClientRectangle.Contains(TileProgram.ScreenPixelPos(middle)));
-            Load(Path.Combine(dxfdir, "site.LLA"));
+            Load(Path.Combine(dxfdir, "Site.LLA"));
             Assert.Equal(6, global.kml.rootnode.nodes.Count);
 
             // file › New, then the tiles the LLI conversion wrote, drawn as the map zooms in
             Ui.Tap(Submenu("file", "file_menu"), "new");
-            Load(Path.Combine(dxfdir, "site_0.LLM"));
+            Load(Path.Combine(dxfdir, "Site_0.LLM"));
             while (global.zoomlevel < 18) global.zslider.mousePlus();
             Point p = TileProgram.ScreenPixelPos(quarter);
             Assert.True(Enumerable.Range(-2, 5).Any(d => global.mapbox_bitmap.GetPixel(p.X + d, p.Y).R > 200 && global.mapbox_bitmap.GetPixel(p.X + d, p.Y).G < 100));

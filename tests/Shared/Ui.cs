@@ -58,15 +58,15 @@ namespace Tests.Shared
             DateTime deadline = DateTime.Now.AddSeconds(20);
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !taken.Contains(f)).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !answered.Contains(f)).ToList())
                     if (pending.Count > 0 && pending[0](f))
                     {
                         pending.RemoveAt(0);
                         taken.Add(f);
+                        answered.Add(f);
                     }
                     else if (DateTime.Now > deadline)
-                        f.DialogResult = DialogResult.Abort;   // an unanswered dialog: let the test fail
-                if (pending.Count == 0) timer.Stop();
+                        f.DialogResult = DialogResult.Abort;   // an unanswered dialog, such as a failure's message: let the test fail
             };
             failure = null;
             timer.Start();
@@ -74,6 +74,7 @@ namespace Tests.Shared
             finally
             {
                 timer.Stop();
+                answered.ExceptWith(taken);
                 // the program drops its dialogs without disposing them; dispose them now rather
                 // than leave them to finalizers that may run after their fonts are gone
                 foreach (Form f in taken)
@@ -84,6 +85,8 @@ namespace Tests.Shared
         }
 
         static Exception failure;
+        /// <summary>The dialogs an answer has taken, in this call or one that it runs.</summary>
+        static readonly System.Collections.Generic.HashSet<Form> answered = new System.Collections.Generic.HashSet<Form>();
 
         /// <summary>Runs work on the form's message loop after this tick.</summary>
         static void Later(Form f, Action work)

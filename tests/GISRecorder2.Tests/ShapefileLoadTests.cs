@@ -10,13 +10,13 @@ using Xunit;
 
 namespace GISRecorder2.Tests
 {
-    /// <summary>Files in a folder named with capitals, and a shapefile in the projection's own latitude and longitude.</summary>
-    public class FilePathTests : IDisposable
+    /// <summary>A shapefile in the projection's own latitude and longitude, loaded with file › load.</summary>
+    public class ShapefileLoadTests : IDisposable
     {
         readonly Mainform form;
-        readonly string dir = Path.Combine(Path.GetTempPath(), "gisrecorder2paths", "DxfIn");
+        readonly string dir = Path.Combine(Path.GetTempPath(), "gisrecorder2shapefile");
 
-        public FilePathTests()
+        public ShapefileLoadTests()
         {
             Directory.CreateDirectory(dir);
             foreach (string old in Directory.GetFiles(dir)) File.Delete(old);
@@ -30,34 +30,6 @@ namespace GISRecorder2.Tests
             global.transform = null;
             global.presetused = "";
             File.Delete(GIS.config_file());
-        }
-
-        [Fact]
-        public void ADrawingConvertsBesideItselfAndACsvSavesThereInAFolderWithCapitals()
-        {
-            string dxf = Path.Combine(dir, "Site.dxf");
-            File.WriteAllText(dxf, "0\nSECTION\n2\nENTITIES\n0\nLINE\n8\n0\n10\n260000\n20\n565000\n11\n260300\n21\n565300\n0\nENDSEC\n0\nEOF\n");
-            using (var closer = new Timer { Interval = 500, Enabled = true })
-            {
-                // a message box here tells of a failure: close it, so that the test fails rather than waits
-                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.DialogResult = DialogResult.Abort);
-                foreach (string button in new[] { "button1_Click", "button2_Click", "button_convertLLI_Click" })
-                    Ui.Answering(() =>
-                    {
-                        Ui.Tap(form.image_menu1, "graphic");
-                        Ui.Tap(form.Controls.OfType<graphics_menu>().Single(m => m.Visible), "dxf", "button");
-                    },
-                    Ui.Dialog<DXFConvert>(f =>
-                    {
-                        Ui.Call(f, "Loadbutton_Click");
-                        Ui.Call(f, button);
-                        Ui.Call(f, "pictureBoxok_Click");
-                    }, null),
-                    Ui.FileDialog(dxf));
-                Ui.Answering(form.LoadKML, Ui.FileDialog(Path.Combine(dir, "Site.XYZ")));
-                Ui.Answering(form.SaveKML, Ui.FileDialog(Path.Combine(dir, "Site.csv")));
-            }
-            Assert.Subset(Directory.GetFiles(dir).Select(Path.GetFileName).ToHashSet(), new HashSet<string> { "Site.XYZ", "Site.LLA", "Site_0.LLM", "Site.zip" });
         }
 
         [Fact]
