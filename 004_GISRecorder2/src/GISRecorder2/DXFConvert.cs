@@ -152,7 +152,7 @@ namespace GISRecorder2
                 conv = OutPutPathbutton1.Text + "\\" + Path.GetFileName(s);
                 // The extension is lower-cased before it is swapped, so the tests below do not
                 // need to allow for case; any ".dxf" or ".dwg" inside a folder name is swapped too.
-                conv = conv.Substring(0, conv.Length - Path.GetExtension(conv).Length) + Path.GetExtension(conv).ToLower();
+                conv = global.lower_extension(conv);
                 if (conv.Contains(".dxf"))
                 {
 
@@ -486,7 +486,7 @@ namespace GISRecorder2
                 textBox1.Refresh();
                 string InPfilename = s;
                 conv = OutPutPathbutton1.Text + "\\" + Path.GetFileName(s);
-                conv = conv.Substring(0, conv.Length - Path.GetExtension(conv).Length) + Path.GetExtension(conv).ToLower();
+                conv = global.lower_extension(conv);
                 if (conv.Contains(".dxf"))
                 {
 
@@ -528,7 +528,7 @@ namespace GISRecorder2
                 textBox1.Refresh();
                 string InPfilename = s;
                 conv = OutPutPathbutton1.Text + "\\" + Path.GetFileName(s);
-                conv = conv.Substring(0, conv.Length - Path.GetExtension(conv).Length) + Path.GetExtension(conv).ToLower();
+                conv = global.lower_extension(conv);
                 if (conv.Contains(".dxf"))
                 {
 

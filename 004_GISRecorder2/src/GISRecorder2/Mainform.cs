@@ -1113,7 +1113,7 @@ namespace GISRecorder2
 
                 // The extension is lower-cased, so the extension tests below do not need to allow
                 // for case.
-                outputfile = outputfile.Substring(0, outputfile.Length - Path.GetExtension(outputfile).Length) + Path.GetExtension(outputfile).ToLower();
+                outputfile = global.lower_extension(outputfile);
 
                 //rather forcefully replace extensions here
                 if ((saveFileDialog1.FilterIndex == 2) && (outputfile.Contains(".kml")))

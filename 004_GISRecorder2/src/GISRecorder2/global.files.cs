@@ -20,6 +20,13 @@ namespace GISRecorder2
         static readonly List<GISlastValuesRec> gis_last_values = new List<GISlastValuesRec>();
 
         #region folders and text files
+        /// <summary>The path with only its extension lower-cased, so that extension tests need not allow for case.</summary>
+        public static string lower_extension(string path)
+        {
+            string extension = Path.GetExtension(path);
+            return path.Substring(0, path.Length - extension.Length) + extension.ToLower();
+        }
+
         public static string SchemaDir()
         {
             return AppDir() + "\\Schemas";
