@@ -140,9 +140,15 @@ namespace GISRecorder2.Tests
         static void Type(keypad_ENL pad, string box, string number)
         {
             Ui.Call(pad, box + "_MouseDown", null, Ui.At(5, 5));
+            PressKeys(pad, number + (box == "levelbox" ? "e" : ""));
+        }
+
+        /// <summary>Taps a keypad's (keypad or keypad_ENL) key pictures, each of which must lie on the keypad picture.</summary>
+        internal static void PressKeys(Form pad, string pressed)
+        {
             var keys = Ui.Field<Rectangle[,]>(pad, "start");
             var labels = Ui.Field<string[,]>(pad, "s");
-            foreach (char c in number + (box == "levelbox" ? "e" : ""))
+            foreach (char c in pressed)
                 for (int i = 0; i < 6; i++)
                     for (int j = 0; j < 4; j++)
                         if (labels[i, j] == c.ToString())

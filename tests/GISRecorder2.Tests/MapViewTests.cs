@@ -223,7 +223,7 @@ namespace GISRecorder2.Tests
                 {
                     Ui.Call(walk, "picture" + turn + "arrow_MouseDown", null, Ui.At(5, 5));
                     Ui.Answering(() => Ui.Call(walk, "picturewalk_MouseUp", null, Ui.At(5, 5)),
-                        Ui.Dialog<keypad>(pad => { pad.doubleval = 20; pad.DialogResult = DialogResult.OK; }, null));
+                        Ui.Dialog<keypad>(pad => GisRecordTests.PressKeys(pad, "20e"), null));
                 }
                 Ui.Call(walk, "picturecomplete_MouseUp", null, Ui.At(5, 5));
                 drawn = new Bitmap(Ui.Field<Bitmap>(walk, "screen"));
