@@ -82,7 +82,7 @@ namespace CartoTIFF
         public static void Integrate_innerboundaries_to_outerboundary(ref List<EarthCoordinate> outerring, ref List<List<EarthCoordinate>> innerrings)
         {
             // If Get_nearest_approach returns null while inner rings remain (for example, when
-            // they are all empty), nothing is removed and this loop never ends.
+            // they are all empty), nothing can be merged and the loop stops, leaving those rings.
             while (innerrings.Count > 0)
             {
                 ringdist rd = Get_nearest_approach(outerring, innerrings);
@@ -101,6 +101,8 @@ namespace CartoTIFF
                     lNew.Add(lNew[0]);
                     outerring = lNew;
                 }
+                else
+                    break;
             }
         }
 
@@ -260,10 +262,10 @@ namespace CartoTIFF
             List<EarthCoordinate> newlist = new List<EarthCoordinate>();
             if (coincident_at_start_start(polyfirst, polysecond))
             {
-                newlist.AddRange(polysecond);
-                // On a start-start match the result is second, then first reversed, so it begins
+                // On a start-start match the result is second reversed, then first, so it begins
                 // at second's far end and passes through the shared point in both lists.
-                polyfirst.Reverse();
+                polysecond.Reverse();
+                newlist.AddRange(polysecond);
                 newlist.AddRange(polyfirst);
                 polyfirst.Clear();
                 polysecond.Clear();
@@ -354,15 +356,14 @@ namespace CartoTIFF
 
 
         /// <summary>
-        /// This overload ignores smallest_segment_in_metres and always uses the fixed 0.02 m. The
-        /// threshold is converted once, from the first non-empty list, into a squared change in
-        /// latitude.
+        /// This overload uses the metre threshold it is given. The threshold is converted once,
+        /// from the first non-empty list, into a squared change in latitude.
         /// </summary>
         public static List<List<EarthCoordinate>> Eliminate_small_segments(List<List<EarthCoordinate>> elists, double smallest_segment_in_metres)
         {
             bool LatitudeScaleDefined = false;
             double min_lat_change_squared = 0;
-            double smallest_segment = 0.02; // 2cms
+            double smallest_segment = smallest_segment_in_metres;
             List<List<EarthCoordinate>> elistsCopy = new List<List<EarthCoordinate>>();
             foreach (List<EarthCoordinate> eList in elists)
             {
