@@ -689,9 +689,9 @@ namespace CartoTIFF
       if ( where < 0 )
         return null ;
 
-      // The zone is read from the first two characters of the last '_' part. For example, a part
-      // "30N" gives zone 30, north. Any 'S' in that part gives south, and a part shorter than two
-      // characters throws.
+      // The zone is read from the leading digits of the last '_' part. For example, a part
+      // "30N" gives zone 30, north, and "9N" gives zone 9, north. Any 'S' in that part gives
+      // south.
       string [ ] splitter                       = ProjectedCSTypeGeoKey.Split( '_' ) ;
 
       if ( splitter.Length < 2 )
@@ -709,7 +709,10 @@ namespace CartoTIFF
       else
         x                                       = hemisphere.north ;
 
-      string zonepart                           = last.Substring( 0, 2 ) ;
+      int zonedigits                            = 0 ;
+      while ( ( zonedigits < last.Length ) && char.IsDigit( last [ zonedigits ] ) )
+        zonedigits++ ;
+      string zonepart                           = last.Substring( 0, zonedigits ) ;
       if ( !global.isvalidint( zonepart ) )
         return null ;
 
@@ -921,7 +924,7 @@ namespace CartoTIFF
       // in. Indexes past the list are dropped rather than thrown.
       int tnum                      = jx * xtiles + ix ;
 
-      if ( tnum < tiles.Count )
+      if ( ( ix < xtiles ) && ( tnum < tiles.Count ) )
       {
         tiles [ tnum ].SetPixel( iy, jy, col ) ;
       }
@@ -999,7 +1002,8 @@ namespace CartoTIFF
 
             if ( transform_google_pixel_position_to_utm_position( sx, sy, width, height, target_width, target_height, out kl ) )
             {
-              cc                    = getSample( kl.X, kl.Y, raster, width, height ) ;
+              cc                    = getSample( kl.X + global_tiff.borderx, kl.Y + global_tiff.bordery, raster,
+                                                 width + 2 * global_tiff.borderx, height + 2 * global_tiff.bordery ) ;
             }
             else
             {
