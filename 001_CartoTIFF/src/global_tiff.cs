@@ -106,15 +106,16 @@ namespace CartoTIFF
                 {
                     using (Process process = Process.Start(info))
                     {
-                        // stderr is read to the end before stdout. A child that fills the stdout
-                        // pipe first can block while this waits.
-                        using (StreamReader reader = process.StandardError)
+                        // stderr is read in the background while stdout is read to the end, so
+                        // neither pipe can fill up and block the child.
+                        using (StreamReader errreader = process.StandardError)
                         {
-                            outputerr = reader.ReadToEnd();
-                        }
-                        using (StreamReader reader = process.StandardOutput)
-                        {
-                            outputstdout = reader.ReadToEnd();
+                            var errtask = errreader.ReadToEndAsync();
+                            using (StreamReader reader = process.StandardOutput)
+                            {
+                                outputstdout = reader.ReadToEnd();
+                            }
+                            outputerr = errtask.Result;
                         }
                         process.WaitForExit();
                     }
