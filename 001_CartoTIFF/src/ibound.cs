@@ -60,6 +60,9 @@ namespace CartoTIFF
             if (thisrect.Contains(rect.Right, rect.Top)) return true;
             if (thisrect.Contains(rect.Right, rect.Bottom)) return true;
 
+            // The boxes can cross with no corner of either inside the other.
+            if (l < rect.Right && r >= rect.Left && t < rect.Bottom && b >= rect.Top) return true;
+
             return false;
         }
         #endregion
