@@ -158,14 +158,14 @@ namespace CartoTIFF
         }
 
         /// <summary>
-        /// U and V are built from latrad and lonrad, while phim and lambdam hold values in degrees.
+        /// U and V are built from lat and lon in degrees, the same units as phim and lambdam.
         /// </summary>
         public bool deltachange(EarthCoordinate irish_grid,ref double dlat,ref double dlon)
         {
            // The local U and V hide the methods of the same name, so the methods are called
            // through this.
-           double U = this.U(irish_grid.latrad);
-           double V = this.V(irish_grid.lonrad);
+           double U = this.U(irish_grid.lat);
+           double V = this.V(irish_grid.lon);
 		   double UV = U * V;
 		   double U2 = U * U;
 		   double V2 = V * V;
@@ -227,10 +227,9 @@ namespace CartoTIFF
             double dlat = 0;
             double dlon = 0;
             if (!deltachange(irish_grid, ref dlat, ref dlon)) return false;
-            // Only the polynomial deltas are stored here; they are not added to the input
-            // coordinate.
-            wgs.latrad = dlat;
-            wgs.lonrad = dlon;
+            // The polynomial deltas, in decimal degrees, are added to the input coordinate.
+            wgs.lat = irish_grid.lat + dlat;
+            wgs.lon = irish_grid.lon + dlon;
             wgs.alt = irish_grid.alt;
             return true;
         }
