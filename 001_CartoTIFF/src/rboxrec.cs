@@ -88,8 +88,8 @@ namespace CartoTIFF
 
         /// <summary>
         /// Picks the zoom level whose resolution is closest to this box's metres per pixel across
-        /// xpixels. Level pwr runs from -1 upward and spans 2^(pwr+1) tiles, so level 0 is two
-        /// tiles, 156543.03 / 2 m per pixel. ypixels is not used.
+        /// xpixels. Level pwr runs from -1 upward and spans 2^pwr tiles, so level 0 is one tile,
+        /// 156543.03 m per pixel. ypixels is not used.
         /// </summary>
         public int get_level(out double metres_per_pixel, int xpixels, int ypixels)
         {
@@ -118,7 +118,7 @@ namespace CartoTIFF
                     xlevel = pwr;
                 }
             }
-            tiles = Math.Pow(2.0, (double)(xlevel + 1));
+            tiles = Math.Pow(2.0, (double)xlevel);
             pixels = tiles * global_tiff.big_tile_size;
             metres_per_pixel = xydrcts.xspan / pixels;
             return xlevel;
