@@ -243,13 +243,16 @@ namespace CartoTIFF
             int start = pos + 8;
             string z = gap.Substring(start);
             int pos2 = z.IndexOf('|');
-            // Throws if no '|' follows the zone text.
+            // Returns null if no '|' follows the zone text.
+            if (pos2 < 0) return null;
             string WGSDescain = z.Substring(0, pos2).Trim();
             // Any 'S' in the zone text selects the south hemisphere; otherwise it is north.
             hemi = (WGSDescain.IndexOf('S') < 0 ? hemisphere.north : hemisphere.south);
-            // Exactly two characters are read. A one-digit zone written as "7N" gives "7N", which
-            // is not a valid int, so null is returned.
-            string strzone = WGSDescain.Substring(0, 2);
+            // The leading digits are read, so "30N" gives 30 and "7N" gives 7.
+            int zonedigits = 0;
+            while ((zonedigits < WGSDescain.Length) && char.IsDigit(WGSDescain[zonedigits]))
+                zonedigits++;
+            string strzone = WGSDescain.Substring(0, zonedigits);
             if (!global.isvalidint(strzone)) return null;
             zone = global.getint(strzone);
             int hemolabel = (hemi == hemisphere.north ? preset.GetSegmentIndex('N') : preset.GetSegmentIndex('M'));
