@@ -32,6 +32,8 @@ namespace DatumListToXML
 
         DataTable dt;
         DataTable FullDataset;
+        DataTable countrytable = null;
+        string countryselect = "";
 
         int lastrowindex = -1;
 
@@ -50,14 +52,14 @@ namespace DatumListToXML
         }
 
         /// <summary>
-        /// Splits a comma-separated line into trimmed fields. Lines starting with '*' return null,
-        /// and callers skip them.
+        /// Splits a comma-separated line into trimmed fields. Empty lines and lines starting with
+        /// '*' return null, and callers skip them.
         /// </summary>
         string[] get_line_components(int index)
         {
             string line = list[index];
             string[] components = null;
-            if (line[0] == '*')
+            if ((line.Length == 0) || (line[0] == '*'))
             {
                 return components;
             }
@@ -152,12 +154,13 @@ namespace DatumListToXML
                 {
                     if (datum_list_ok())
                     {
-                        butsavexml.Enabled = false;
+                        LoadeddirectfromXML = false;
+                        butsavexml.Enabled = true;
                         button_merge_csl_file.Enabled = false;
                         button_merge_textfile.Enabled = false;
-                        butsaveprojpresxml.Enabled = true;
-                        button_AddUTM.Enabled = true;
-                        button_addTransverseMercator.Enabled = true;
+                        butsaveprojpresxml.Enabled = false;
+                        button_AddUTM.Enabled = false;
+                        button_addTransverseMercator.Enabled = false;
                     }
                 }
             }
@@ -706,6 +709,7 @@ namespace DatumListToXML
                 {
                     if (projpres_list_ok())
                     {
+                        LoadeddirectfromXML = false;
                         butsavexml.Enabled = false;
                         button_merge_csl_file.Enabled = false;
                         button_merge_textfile.Enabled = false;
@@ -778,9 +782,8 @@ namespace DatumListToXML
             }
 
 
-            // Collects datum names for the add dialogs from column 22 by position, not by name.
-            // For a table built by create_projpres_table that position is UN. The result depends
-            // on the column order in the loaded file.
+            // Collects datum names for the add dialogs from the SPH column, by name, so the
+            // result does not depend on the column order in the loaded file.
             DatumNames.Clear();
             foreach (DataRow dr in FullDataset.Rows)
             {
@@ -788,7 +791,7 @@ namespace DatumListToXML
                 {
                     try
                     {
-                        string datname = (string)dr[22];
+                        string datname = (string)dr["SPH"];
                         if ((datname != null) && (datname != ""))
                         {
                             DatumNames.Add(datname);
@@ -902,14 +905,17 @@ namespace DatumListToXML
                 butsaveprojpresxml.Enabled = true;
                 button_AddUTM.Enabled = true;
 
-                // create_projpres_table replaces dt, and FullDataset then reads the file into its
-                // own new table. A read error is ignored and leaves the grid empty.
-                FullDataset = new DataTable();
+                // create_projpres_table replaces dt, and the file's rows are merged into that
+                // table whatever name it was saved under. A read error is ignored and leaves the
+                // grid empty.
                 create_projpres_table();
+                FullDataset = dt;
 
                 try
                 {
-                    FullDataset.ReadXml(f2.FileName);
+                    DataSet dataFile = new DataSet();
+                    dataFile.ReadXml(f2.FileName);
+                    FullDataset.Merge(dataFile.Tables[0], false, MissingSchemaAction.Add);
                 }
                 catch (Exception)
                 {
@@ -1284,6 +1290,13 @@ namespace DatumListToXML
 
             // The dialog receives the list DatumNames itself, which holds the names collected at
             // the last load.
+            if (!LoadeddirectfromXML)
+            {
+                // build the table from the loaded text list so the new row has its columns
+                generate_projpres_rows();
+                LoadeddirectfromXML = true;
+                dataGridView1.DataSource = dt;
+            }
             FormUTM f = new FormUTM(DatumNames);
 
             if (f.ShowDialog() == DialogResult.OK)
@@ -1383,14 +1396,14 @@ namespace DatumListToXML
         }
 
         /// <summary>
-        /// Removes the row at the selected grid index from dt. This removes the right row only
-        /// while the grid shows dt in its own order.
+        /// Removes the row shown at the selected grid index from dt, following the order of dt's
+        /// default view.
         /// </summary>
         private void buttonMinus_Click(object sender, EventArgs e)
         {
             if (dataGridView1.SelectedRows.Count > 0)
             {
-                dt.Rows.RemoveAt(dataGridView1.SelectedRows[0].Index);
+                dt.Rows.Remove(dt.DefaultView[dataGridView1.SelectedRows[0].Index].Row);
                 dataGridView1.DataSource = dt;
                 dataGridView1.Refresh();
             }
@@ -1406,13 +1419,36 @@ namespace DatumListToXML
         /// </summary>
         private void button_Save_Click(object sender, EventArgs e)
         {
-            refresh_datatable();
-            dt.AcceptChanges();
+            try
+            {
+                refresh_datatable();
+                dt.AcceptChanges();
 
-            // write as XML file
-            string xsdFile = Path.ChangeExtension(fullfilename, ".xsd");
-            dt.WriteXmlSchema(xsdFile);
-            dt.WriteXml(fullfilename);
+                DataTable savetable = dt;
+                if ((FullDataset != null) && (dt == countrytable))
+                {
+                    // The chosen country's rows in FullDataset are replaced with the rows shown,
+                    // so the other countries are written as well.
+                    foreach (DataRow dr in FullDataset.Select(countryselect))
+                    {
+                        FullDataset.Rows.Remove(dr);
+                    }
+                    foreach (DataRow dr in dt.Rows)
+                    {
+                        FullDataset.ImportRow(dr);
+                    }
+                    savetable = FullDataset;
+                }
+
+                // write as XML file
+                string xsdFile = Path.ChangeExtension(fullfilename, ".xsd");
+                savetable.WriteXmlSchema(xsdFile);
+                savetable.WriteXml(fullfilename);
+            }
+            catch (Exception r)
+            {
+                MessageBox.Show("Error trying to save the file: " + fullfilename + ". Exception: " + r.Message);
+            }
         }
 
         public static string AppDir()
@@ -1443,16 +1479,18 @@ namespace DatumListToXML
 
         /// <summary>
         /// dt becomes a new table that holds copies of the rows for the chosen country only.
-        /// FullDataset is not changed by edits made to the filtered rows.
+        /// FullDataset is not changed by edits made to the filtered rows until Save writes them back.
         /// </summary>
         private void comboBox_country_SelectedIndexChanged(object sender, EventArgs e)
         {
             string countryname = comboBox_country.Text;
             dt = FullDataset.Clone();
+            countrytable = dt;
 
             // The quote is doubled so a country name containing an apostrophe does not break the
             // filter expression.
-            DataRow[] foundRow = FullDataset.Select("country='" + countryname.Replace("'", "''") + "'");
+            countryselect = "country='" + countryname.Replace("'", "''") + "'";
+            DataRow[] foundRow = FullDataset.Select(countryselect);
 
             foreach (DataRow dr in foundRow)
             {
@@ -1533,7 +1571,10 @@ namespace DatumListToXML
         private void ColorDatagrid()
         {
             // Colour SPH entries that arent in the Datum file
+            string keepname = filename;
             DatumNamesinDatumFile = GetDatumNamesfromDatumFile();
+            filename = keepname;
+            labfilenamedata.Text = keepname;
 
             for (int i = 0; i < dataGridView1.Rows.Count - 1; i++)
             {
@@ -1599,8 +1640,9 @@ namespace DatumListToXML
             {
                 // The "_copy" suffix keeps the new NAME different from the original, so a NAME
                 // lookup during a merge still finds the original first.
-                name = name + "_copy";
-                r[0] = name;
+                int nameind = dt.Columns.Contains("NAME") ? dt.Columns.IndexOf("NAME") : 0;
+                name = r[nameind].ToString() + "_copy";
+                r[nameind] = name;
 
                 // The copy is placed directly below its source row.
                 dt.Rows.InsertAt(r, (lastrowindex + 1));
