@@ -56,12 +56,12 @@ namespace DatumListToXML
             else {
                 neg = false;
             }
-            // Radians are converted from the absolute value and the sign is put back on the next
-            // line, so the truncations below act on a signed degree value.
+            // Radians are converted from the absolute value and degrees are made absolute on the
+            // next line, so the truncations below act on a positive degree value.
             if (israd) angle = RadiansToDegrees(Math.Abs(angle));
-            if (neg) angle = -angle;
-            // Casting to int truncates toward zero, so for negative input D, M and S all come out
-            // negative or zero. Example: -1.5 gives D = -1, M = -30, S = 0.
+            if (neg) angle = Math.Abs(angle);
+            // Casting to int truncates toward zero, so D, M and S all come out positive or zero
+            // here. Example: -1.5 gives D = 1, M = 30, S = 0 before the sign is put back on D.
             D = (int)angle;
             angle -= D;
             angle *= 60;
@@ -85,8 +85,7 @@ namespace DatumListToXML
                 }
             }
 
-            // With a negative angle D is already negative from the truncation, so negating it here
-            // makes it positive again.
+            // The sign is put back on D only, so M and S stay positive.
             if(neg) D = -D;
         }
         /// <summary>
@@ -368,10 +367,11 @@ namespace DatumListToXML
 
            i_start = compd_cs.IndexOf("PROJCS");
            if (i_start < 0) return "";
-           i_end = compd_cs.LastIndexOf("]");
+           i_end = matching_bracket(compd_cs, i_start);
            if (i_end < 0) return "";
-           // Ends just before the final ']', dropping the COMPD_CS's own closing bracket.
-           i_len = i_end - i_start;
+           // Ends at the ']' that closes the PROJCS, dropping any system after it and the
+           // COMPD_CS's own closing bracket.
+           i_len = i_end - i_start + 1;
            string s2 = compd_cs.Substring(i_start,i_len);
 
            i_start = s2.IndexOf('\"');
@@ -389,6 +389,21 @@ namespace DatumListToXML
            // becomes PROJCS["Name",...
            projcs = s21 + '\"' + s1 + s22;
            return projcs;
+        }
+
+        private static int matching_bracket(string s, int start)
+        {
+            int depth = 0;
+            for (int i = start; i < s.Length; i++)
+            {
+                if (s[i] == '[') depth++;
+                else if (s[i] == ']')
+                {
+                    depth--;
+                    if (depth == 0) return i;
+                }
+            }
+            return -1;
         }
 
         /// <summary>
@@ -751,7 +766,7 @@ namespace DatumListToXML
                         break;
                 }
                 // Spheroid
-                string sphd = csystem.HorizontalDatum.Ellipsoid.Name;
+                string sphd = csystem.HorizontalDatum.Name;
                 drx["SPH"] = sphd;
 
 
