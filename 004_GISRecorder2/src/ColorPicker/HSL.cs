@@ -150,10 +150,12 @@ namespace ColorPicker
 
                 dblL = (dblMin + dblMax) / 2;
 
-                // Black returns early and keeps the previous hue, saturation and level, so a later
-                // get does not give black.
+                // Black returns early with zero level and saturation and keeps the previous hue, so a
+                // later get gives black.
                 if (dblL <= 0)
                 {
+                    m_Level = 0;
+                    m_Saturation = 0;
                     return;
                 }
 
@@ -168,8 +170,10 @@ namespace ColorPicker
                 }
                 else
                 {
-                    // Greys also return early, leaving the earlier hue and saturation in place, so
-                    // the object keeps its last non-grey state.
+                    // Greys also return early with zero saturation and their own level, leaving the
+                    // earlier hue in place.
+                    m_Level = dblL;
+                    m_Saturation = 0;
                     return;
                 }
 
@@ -183,8 +187,8 @@ namespace ColorPicker
                 if (dblR == dblMax)
                 {
                     // The hue is worked out in sixths from the largest channel; pure red takes 1 -
-                    // 0 = 1 here and becomes 1/6 after the division below, not 0.
-                    dblH = dblG == dblMin ? 5.0 + deltaBlue : 1.0 - deltaGreen;
+                    // 1 = 0 here and stays 0 after the division below.
+                    dblH = dblB == dblMin ? 1.0 - deltaGreen : 5.0 + deltaBlue;
                 }
                 else if (dblG == dblMax)
                 {
