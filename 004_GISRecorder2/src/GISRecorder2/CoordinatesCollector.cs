@@ -139,8 +139,8 @@ namespace GISRecorder2
 				}
 
 				// Points that fail the earth transform are skipped, so ecs may be empty and this
-				// closing step would throw.
-				if (Close) ecs.Add(ecs[0]);
+				// closing step is then skipped too.
+				if (Close && ecs.Count > 0) ecs.Add(ecs[0]);
 				// Empty lists are left out so the join step only sees lists that hold at least one
 				// point.
 				if (ecs.Count > 0) twoDecs.Add(ecs);
