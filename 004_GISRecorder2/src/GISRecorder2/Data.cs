@@ -65,8 +65,8 @@ namespace GISRecorder2
 
         /// <summary>
         /// Folds every inner ring into outerring, taking the nearest ring first each round. It
-        /// leaves innerrings empty and outerring replaced by a new list, and the ref arguments
-        /// carry both changes back.
+        /// leaves innerrings empty, unless no point pair remains to join, and outerring replaced
+        /// by a new list, and the ref arguments carry both changes back.
         /// </summary>
         public static void Integrate_innerboundaries_to_outerboundary(ref List<EarthCoordinate> outerring, ref List<List<EarthCoordinate>> innerrings)
         {
@@ -88,6 +88,8 @@ namespace GISRecorder2
                     newring_to_use_for_outerring.Add(newring_to_use_for_outerring[0]);
                     outerring = newring_to_use_for_outerring;
                 }
+                else
+                    break;
             }
         }
         public static bool allcoincident(List<EarthCoordinate> EarthCoordinates)
@@ -232,8 +234,8 @@ namespace GISRecorder2
             //this could have four possible ways of joining them up
             if (coincident_at_start_start(polyfirst, polysecond))
             {//reverse polysecond and then add on 
+                polysecond.Reverse();
                 newlist.AddRange(polysecond);
-                polyfirst.Reverse();
                 newlist.AddRange(polyfirst);
                 polyfirst.Clear();
                 polysecond.Clear();
@@ -318,7 +320,7 @@ namespace GISRecorder2
         {
             bool first = false;
             double segsizesquared = 0;
-            double approx_lat = 0.020;
+            double approx_lat = smallest_segment_in_metres;
 
             List<List<EarthCoordinate>> newlists = new List<List<EarthCoordinate>>();
 
