@@ -361,8 +361,8 @@ namespace GISRecorder2
             stheta = Math.Sin(Th_e);
             ctheta = Math.Cos(Th_e);
             Xo[0] = Math.Atan((Xi[2] + e2sqr * b * stheta * stheta * stheta) / (rho - e1sqr * a * ctheta * ctheta * ctheta));
-            if (Xi[0] == 0) Xo[1] = (Math.PI / 2);
-            else Xo[1] = Math.Atan(Xi[1] / Xi[0]); // atan of 0 / 0 = 0/0... its indeterminate form.
+            if (Xi[0] == 0) Xo[1] = (Xi[1] < 0) ? -(Math.PI / 2) : (Math.PI / 2);
+            else Xo[1] = Math.Atan2(Xi[1], Xi[0]); // atan of 0 / 0 = 0/0... its indeterminate form.
             double N = a / Math.Sqrt(1 - e1sqr * Math.Sin(Xo[0]) * Math.Sin(Xo[0]));
             // Height from the prime-vertical radius. It becomes unbounded at the poles, where
             // cos(lat) is 0.
@@ -479,8 +479,8 @@ namespace GISRecorder2
             // longitude plus the GPS time, wrapped into 0 to 86400.
             double Tt = 43200 * psi1 + Ttr;
 
-            if (Tt >= 86400) Tt -= 86400;
-            else if (Tt < 0) Tt += 86400;
+            Tt = Tt % 86400;
+            if (Tt < 0) Tt += 86400;
 
             double F = 1 + 16 * (.53 - El) * (.53 - El) * (.53 - El);
 
