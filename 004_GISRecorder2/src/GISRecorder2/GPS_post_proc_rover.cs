@@ -139,7 +139,7 @@ namespace GISRecorder2
 
             
             // The epoch is written only while a binary writer is set in global.bw.
-            if (@global.bw != null)
+            if (log_next_epoch && @global.bw != null)
             {
                 save_epoch();
                 log_next_epoch = false;
