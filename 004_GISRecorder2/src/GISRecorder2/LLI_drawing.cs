@@ -372,8 +372,8 @@ namespace GISRecorder2
             LLI.ReadOffsetPairList( ref offset_pairs, ref colour );
 
             // A list of fewer than two points returns null, and draw_rectangle_approximation
-            // treats null as the end of the file. A one-point list in the middle of a file
-            // therefore stops the drawing of every record after it.
+            // skips it and reads on. Null ends the drawing only once the end of the file is
+            // reached.
             if ( offset_pairs.Count > 1 )
             {
                 oplc = new offset_pair_list_with_colour();
@@ -563,7 +563,7 @@ namespace GISRecorder2
                         if ( points != null ) g.DrawLines( mypen, points );
                     }
                 }
-                else
+                else if ( LLI.getposition() >= LLI.Length - 1 )
                     keepgoing = false;
             }
             draw_outline_box( g );
