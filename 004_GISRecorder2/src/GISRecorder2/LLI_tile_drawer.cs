@@ -95,6 +95,11 @@ namespace GISRecorder2
                     earthrect erect = new earthrect(ecNW, ecSW, ecNE, ecSE);
                     this.erects.Add(erect);
                 }
+                else
+                {
+                    // Keeps erects[k] paired with LLIfilenames[k] when a file cannot be opened.
+                    this.erects.Add(null);
+                }
                 LLI.close();
             }
         }
@@ -315,7 +320,7 @@ namespace GISRecorder2
         }
         /// <summary>
         /// Returns null at the end of the file or for a record of fewer than two points, since
-        /// DrawLines needs at least two. Callers stop reading at the first null.
+        /// DrawLines needs at least two. Callers skip a short record and read on.
         /// </summary>
         public offset_pair_list_with_colour get_next_oplc_from_file(binreader LLI)
         {
@@ -354,7 +359,7 @@ namespace GISRecorder2
                         if (points!=null) g.DrawLines(pen, points);
                     }
                 }
-                else run = false;
+                else if (LLI.getposition() >= LLI.Length - 1) run = false;
             }
             LLI.close();
         }
@@ -429,7 +434,7 @@ namespace GISRecorder2
                         ext.ToUpper() == ".LLI")
                     {
                         earthrect erect = erects[k];
-                        if (erect.overlap_with_earthrect(globalrect))
+                        if (erect != null && erect.overlap_with_earthrect(globalrect))
                         {
                             // Corners come from the rectangle's extremes, not from the four
                             // corners stored in the file header.
@@ -506,7 +511,7 @@ namespace GISRecorder2
             List<EarthCoordinate> ec_complete_list = new List<EarthCoordinate>();
             for (int k = 0; k < erects.Count; k++)
             {
-                if (erects[k].Contains(e0.lon, e0.lat))
+                if (erects[k] != null && erects[k].Contains(e0.lon, e0.lat))
                 {
                     List<EarthCoordinate> ec_local_list = search_nearest_points(e0, LLIfilenames[k], erects[k], maxlat, maxlon);
                     if (ec_local_list.Count > 0) ec_complete_list.AddRange(ec_local_list);
