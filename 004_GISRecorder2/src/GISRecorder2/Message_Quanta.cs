@@ -44,8 +44,8 @@ namespace GISRecorder2
 
         /// <summary>
         /// Assumes the first message is the epoch time message and the last is the epoch end
-        /// message. A cast of any other type throws InvalidCastException rather than returning
-        /// null, so the null check only covers null entries.
+        /// message. A message of any other type gives null, so the packet is reported as not
+        /// agreeing.
         /// </summary>
         public bool Packet_start_and_end_agree
         {
@@ -53,8 +53,8 @@ namespace GISRecorder2
             {
                 if (!Packet_started) return false;
 
-                gps_epoch_time start = (gps_epoch_time)messages[0];
-                gps_epoch_time_end end = (gps_epoch_time_end)messages[messages.Count - 1];
+                gps_epoch_time start = messages[0] as gps_epoch_time;
+                gps_epoch_time_end end = messages[messages.Count - 1] as gps_epoch_time_end;
 
                 if (start == null || end == null) return false;
                 if (start.tod != end.tod) return false;
