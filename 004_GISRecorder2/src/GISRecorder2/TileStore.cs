@@ -37,7 +37,7 @@ namespace GISRecorder2
 
         /// <summary>
         /// minzoom and maxzoom start at opposite extremes so that the first tile read sets both.
-        /// They are changed only by read_tile_set; if no tiles are read, they stay 1000 and -1000.
+        /// They are changed by read_tile_set and derive_tiles; if no tiles are read or derived, they stay 1000 and -1000.
         /// </summary>
         private long readfilelength = 0;
 
@@ -144,6 +144,8 @@ namespace GISRecorder2
                     tlist.AddRange(newtlist);
                 }
             }
+            this.minzoom = minzoom;
+            this.maxzoom = maxzoom;
             return true;
         }
 
