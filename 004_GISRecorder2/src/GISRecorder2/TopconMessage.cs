@@ -58,19 +58,18 @@ namespace GISRecorder2
                 case '$':
                     {
                         string line = "";
-                        // The loop is bounded by the starting size because the buffer shrinks on
-                        // every pass. If no CR or LF is found, the bytes removed so far are lost
-                        // and false is returned.
+                        // The loop is bounded by the starting size. Bytes are removed only once a
+                        // CR or LF is found; otherwise the buffer is left intact and false is returned.
                         for (int i = 0; i < size; i++) {
-                            if (buffer[0] == 0x0A || buffer[0] == 0x0D) {
+                            if (buffer[i] == 0x0A || buffer[i] == 0x0D) {
+                                buffer.RemoveRange(0, i);
                                 while (buffer.Count > 0
                                     && (buffer[0] == 0x0A || buffer[0] == 0x0D))
                                     buffer.RemoveAt(0);
                                 nmeastrings.Add(line);
                                 return true;
                             }
-                            line += (char)buffer[0];
-                            buffer.RemoveAt(0);
+                            line += (char)buffer[i];
                         }
                     }
                     break;
@@ -186,6 +185,9 @@ namespace GISRecorder2
             // byte at a time.
             if (process_non_standard_messages(buffer))
                 return true;
+
+            if (buffer.Count > 0 && buffer[0] == (byte)'$')
+                return false; // continue reading
 
             // Resynchronises by dropping one byte at a time until the first two bytes form a known
             // id. Returns false, keeping the rest of the buffer, when fewer than two bytes remain.
