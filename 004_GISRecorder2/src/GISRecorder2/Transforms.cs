@@ -1970,7 +1970,7 @@ namespace GISRecorder2
             double lon = pset.cml + theta / n;
             // The start comes from the spherical relation q = 2 sin(phi); the loop adds the
             // ellipsoid correction.
-            double phi = 2.0 * Math.Asin(q / 2.0);
+            double phi = Math.Asin(q / 2.0);
             double lastphi;
 
             // Iterate
