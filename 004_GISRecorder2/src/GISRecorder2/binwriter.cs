@@ -68,8 +68,9 @@ namespace GISRecorder2
             catch (Exception er)
             {
                 MessageBox.Show("Error: Saving the data under the filename: " + saveto + " has been unsuccessful because of exception: " + er.Message);
-                // When the copy fails, the stream is not reopened and stream_diverted stays true.
-                // From then on WriteByteList only queues its data.
+                // When the copy fails, the stream is still reopened and the queued data written.
+                restart_stream_after_temp_copy();
+                stream_diverted = false;
                 return true;
             }
 
@@ -177,7 +178,7 @@ namespace GISRecorder2
             if(bw!=null)
             {
                 bw.Flush();
-                fs.Flush();
+                if (fs != null) fs.Flush();
                 bw.Close();
             }
 
@@ -234,9 +235,9 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                // Building this message uses fs.Name, which itself throws when writing to a memory
-                // stream.
-                MessageBox.Show("Error: writing an integer to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                // Building this message uses filename when writing to a memory stream, where fs is
+                // null.
+                MessageBox.Show("Error: writing an integer to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -248,7 +249,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a boolean to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a boolean to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -260,7 +261,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a byte to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a byte to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -272,7 +273,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a byte to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a byte to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -296,7 +297,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a char to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a char to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -308,7 +309,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a UInt32 to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a UInt32 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -320,7 +321,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a UInt16 to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a UInt16 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -332,7 +333,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a Int16 to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a Int16 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -344,7 +345,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a double to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a double to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -356,7 +357,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a double to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a double to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -368,7 +369,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing an Int64 to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing an Int64 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -380,7 +381,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a string to the file " + fs.Name + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a string to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
             }
         }
 
