@@ -199,7 +199,7 @@ namespace GISRecorder2
             GetControlPoint(lat, lon, ref jlat, ref jlon);
             dlat = lat / g.increment - jlat;
             dlon = lon / g.increment - jlon;
-            if (jlat + 1 > nlat || jlon + 1 > nlon) return false; //outside ranges
+            if (jlat + 1 >= nlat || jlon + 1 >= nlon) return false; //outside ranges
             // The stencil needs a node on each side, so the first row or column fails here and the
             // caller falls back to bilinear.
             if (jlat - 1 < 0 || jlon - 1 < 0) return false;
