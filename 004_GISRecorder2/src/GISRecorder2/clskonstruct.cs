@@ -197,7 +197,7 @@ namespace GISRecorder2
         }
         public bool rectangles_overlap(construct_point point)
         {
-            return point_in_rectangle(point.northwest) || point_in_rectangle(point.southeast);
+            return point.northwest.lat >= se.lat && point.southeast.lat <= nw.lat && point.northwest.lon <= se.lon && point.southeast.lon >= nw.lon;
         }
         public List<EarthCoordinate> intersections(construct_point cp)
         {
@@ -210,6 +210,7 @@ namespace GISRecorder2
                     double fwd = 0;
                     double backaz = 0;
                     double s = global_gps.distVincenty(centre, cp.centre, false, ref fwd, ref backaz);
+                    if (s > radius + cp.radius || s < Math.Abs(radius - cp.radius)) return exp;
                     // A is used as the angle at this centre between the baseline and an
                     // intersection. Radii 5 and 5 with centres 6 apart give A ≈ 53.13°, so con1
                     // lies 3 along the baseline and the points lie 4 either side of it.
