@@ -66,11 +66,12 @@ namespace GISRecorder2
       }
 
       /// <summary>
-      /// Merging the two corners of another box is enough to cover it. Merging an empty box leaves
-      /// this one unchanged, because its MaxValue/MinValue corners lose every comparison.
+      /// Merging the two corners of another box is enough to cover it. Merging an empty box
+      /// (left &gt; right) leaves this one unchanged.
       /// </summary>
       public void update(rboxrec r)
       {
+          if (r.left > r.right) return;
           update(r.left, r.bottom);
           update(r.right, r.top);
       }
