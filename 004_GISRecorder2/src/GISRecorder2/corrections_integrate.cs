@@ -294,7 +294,6 @@ namespace GISRecorder2
                     if (cr == "CircleCircle")
                     {
                         string s1 = rdr.ReadLine();
-                        wrt.WriteLine(s1);
                         string s2 = rdr.ReadLine();
                         string[] sd = s1.Split(',');
                         // Only a "lat,lon,alt" line with exactly three fields is parsed and
@@ -305,19 +304,15 @@ namespace GISRecorder2
                             ec.lat = Convert.ToDouble(sd[0]); ec.lon = Convert.ToDouble(sd[1]); ec.alt = Convert.ToDouble(sd[2]);
                             if (CloseEnough(cd.original.lat, cd.original.lon, ec.lat, ec.lon))
                             {
-                                s2=cd.corrected.lat.ToString()+","+cd.corrected.lon.ToString()+","+cd.corrected.alt.ToString();
-                                wrt.WriteLine(s2);
-
+                                s1=cd.corrected.lat.ToString()+","+cd.corrected.lon.ToString()+","+cd.corrected.alt.ToString();
                             }
-                            else wrt.WriteLine(s2);
-
                         }
-                        else wrt.WriteLine(s2);
+                        wrt.WriteLine(s1);
+                        wrt.WriteLine(s2);
 
                         double spacing = Convert.ToDouble(rdr.ReadLine());
                         wrt.WriteLine(spacing.ToString());
                         string s3 = rdr.ReadLine();
-                        wrt.WriteLine(s3);
                         string s4 = rdr.ReadLine();
                         string[] sd1 = s3.Split(',');
                         if (sd1.Length == 3)
@@ -326,13 +321,11 @@ namespace GISRecorder2
                             ec.lat = Convert.ToDouble(sd1[0]); ec.lon = Convert.ToDouble(sd1[1]); ec.alt = Convert.ToDouble(sd1[2]);
                             if (CloseEnough(cd.original.lat, cd.original.lon, ec.lat, ec.lon))
                             {
-                                s4 = cd.corrected.lat.ToString()+","+cd.corrected.lon.ToString()+","+cd.corrected.alt.ToString();
-                                wrt.WriteLine(s4);
-
+                                s3 = cd.corrected.lat.ToString()+","+cd.corrected.lon.ToString()+","+cd.corrected.alt.ToString();
                             }
-                            else wrt.WriteLine(s4);
                         }
-                        else wrt.WriteLine(s4);
+                        wrt.WriteLine(s3);
+                        wrt.WriteLine(s4);
 
 
                         //this bit now corrects for a change of end points of the line if the center position (spacing) is changed
@@ -359,12 +352,11 @@ namespace GISRecorder2
                             string s5 = rdr.ReadLine();
                             string s6 = rdr.ReadLine();
 
-                            string s7 = rdr.ReadLine();
-                            string s8 = rdr.ReadLine();
+                            string s7 = "";
+                            string s8 = "";
 
-                            // With more than one side, the first s7 and s8 pair read above is
-                            // overwritten by the next two lines, and only that second pair is
-                            // written back.
+                            // With more than one side, a second pair of end lines follows and is
+                            // read as s7 and s8, then written back after s5 and s6.
                             if (nbr_of_sides_per_boundry_clipping > 1)
                             {
                                 s7 = rdr.ReadLine();
@@ -407,12 +399,11 @@ namespace GISRecorder2
                                 {
                                     if (rot.hypt > extenddist)
                                     {
-                                        if (d1 + rot.hypt >= d0 && rot.hypt - d1 <= -d0)
+                                        if (d1 + rot.hypt >= d0 && d0 + rot.hypt >= d1)
                                         {
-                                            // Operator precedence means only hypt*hypt is divided
-                                            // by 2*hypt, so the term adds hypt/2 rather than
-                                            // dividing the whole sum.
-                                            double x = d0 * d0 - d1 * d1 + rot.hypt * rot.hypt / (2.0 * rot.hypt);
+                                            // The whole sum is divided by 2*hypt to give the
+                                            // distance along the line from the first centre.
+                                            double x = (d0 * d0 - d1 * d1 + rot.hypt * rot.hypt) / (2.0 * rot.hypt);
                                             double y = (d0 * d0) - (x * x);
                                             if (y >= 0) y = Math.Sqrt(y); else y = 0;
                                             coord p = new coord();
