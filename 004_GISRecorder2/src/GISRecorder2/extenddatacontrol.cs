@@ -1032,7 +1032,7 @@ namespace GISRecorder2
             int col = info.Column;
             // A click on the name column is redirected to the value cell of the same row.
             if (col == 0) col = 1;
-            if (col == 1)  // data column
+            if (col == 1 && row >= 0)  // data column
             {
                 Rectangle c = dataGridGIS.GetCellBounds(row, col);
                 int yvis = (e.Y - dataGridGIS.Location.Y) / c.Height;
