@@ -283,10 +283,9 @@ namespace GISRecorder2
         {
             bool isnegative;
             if (angle < 0) isnegative = true; else isnegative = false;
-            // An angle given in radians is converted from its absolute value, so after the
-            // negation below it is negative again. Degree input keeps its sign at this point and
-            // is then negated, which flips its sign.
-            if (israd) angle = RadiansToDegrees(Math.Abs(angle));
+            // An angle given in radians is converted to degrees keeping its sign, so radian and
+            // degree input are both made positive by the negation below.
+            if (israd) angle = RadiansToDegrees(angle);
 
             if (isnegative) angle = -angle;
             D = (int)angle;
@@ -374,7 +373,9 @@ namespace GISRecorder2
             int D = 0, M = 0;
             double S = 0.0;
             ConvertToDMS(out D, out M, out S, decdeg, false);
-            return Display_DMS(D, M, S, islat);
+            s = Display_DMS(D, M, S, islat);
+            if (decdeg < 0 && D == 0) s = s.Substring(0, s.Length - 1) + (islat ? "S" : "W");
+            return s;
         }
 
         #endregion
