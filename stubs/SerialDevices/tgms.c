@@ -71,6 +71,13 @@ int TGMS2_InitLdm(void)
     return ldm_ready;
 }
 
+/* ends the LDM's session: it must be initialised again before it reads */
+int TGMS2_FinishLdm(void)
+{
+    ldm_ready = 0;
+    return 1;
+}
+
 /* the aiming beam and the beep show and sound on the handheld only: nothing to keep here */
 void TGMS2_SetLdmBeamState(int on)
 {

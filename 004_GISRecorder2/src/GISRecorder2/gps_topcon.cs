@@ -113,7 +113,7 @@ namespace GISRecorder2
             [System.Runtime.InteropServices.DllImport("TGMS2Pro.dll"/*Dll name*/, EntryPoint = "TGMS2_GetTiltValue", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
             private static extern Boolean GetTiltValue(ref float pfXangle, ref float pfYangle, UInt16 count);
 
-            [System.Runtime.InteropServices.DllImport("TGMS2Pro.dll"/*Dll name*/, EntryPoint = "TGMS2_ ComputeDeclination", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+            [System.Runtime.InteropServices.DllImport("TGMS2Pro.dll"/*Dll name*/, EntryPoint = "TGMS2_ComputeDeclination", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
             private static extern int ComputeDeclination(float ALat, float Alon, float AHgt, SYSTEMTIME ADate, ref float ADec, ref float ADip, ref float ATI);
 
             [System.Runtime.InteropServices.DllImport("TGMS2Pro.dll"/*Dll name*/, EntryPoint = "TGMS2_SetLdmBeamState", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
@@ -310,7 +310,7 @@ namespace GISRecorder2
                     return false;
                 if (!SetCOMPASSPowerState(false))
                     return false;
-                if (!InitLDM())
+                if (!FinishLDM())
                     return false;
                 GPSNVclear();
                 return true;
@@ -646,19 +646,19 @@ namespace GISRecorder2
             string baudstr = baudrate.ToString();
             serialIO.comport.BaudRate = baudrate;
 
-            SendDataBytes("dm");
+            serialIO.Send(SendDataBytes("dm"));
             @global.shortpause(100);
-            SendDataBytes("dm");
+            serialIO.Send(SendDataBytes("dm"));
             @global.shortpause(100);
             serialIO.comport.DiscardInBuffer();
 
             string outstring = "set,/par/dev/ser/c/rate," + baudstr;
             @global.diagnostic("Outstring: " + outstring);
-            SendDataBytes(outstring);
+            serialIO.Send(SendDataBytes(outstring));
             @global.shortpause(100);
-            SendDataBytes(outstring);
+            serialIO.Send(SendDataBytes(outstring));
             @global.shortpause(100);
-            SendDataBytes(outstring);
+            serialIO.Send(SendDataBytes(outstring));
             @global.shortpause(100);
             string fulloutstring = "print,/par/dev/ser/c/rate:on";
             return send_and_receive_with_callsign(callsign, fulloutstring);
