@@ -44,6 +44,7 @@ namespace GISRecorder2
           if (rect2.Contains(rect.Left, rect.Bottom)) return true;
           if (rect2.Contains(rect.Right, rect.Top)) return true;
           if (rect2.Contains(rect.Right, rect.Bottom)) return true;
+          if (rect2.IntersectsWith(rect)) return true;
           return false;
       }
     }
