@@ -53,7 +53,7 @@ namespace GISRecorder2
 
         /// <summary>
         /// These buffers are filled on SerialPort worker threads and drained on the UI thread.
-        /// temphalt is the only coordination between them.
+        /// Each list is locked on itself while it is read or changed.
         /// </summary>
         static List<byte> modembuffer = new System.Collections.Generic.List<byte>();
         static List<byte> gpsbuffer = new System.Collections.Generic.List<byte>();
@@ -135,13 +135,16 @@ namespace GISRecorder2
 
         public static bool initiate_modem()
         {
+            //run the modem overt script while the modem is still in command mode
+
+            command_mode = true;
+            bool scriptok = read_and_execute_script(comportmodem);
+            command_mode = false;
+            if (!scriptok) return false;
+
             //Go to command mode
 
-            if (!establish_command_mode()) return false;
-
-            //run the modem overt script
-
-            return read_and_execute_script(comportmodem);
+            return establish_command_mode();
         }
 
 
@@ -249,7 +252,7 @@ namespace GISRecorder2
                         if (command_mode)
                         {
                             // add to the buffer - setup to wait for GPS response or modem or timeout
-                            foreach (byte bb in custRec) modembuffer.Add(bb);
+                            lock (modembuffer) { foreach (byte bb in custRec) modembuffer.Add(bb); }
                         }
                         else
                         {
@@ -291,7 +294,7 @@ namespace GISRecorder2
                         if (command_mode)
                         {
                             // add to the buffer - setup to wait for GPS response or modem or timeout
-                            foreach (byte bb in custRec) gpsbuffer.Add(bb);
+                            lock (gpsbuffer) { foreach (byte bb in custRec) gpsbuffer.Add(bb); }
                         }
                         else
                         {
@@ -412,11 +415,14 @@ namespace GISRecorder2
                     //disable handlers
                     temphalt = true;
 
-                    foreach (byte b in modembuffer)
+                    lock (modembuffer)
                     {
-                        ret += (char)b;
+                        foreach (byte b in modembuffer)
+                        {
+                            ret += (char)b;
+                        }
+                        modembuffer.Clear ();
                     }
-                    modembuffer.Clear ();
                     
                     //enable handlers
                     temphalt = false;
@@ -446,11 +452,14 @@ namespace GISRecorder2
                     //disable handlers
                     temphalt = true;
 
-                    foreach (byte b in gpsbuffer)
+                    lock (gpsbuffer)
                     {
-                        ret += (char)b;
+                        foreach (byte b in gpsbuffer)
+                        {
+                            ret += (char)b;
+                        }
+                        gpsbuffer.Clear();
                     }
-                    gpsbuffer.Clear();
 
                     //enable handlers
                     temphalt = false;
