@@ -148,8 +148,8 @@ namespace GISRecorder2
         /// </summary>
         public bool deltachange(EarthCoordinate igloc, ref double dlat, ref double dlon)  // convert IG grid location to WGS84 in degrees
         {
-            double phi = U(igloc.latrad); // arc length 
-            double psi = V(igloc.lonrad);
+            double phi = U(igloc.lat); // arc length 
+            double psi = V(igloc.lon);
 
             double psiphi = phi * psi;
             double psi2 = phi * phi;
@@ -180,7 +180,7 @@ namespace GISRecorder2
 
 
         /// <summary>
-        /// The output is a new coordinate holding only the polynomial shift, with the height copied
+        /// The output is a new coordinate, the input plus the polynomial shift, with the height copied
         /// unchanged from the input.
         /// </summary>
         public bool IGtoETRS(ref EarthCoordinate wgs, EarthCoordinate irish_grid)
@@ -189,8 +189,8 @@ namespace GISRecorder2
             double lat = 0.0;  // in degrees
             double lon = 0.0;
             if (!(deltachange(irish_grid, ref lat, ref lon))) return false;
-            wgs.latrad = lat;
-            wgs.lonrad = lon;
+            wgs.lat = irish_grid.lat + lat;
+            wgs.lon = irish_grid.lon + lon;
             wgs.alt = irish_grid.alt;
             return true;
 
@@ -417,8 +417,8 @@ namespace GISRecorder2
                 MessageBox.Show("Transformation Index Error e: " + e.ToString() + " n: " + n.ToString() + " eastpts: " + eastpts.ToString() + " northpts: " + northpts.ToString());
                 return false;
             }
-            double x1 = cellwd * e;  // convert easting index to start of metre grid index
-            double y1 = cellwd * n;  // convert northing index to start of metre grid index
+            double x1 = cellwd * (e + eastoff);  // convert easting index to start of metre grid index
+            double y1 = cellwd * (n + northoff);  // convert northing index to start of metre grid index
             double dr = x - x1;      // difference between computed grid start and OSgrid coordinate
             double dp = y - y1;
             double dr1 = dr / cellwd; // 0 to 1 transformation factor
