@@ -88,10 +88,10 @@ namespace GISRecorder2
                 try
                 {
                     byte[] convert = new byte[4];
-                    // Always reads the first four bytes of the record, not the bytes at count, and
-                    // does not move the cursor. The value is the big-endian 32-bit number times
-                    // 2^-19, so 0x00080000 gives 1.0.
-                    bytes.CopyTo(0, convert, 0, 4);
+                    // Reads the four bytes at count and moves the cursor past them. The value is the
+                    // big-endian 32-bit number times 2^-19, so 0x00080000 gives 1.0.
+                    bytes.CopyTo(count, convert, 0, 4);
+                    count += 4;
                     UInt32 uS = convert[0];
                     UInt32 uE = convert[1];
                     UInt32 uM1 = convert[2];
@@ -164,8 +164,8 @@ namespace GISRecorder2
             {
                 int sats_used = 0;
                 // The loop counter is not used for indexing: each pass reads one byte through u1,
-                // and the pass count is bytes.Count - 5. That includes the trailing checksum byte.
-                for (int i = count; i < bytes.Count; i++ )
+                // and the pass count is bytes.Count - 6, so the trailing checksum byte is not read.
+                for (int i = count; i < bytes.Count - 1; i++ )
                 {
                     int sprn = u1;
                     // Only IDs 1 to 32 count as satellites in use.
