@@ -96,14 +96,12 @@ namespace GISRecorder2
             else
             {
                 PersistenceTimer.Enabled = false;
-                PersistenceTimer.Interval = 0;
                 return false;
             }
         }
         public void stop_persistence_timer()
         {
             PersistenceTimer.Enabled = false;
-            PersistenceTimer.Interval = 0;
         }
 
 
@@ -203,13 +201,14 @@ namespace GISRecorder2
 
             string t;
             string u;
-            foreach (string item in multilines)
+            for (int i = 0; i < multilines.Length; i++)
             {
-                t = item;
+                t = multilines[i];
 
                 u = t;
-                // This loop computes u and then discards it. multilines is not modified.
+                // This loop strips leading control characters and stores the result back in multilines.
                 for (; u.Length > 0 && u[0] < 32; u = u.Substring(1)) ;
+                multilines[i] = u;
             }
 
 
