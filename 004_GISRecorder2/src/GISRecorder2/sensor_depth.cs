@@ -95,10 +95,9 @@ namespace GISRecorder2
             foreach (string thisone in multilines)
             {
                 ln = thisone;
-                // Any line shorter than 61 characters ends the whole parse, including the empty
-                // trailing element from the split. A later valid line in the same batch is never
-                // reached.
-                if (ln.Length < 61) return false;
+                // Any line shorter than 61 characters is skipped, including the empty
+                // trailing element from the split.
+                if (ln.Length < 61) continue;
                 // $AOSDM,~500,~500001,  14,  20:14, 04/02/15, OK, High,  OK, AM,   1,M*0B
 		
                 //01234567890123456789012345678901234567890123456789012345678901234567890
@@ -143,9 +142,9 @@ namespace GISRecorder2
 
                 if (!@global.isvaliddouble(items))
                 {
-                    // A reading that is not a number is replaced with this fixed value, so the
-                    // validity check below always passes.
-                    items = "1.53";
+                    // A reading that is not a number is skipped, and parsing moves on to the
+                    // next line.
+                    continue;
                 }
 
 
