@@ -40,8 +40,6 @@ namespace GISRecorder2
 
         ~serialIO()
         {
-            close_commport();
-            comport.Dispose();
             comport.ErrorReceived -= new SerialErrorReceivedEventHandler(commport_errorreceived);
             comport.PinChanged -= new SerialPinChangedEventHandler(comport_PinChanged);
         }
@@ -274,8 +272,11 @@ namespace GISRecorder2
             {
                 // Mono's SerialPort never raises DataReceived: there the tick takes in what has arrived.
                 if (Type.GetType("Mono.Runtime") != null) commport_DataReceived(myObject, null);
-                if (global.gps_used != null)
-                    global.gps_used.Read_Serial_Bytes(read_buffer);
+                lock (read_buffer)
+                {
+                    if (global.gps_used != null)
+                        global.gps_used.Read_Serial_Bytes(read_buffer);
+                }
             }
             catch (Exception e)
             {
@@ -395,14 +396,17 @@ namespace GISRecorder2
                     {
                         int to_read = comport.BytesToRead;
 
-                        if (to_read > 0 && read_buffer.Count < max_read_buffer_size - to_read)
+                        lock (read_buffer)
                         {
-                            buffer = new byte[to_read];
-                            comport.Read(buffer, 0, to_read);
-
-                            for (int f = 0; f < to_read; f++)
+                            if (to_read > 0 && read_buffer.Count < max_read_buffer_size - to_read)
                             {
-                                read_buffer.Add(buffer[f]);
+                                buffer = new byte[to_read];
+                                comport.Read(buffer, 0, to_read);
+
+                                for (int f = 0; f < to_read; f++)
+                                {
+                                    read_buffer.Add(buffer[f]);
+                                }
                             }
                         }
                     }
@@ -474,7 +478,10 @@ namespace GISRecorder2
             if (!HasErrored)
             {
                 try {
-                    read_buffer.Clear();
+                    lock (read_buffer)
+                    {
+                        read_buffer.Clear();
+                    }
                     comport.DiscardInBuffer();
                 }
                 catch (Exception e)
