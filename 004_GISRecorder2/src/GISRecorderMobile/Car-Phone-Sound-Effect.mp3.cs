@@ -1184,9 +1184,9 @@ namespace GISRecorderMobile
 	}
 
 	/// <summary>
-	/// Backspace works on UTF-8 bytes, not on chars. If the third-to-last byte is 224 (0xE0), the
-	/// last character is taken as a three-byte sequence in U+0800 to U+0FFF, a range that includes
-	/// Devanagari and Lao, and 3 bytes are removed. For example, U+0915 is E0 A4 95, and those 3
+	/// Backspace works on UTF-8 bytes, not on chars. If the third-to-last byte is 0xE0 to 0xEF, the
+	/// last character is taken as a three-byte sequence in U+0800 to U+FFFF, a range that includes
+	/// Devanagari, Lao and Khmer, and 3 bytes are removed. For example, U+0915 is E0 A4 95, and those 3
 	/// bytes go together. In every other case exactly one byte is removed.
 	/// </summary>
 	private void Button220_Click(object sender, System.EventArgs e)
@@ -1204,7 +1204,7 @@ namespace GISRecorderMobile
             {
                 this.AnswertextBox.Text = encding.GetString(B, 0, B.Count() - 1);
             }
-            else  if (B[B.Count() - 3] == 224)
+            else  if ((B[B.Count() - 3] & 0xF0) == 0xE0)
             {
                 this.AnswertextBox.Text = encding.GetString(B, 0, B.Count() - 3);
             }
