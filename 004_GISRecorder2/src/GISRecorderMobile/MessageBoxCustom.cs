@@ -218,6 +218,9 @@ namespace GISRecorderMobile
             digitalClockCtrl2.Text = "digitalClockCtrl2";
             digitalClockCtrl2.SetClockType = SriClocks.ClockType.CountDown;
             this.Controls.Add(digitalClockCtrl2);
+            TimerInterval = miliseconds;
+            timer1.Interval = miliseconds;
+            timer1.Enabled = true;
 
             photo = new System.Windows.Forms.PictureBox();
             photo.Image = picture;
@@ -349,6 +352,7 @@ namespace GISRecorderMobile
             photo.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             photo.Location = new System.Drawing.Point(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2 - photo.Size.Width / 2, rectangle.Top + margin);
             this.Controls.Add(photo);
+            Message = Question;
             // A non-zero TimerInterval lets the first tick close the box, here after 11 s.
             TimerInterval = 11000;
             timer1.Interval = 11000;
