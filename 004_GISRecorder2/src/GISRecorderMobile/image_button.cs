@@ -32,6 +32,7 @@ namespace GISRecorderMobile
         {
             InitializeComponent();
             get_images(up, down);
+            pictureBoxbutton.Image = picup;
         }
 
         /// <summary>
@@ -41,6 +42,7 @@ namespace GISRecorderMobile
         {
             InitializeComponent();
             get_images(up);
+            pictureBoxbutton.Image = picup;
         }
 
         string get_image_file(string name)
@@ -85,7 +87,7 @@ namespace GISRecorderMobile
                 Graphics g = Graphics.FromImage(newbit);
                 g.DrawImage(b, Rb, Ra, GraphicsUnit.Pixel);
 
-                return b;
+                return newbit;
             }
             catch
             {
