@@ -37,9 +37,9 @@ namespace GISRecorderMobile
             InitializeComponent();
             scale = global.scale_up_factor();
             // The centring offset uses the size set by InitializeComponent, read before
-            // adjust_for_vga resizes the form.
+            // adjust_for_vga resizes the form, and multiplied by scale to match that resize.
             Size form_size = this.Size;
-            Point location = new Point(centre.X - form_size.Width / 2, centre.Y - form_size.Height / 2);
+            Point location = new Point(centre.X - form_size.Width * scale / 2, centre.Y - form_size.Height * scale / 2);
             // InitializeComponent sets Maximized, and a maximized window ignores Location, so this
             // must precede the Location assignment.
             WindowState = FormWindowState.Normal;
