@@ -816,13 +816,11 @@ namespace GISRecorderMobile
 
             string devicename = (string)comboBoxGPStype.SelectedItem;
            
-            global.gps_type = global.gps_gettype(devicename);
             // Choosing the Topcon GMS2Pro forces the baud box to 115200 straight away, so the user
             // sees the rate that will be saved before pressing OK.
-            if (global.gps_type == GPS_type.topcon_GMS2Pro)
+            if (global.gps_gettype(devicename) == GPS_type.topcon_GMS2Pro)
             {
-                global.gpsbaudrate = 115200;  //preset it bec topcon has own baudrate
-                comboBoxGPSbaudrate.SelectedItem = global.gpsbaudrate.ToString().Trim();
+                comboBoxGPSbaudrate.SelectedItem = "115200";  //preset it bec topcon has own baudrate
             }
         }
 
@@ -835,10 +833,9 @@ namespace GISRecorderMobile
         {
             if (selecting) return;
             selecting = true;
-            if (global.gps_type == GPS_type.topcon_GMS2Pro)
+            if ((string)comboBoxGPStype.SelectedItem == global.gps_getname(GPS_type.topcon_GMS2Pro))
             {
-                global.gpsbaudrate = 115200;  //preset it bec topcon has own baudrate
-                comboBoxGPSbaudrate.SelectedItem = global.gpsbaudrate.ToString().Trim();
+                comboBoxGPSbaudrate.SelectedItem = "115200";  //preset it bec topcon has own baudrate
             }
             selecting = false;
         }
