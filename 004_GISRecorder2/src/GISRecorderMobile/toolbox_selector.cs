@@ -165,6 +165,7 @@ namespace GISRecorderMobile {
 			else if (stype == selectortype.ports) {
 				List<string> ports = global.fill_list_with_ports_available();
 				ports = add_in_default_port_locations(ports);
+				ports.Insert(0, noport);
 				// The script entry always goes last, after the real and default COM ports.
 				ports.Add(gpsscript); // <GPS script>
 				foreach (string s in ports) {
@@ -175,7 +176,7 @@ namespace GISRecorderMobile {
 					comboBoxselector.SelectedItem = global.gpscomport;
 				}
 				else {
-					comboBoxselector.SelectedItem = noselect;
+					comboBoxselector.SelectedItem = noport;
 				}
 				valid = true;
 			}
