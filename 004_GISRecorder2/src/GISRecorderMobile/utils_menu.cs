@@ -189,8 +189,8 @@ namespace GISRecorderMobile
             toolbox_comms_ports toolbox_comms_ports_form = new toolbox_comms_ports();
             Cursor.Current = Cursors.Default;
             DialogResult result = toolbox_comms_ports_form.ShowDialog();
-            // The configuration table is saved whenever the dialog returns anything other than OK.
-            if (result != DialogResult.OK)
+            // The configuration table is saved only when the dialog returns OK.
+            if (result == DialogResult.OK)
             {
                 GIS.save_config_table();
             }
