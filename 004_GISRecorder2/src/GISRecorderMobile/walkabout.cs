@@ -345,20 +345,29 @@ namespace GISRecorderMobile
         private void reset_controls()
         {
             Bitmap b = null;
-            b=new System.Drawing.Bitmap(get_image_file(down)); picturedownarrow.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(up)); pictureuparrow.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(left)); pictureleftarrow.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(right)); picturerightarrow.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(complete)); picturecomplete.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(dontwalk)); picturedontwalk.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(walk)); picturewalk.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(cancel)); picturecancel.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(ok)); pictureok.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(anchor1)); pictureanchor1.Image=b;
-            b=new System.Drawing.Bitmap(get_image_file(anchor2)); pictureanchor2.Image=b;
+            b=new System.Drawing.Bitmap(get_image_file(down)); replace_image(picturedownarrow,b);
+            b=new System.Drawing.Bitmap(get_image_file(up)); replace_image(pictureuparrow,b);
+            b=new System.Drawing.Bitmap(get_image_file(left)); replace_image(pictureleftarrow,b);
+            b=new System.Drawing.Bitmap(get_image_file(right)); replace_image(picturerightarrow,b);
+            b=new System.Drawing.Bitmap(get_image_file(complete)); replace_image(picturecomplete,b);
+            b=new System.Drawing.Bitmap(get_image_file(dontwalk)); replace_image(picturedontwalk,b);
+            b=new System.Drawing.Bitmap(get_image_file(walk)); replace_image(picturewalk,b);
+            b=new System.Drawing.Bitmap(get_image_file(cancel)); replace_image(picturecancel,b);
+            b=new System.Drawing.Bitmap(get_image_file(ok)); replace_image(pictureok,b);
+            b=new System.Drawing.Bitmap(get_image_file(anchor1)); replace_image(pictureanchor1,b);
+            b=new System.Drawing.Bitmap(get_image_file(anchor2)); replace_image(pictureanchor2,b);
 
+            if (bmpcircle1 != null) bmpcircle1.Dispose();
             bmpcircle1=new System.Drawing.Bitmap(get_image_file(circle1));
+            if (bmpcircle2 != null) bmpcircle2.Dispose();
             bmpcircle2=new System.Drawing.Bitmap(get_image_file(circle2));
+        }
+
+        private void replace_image(PictureBox box, Bitmap b)
+        {
+            Image old = box.Image;
+            box.Image = b;
+            if (old != null && old != b) old.Dispose();
         }
 
         private void change_picture(PictureBox box, string rootname)
