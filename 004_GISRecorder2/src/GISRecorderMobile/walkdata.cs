@@ -7,8 +7,8 @@ namespace GISRecorderMobile
 {
     /// <summary>
     /// Walked outline in local x/y/z plus two surveyed anchors, snap1 and snap2, that tie it to the
-    /// map. Both location_fix overloads append their latitude/longitude/altitude results to
-    /// transformed_polygon and never clear it.
+    /// map. Both location_fix overloads clear transformed_polygon and then append their
+    /// latitude/longitude/altitude results to it.
     /// </summary>
     public class walkdata
     {
@@ -136,6 +136,7 @@ namespace GISRecorderMobile
 
             // now convert them back to elliptic
 
+            this.transformed_polygon.Clear();
             foreach (GISRecorder2.coord old in rotated)
             {
                 GISRecorder2.coord p = old;
@@ -257,6 +258,7 @@ namespace GISRecorderMobile
 
             horizontal_dist = GISRecorder2.global.get_cartesian_distancexy(polygon[0], polygon[1]);
 
+            transformed_polygon.Clear();
             transformed_polygon.Add(snap1);
 
             GISRecorder2.EarthCoordinate p1 = snap1;
@@ -269,8 +271,8 @@ namespace GISRecorderMobile
 
             for (int f = 2; f < polygon.Count; f++)
             {
-                // transformed_polygon[f - 1] lines up with polygon[f - 1] only if the list was
-                // empty before this call, since every result is appended.
+                // transformed_polygon[f - 1] lines up with polygon[f - 1], since the list is
+                // cleared at the start of this call.
                 p1 = transformed_polygon[f - 1];
                 horizontal_dist = GISRecorder2.global.get_cartesian_distancexy(polygon[f - 1], polygon[f]);
                 p2 = GISRecorder2.global_gps.destVincenty(p1, azimuth1, horizontal_dist, is_spherical);
