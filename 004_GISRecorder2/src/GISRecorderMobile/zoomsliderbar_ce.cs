@@ -113,8 +113,8 @@ namespace GISRecorderMobile
             yminus = y0 + blockht * blocks;
 
             // Total height from the top of the plus button to the bottom of the minus button. This
-            // equals the height only when yorg is 0, because yplus is itself yorg.
-            ht = yplus + blockht * blocks + minusht;
+            // does not depend on yorg, because the bound starts at yplus.
+            ht = plusht + blockht * blocks + minusht;
 
             // A default zoom of 22 maps to bar 0 at the top, and zoom 1 maps to bar 21.
             markerlevel = blocks - default_zoom_level;
@@ -511,7 +511,8 @@ namespace GISRecorderMobile
             else if (m == mousepick.onpip)
             {
                 int onpip = on_pip(x, y);
-                markerlevel = onpip;
+                if (onpip >= 0)
+                    markerlevel = onpip;
                 global.zoomlevel = blocks - markerlevel;
                 Sounds.PlayNote(markerlevel);
                 global.mainform.tiles.Clear();
