@@ -166,7 +166,7 @@ namespace KML
                         {
                             filepath = imagedir + "\\" + ResourceName;
                         }
-                FileStream sourceStream = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read);
+                using (FileStream sourceStream = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 using (Icon icon = new Icon(sourceStream))
                 {
                     int w = icon.Width, h = icon.Height;
@@ -469,6 +469,7 @@ namespace KML
             }
             catch
             {
+                return false;
             }
             return true;
         }
@@ -700,6 +701,7 @@ namespace KML
             int x = pt.X - 10;
             int y = pt.Y - h;
             g.DrawIcon(icon, x, y);
+            icon.Dispose();
         }
         public bool correct_nodes_in_measurement_database(corrections_integrate ci)
         {
@@ -761,10 +763,10 @@ namespace KML
             rboxrec bound = new rboxrec();
             int values = 0;
             EarthCoordinate ecoordref = new EarthCoordinate(0, 0, 0);
-            summed_mean(ref ecoordref, ref values, ref bound);
+            mean(ref ecoordref, ref bound);
             double vsq = 0;
             // A target inside the bounding box counts as distance zero. Otherwise the squared
-            // distance to the mean is used; the sum is never divided by the count here.
+            // distance to the mean is used.
             if (global.inside_box(bound, target))
                 return vsq;
             vsq = global.distancesq(target, ecoordref);
