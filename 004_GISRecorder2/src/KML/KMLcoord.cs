@@ -49,8 +49,8 @@ namespace KML
             coord.lat += this.coord.lat;
             coord.lon += this.coord.lon;
             coord.alt += this.coord.alt;
-            // The bound is updated with the running sum rather than with this point.
-            bound.update(coord);
+            // The bound is updated with this point rather than with the running sum.
+            bound.update(this.coord);
         }
 
 
