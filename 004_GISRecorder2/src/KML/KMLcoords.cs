@@ -24,7 +24,7 @@ namespace KML
 
         /// <summary>
         /// Adds every point to the running totals, one count per point. Note that the bound
-        /// receives the accumulated sum and not each point.
+        /// receives each point and not the accumulated sum.
         /// </summary>
         public override void summed_mean(ref EarthCoordinate coord, ref int values, ref GISRecorder2.rboxrec bound)
         {
@@ -34,7 +34,7 @@ namespace KML
                 coord.lat += el.lat;
                 coord.lon += el.lon;
                 coord.alt += el.alt;
-                bound.update(coord);
+                bound.update(el);
             }
         }
 
