@@ -326,10 +326,9 @@ namespace KML
             localstyle.linestyle = new KMLlinestyle(parentnode, linestyle, kmlmanager);
             localstyle.linestyle.col = col; localstyle.linestyle.width = width;
 
-            // ToArgb is signed; casting to uint gives plain hex. Leading zeros are not padded, so
-            // alpha below 0x10 gives fewer than 8 digits, e.g. 0x0A00FF00 becomes "a00ff00".
-            uint ucol = (uint)col.ToArgb();
-            str = Convert.ToString(ucol, 16).ToLower();
+            // KML colours are alpha, blue, green, red, written as eight lowercase hex digits.
+            uint ucol = ((uint)col.A << 24) | ((uint)col.B << 16) | ((uint)col.G << 8) | (uint)col.R;
+            str = ucol.ToString("x8");
             XmlNode colornode = adoc.CreateElement("color");
             colornode.AppendChild(adoc.CreateTextNode(str));
             linestyle.AppendChild(colornode);
@@ -634,8 +633,7 @@ namespace KML
             return true;
         }
         /// <summary>
-        /// Opens a CDATA section but never closes it; the caller adds this as a text node, so XML
-        /// escapes it and the markers appear as literal text.
+        /// Opens a CDATA section but never closes it.
         /// </summary>
         public string CDATA_description(string photofilepath)
         {
@@ -655,8 +653,8 @@ namespace KML
                 return false;
             }
             kmlname = adoc.CreateElement("description");
-            string qhtml = CDATA_description(photofilepath);
-            kmlname.AppendChild(adoc.CreateTextNode(qhtml));
+            string qhtml = photofilepath + construct_description_table();
+            kmlname.AppendChild(adoc.CreateCDataSection(qhtml));
             tag.AppendChild(kmlname);
             return true;
         }
