@@ -89,31 +89,33 @@ namespace KML
                 }
                 // Drawing fails and is silently skipped if ecoord is null or the default icon file
                 // is missing.
-                FileStream stream = new FileStream(iconpath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                Icon icon = new Icon(stream);
-                int iconwidth = icon.Width;
-                int iconheight = icon.Height;
-                Point position = TileProgram.ScreenPixelPos(tilerect,ecoord, zoomlevel);
-                if (ecoord.Corrected)
+                using (FileStream stream = new FileStream(iconpath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (Icon icon = new Icon(stream))
                 {
-                    point.Purpledot(global.mapbox_bitmap, position.X, position.Y);
-                }
-                else
-                {
-                    point.Greendot(global.mapbox_bitmap, position.X, position.Y);
-                }
-                // The icon's lower edge sits on the point and its left edge is 10 px to the left,
-                // e.g. a 32 px icon at (100,200) is drawn at (90,168).
-                int xx = position.X - 10;
-                int yy = position.Y - iconheight;
-                if (global.draw_icons_as_bitmaps)
-                {
-                    using (Bitmap bm = icon.ToBitmap())
+                    int iconwidth = icon.Width;
+                    int iconheight = icon.Height;
+                    Point position = TileProgram.ScreenPixelPos(tilerect,ecoord, zoomlevel);
+                    if (ecoord.Corrected)
                     {
-                        g.DrawImage(bm, xx, yy);
+                        point.Purpledot(global.mapbox_bitmap, position.X, position.Y);
                     }
+                    else
+                    {
+                        point.Greendot(global.mapbox_bitmap, position.X, position.Y);
+                    }
+                    // The icon's lower edge sits on the point and its left edge is 10 px to the left,
+                    // e.g. a 32 px icon at (100,200) is drawn at (90,168).
+                    int xx = position.X - 10;
+                    int yy = position.Y - iconheight;
+                    if (global.draw_icons_as_bitmaps)
+                    {
+                        using (Bitmap bm = icon.ToBitmap())
+                        {
+                            g.DrawImage(bm, xx, yy);
+                        }
+                    }
+                    else    g.DrawIcon(icon, xx, yy);
                 }
-                else    g.DrawIcon(icon, xx, yy);
             }
             catch (System.Exception e) { };
         }
