@@ -38,9 +38,9 @@ namespace KML
             : base(parentnode, xnode, kmlmanager)
         {
             AddAttributes(xnode);
-            // Needs at least two attributes; a Schema with only an id or only a name is neither
+            // Needs at least one attribute; a Schema with no attributes is neither
             // named nor registered.
-            if (atribs != null && atribs.values.Count > 1)
+            if (atribs != null && atribs.values.Count > 0)
             {
                 for (int i = 0; i < atribs.names.Count; i++)
                 {
@@ -66,9 +66,8 @@ namespace KML
                     {
                         KMLsimplefield sfield = (KMLsimplefield)kmlo;
                         sfields.Add(sfield);
-                        // Hashtable.Add throws on a repeated key, so two SimpleFields with the
-                        // same name abort parsing.
-                        idhash.Add(sfield.name, sfield.displayname);
+                        // When two SimpleFields share a name, the later display name is kept.
+                        idhash[sfield.name] = sfield.displayname;
                     }
                 }
             }
