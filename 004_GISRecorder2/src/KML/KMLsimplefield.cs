@@ -20,9 +20,9 @@ namespace KML
             : base(parentnode, xnode, kmlmanager)
         {
             AddAttributes(xnode);
-            // Name and type are read only when at least two attributes exist; with one, both keep
+            // Name and type are read when at least one attribute exists; otherwise both keep
             // their defaults.
-            if (atribs != null && atribs.values.Count > 1)
+            if (atribs != null && atribs.values.Count > 0)
             {
                 for (int i = 0; i < atribs.names.Count; i++)
                 {
