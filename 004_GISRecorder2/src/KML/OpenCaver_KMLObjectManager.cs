@@ -345,6 +345,10 @@ namespace KML
 
         public override void summed_mean(ref EarthCoordinate coord, ref int values, ref rboxrec bound)
         {
+            var startlat = coord.lat;
+            var startlon = coord.lon;
+            var startalt = coord.alt;
+            int startvalues = values;
 
             foreach (EarthCoordinate ecoord in this.coords)
             {
@@ -361,12 +365,14 @@ namespace KML
 
             // a simple trick to place the centre point/text of a path tag:
             // use the midpoint of the middle segment
-            values = 1;
+            values = startvalues + 1;
             // For n points the middle segment runs from index Count/2-1 to Count/2; e.g. 5 points
             // gives n=1, so the segment is points 1 to 2. Needs at least 2 points, hence the check
             // above.
             int n = coords.Count / 2 - 1;
-            coord = new EarthCoordinate((coords[n].lat + coords[n + 1].lat) / 2, (coords[n].lon + coords[n + 1].lon) / 2, (coords[n].alt + coords[n + 1].alt) / 2);
+            coord.lat = startlat + (coords[n].lat + coords[n + 1].lat) / 2;
+            coord.lon = startlon + (coords[n].lon + coords[n + 1].lon) / 2;
+            coord.alt = startalt + (coords[n].alt + coords[n + 1].alt) / 2;
 
             return;
         }
@@ -592,9 +598,10 @@ namespace KML
                             double dummy;
                             try
                             {
-                                // The parsed width is only tested, never stored, so width keeps
-                                // its default of 1.
+                                // The parsed width is stored; a bad value keeps the default
+                                // of 1.
                                 dummy = Convert.ToDouble(widthstring);
+                                width = dummy;
                             }
                             catch (Exception e)
                             {
@@ -823,10 +830,10 @@ namespace KML
 
         public void ClearAll()
         {
-            // idhash is not cleared, so ids from earlier loads stay resolvable and a reused id is
-            // not replaced.
+            // All tables are cleared, so ids from earlier loads no longer resolve.
             nodehash = new Hashtable();
             objecthash = new Hashtable();
+            idhash = new Hashtable();
         }
 
         //Use: given an XmlNode and KMLObject, map the node to the object
