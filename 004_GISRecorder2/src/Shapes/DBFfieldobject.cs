@@ -16,8 +16,8 @@ namespace Shapes
 
 
         /// <summary>
-        /// Reads one field value as a string according to the field type; only the text-like types
-        /// and logical actually consume fieldlength bytes from the stream.
+        /// Reads one field value as a string according to the field type; the text-like, logical,
+        /// date/time, currency, numeric binary and varchar types consume fieldlength bytes from the stream.
         /// </summary>
         public string fill(ref System.IO.BinaryReader br, DBFfieldattribs fa)
         {
@@ -45,8 +45,8 @@ namespace Shapes
                         char[] cvalue = br.ReadChars(fa.fieldlength);
                         string s1 = new string(cvalue);
 
-                        // An unset logical field, usually a space, gives "?".
-                        svalue = "?";
+                        // An unset logical field, usually a space, gives "", which leaves the value unset.
+                        svalue = "";
                         if ((s1 == "Y") || (s1 == "y") || (s1 == "T") || (s1 == "t"))
                         {
                             svalue = "True";
@@ -59,29 +59,35 @@ namespace Shapes
                 case 'T': //DateTime
                 case 'X': //DateTimeOrNull
                 case 'Y': //Currency
+                        br.ReadBytes(fa.fieldlength);
+                        svalue = "";
                     break;
                 case 'I': //Integer
+                        bvalue = br.ReadBytes(fa.fieldlength);
                         if (fa.fieldlength >= 4){
-                            Int32 ival = Convert.ToInt32(bvalue);
+                            Int32 ival = BitConverter.ToInt32(bvalue, 0);
                             svalue = ival.ToString();
                         }//if (fa.fieldlength >= 4)
                     break;
                 case '@': //TimeStamp
                 case 'V': //VarChar or Pascal
+                        bvalue = br.ReadBytes(fa.fieldlength);
                         svalue = "";
                         for (int i = 0; i < bvalue.Length; i++) {
                             svalue = svalue + (char)bvalue[i];
                         }//for (int i = 0; i < bvalue.Length; i++)
                     break;
                 case 'O': //Double: 8 bytes.
+                        bvalue = br.ReadBytes(fa.fieldlength);
                         if (fa.fieldlength >= 8){
-                            double dval = Convert.ToDouble(bvalue);
+                            double dval = BitConverter.ToDouble(bvalue, 0);
                             svalue = dval.ToString();
                         }//if (fa.fieldlength >= 8)
                     break;
                 case '+': //Autoincrement
+                        bvalue = br.ReadBytes(fa.fieldlength);
                         if (fa.fieldlength >= 4){
-                            Int32 val = Convert.ToInt32(bvalue);
+                            Int32 val = BitConverter.ToInt32(bvalue, 0);
                             svalue = val.ToString();
                         }//if (fa.fieldlength >= 4)
                     break;
