@@ -145,10 +145,9 @@ namespace Shapes
                 return null;
             }
 
-            // In non-raw mode each record starts with an extra delete-flag value, which
-            // ConvertToTable puts into the columns by position one place ahead of the field it
-            // belongs to.
-            DBFfillcode dbfc = ReadRecords(false);
+            // Records are read in raw mode, so each value lines up with its own field when
+            // ConvertToTable fills the columns.
+            DBFfillcode dbfc = ReadRecords(true);
             if (dbfc != DBFfillcode.filleof){
                 return null;
             }
@@ -305,8 +304,8 @@ namespace Shapes
         }//StartNewTable()
 
         /// <summary>
-        /// Builds columns only when dt is still null; types with no case here get no column, so
-        /// later values are matched to columns by position.
+        /// Builds columns only when dt is still null; types with no case here get no column, and
+        /// their values are skipped when the rows are filled.
         /// </summary>
         private System.Data.DataTable StartNewRAWTable(string name)
         {
@@ -470,8 +469,8 @@ namespace Shapes
 
 
         /// <summary>
-        /// Puts value i of each record into column i, so the number of values per record must not
-        /// exceed the column count.
+        /// Puts value i of each record into the column named after field i; fields without a
+        /// column are skipped.
         /// </summary>
         private bool AddRAWRecordsToDataTable(string name)
         {
@@ -492,7 +491,8 @@ namespace Shapes
                 System.Data.DataColumn dc0 = dcc[0];
 
                 for (int i = 0; i < ro.fieldvaluelist.Count; i++) {
-                    int index = i;
+                    int index = dcc.IndexOf(dbfhead.fieldattribs[i].name);
+                    if (index < 0) continue;
                     DataColumn dc = dcc[index];
 
                     ss = AddRAWDataRowElement(ref dr, i, index, dc, ro);
