@@ -881,8 +881,8 @@ namespace GISRecorder2
                 if (rr.hypt > dca + dcb) return list2;
                 if (rr.hypt <= tol) return list2;	//identical centres
 
-                // Returns nothing when circle b lies wholly inside circle a.
-                if ((dcb + rr.hypt < dca) && ((rr.hypt - dcb) > -dca)) return list2;
+                // Returns nothing when either circle lies wholly inside the other.
+                if ((dcb + rr.hypt < dca) || (dca + rr.hypt < dcb)) return list2;
 
 
                 // dx is the distance from ca along the centre line to the common chord, and dy is
@@ -1056,12 +1056,16 @@ namespace GISRecorder2
                 Ctype = construct_type.parallel;
                 this.ispositive = ispositive;
                 this.para_offset = para_offset;
+                add(kml);
+                add(kml2);
             }
 
             public line(EarthCoordinate kml, EarthCoordinate kml2, double from_first_coord)
             {
                 Ctype = construct_type.parallel;
                 this.from_first_coord = from_first_coord;
+                add(kml);
+                add(kml2);
             }
 
             public override List<EarthCoordinate> common_intersections(construct c)
