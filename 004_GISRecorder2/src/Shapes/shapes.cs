@@ -562,6 +562,7 @@ namespace Shapes
             public Boolean WriteShapeFileDirectly(string shpfile)
             {
                 string filename = shpfile;
+                Indices.Clear();
                 
                 sw = new ShapeWriter(filename);
                 valid = (sw.w != null);
@@ -1021,9 +1022,15 @@ namespace Shapes
             {
                 // The stream is rewound before and after reading, so the next record read starts
                 // again at the file's first byte.
-                sr.FS.Seek(0, SeekOrigin.Begin);
-                mainheader = sr.ReadMainHeader();
-                sr.FS.Seek(0, SeekOrigin.Begin);
+                // With no file open, a reader is opened from filename for this read only.
+                ShapeReader reader = sr ?? new ShapeReader(filename);
+                if (reader.FS == null)
+                    return mainheader;
+                reader.FS.Seek(0, SeekOrigin.Begin);
+                mainheader = reader.ReadMainHeader();
+                reader.FS.Seek(0, SeekOrigin.Begin);
+                if (reader != sr)
+                    reader.closestreams();
 
                 return mainheader;
             }
@@ -1507,6 +1514,9 @@ namespace Shapes
 
                 foreach (List<List<coord>> parts in shapeparts)
                 {
+                    // A null shape has no parts and makes no placemark.
+                    if (parts == null)
+                        continue;
                     // IndexOf finds this list by reference, so which_one is the shape's position
                     // in the file. It is also the row index into the dbf table.
                     int which_one = shapeparts.IndexOf(parts);
@@ -1879,9 +1889,9 @@ namespace Shapes
                 // The end of the record is the start plus the 8-byte header plus the body length.
                 rh.recordend = rh.recordstart + rh.length + 8;
                 rh.shapetype = 0;
-                // A body shorter than 12 bytes leaves the shape type at 0, which is the null
+                // A body shorter than 4 bytes leaves the shape type at 0, which is the null
                 // shape.
-                if (rh.length >= 12)
+                if (rh.length >= 4)
                     rh.shapetype = (int)ReadInteger(0);
 
                             /*
@@ -2375,7 +2385,7 @@ namespace Shapes
             }
             public virtual bool FillObject(shapes.ShapeReader sr, ref rboxrec pbox)
             {
-                return false;
+                return true;
             }
             public virtual string SaveObject(ref shapes.ShapeWriter sw)
             {
@@ -2559,7 +2569,7 @@ namespace Shapes
             }
             public override bool FillObject(shapes.ShapeReader sr, ref rboxrec pbox)
             {
-                koord = sr.ReadCoordXYZ();
+                koord = sr.ReadCoordXY();
 
                 double m = sr.ReadDouble(0);
 
@@ -2573,7 +2583,7 @@ namespace Shapes
             public override string SaveObject(ref shapes.ShapeWriter sw)
             {
                 string error = "";
-                error = sw.WriteCoordXYZ(koord);
+                error = sw.WriteCoordXY(koord);
                 if (error.Length > 0)
                     return error;
 
@@ -2981,7 +2991,7 @@ namespace Shapes
         {
             public ShapePolylineM()
             {
-                rhead.shapetype = tShapePointM;
+                rhead.shapetype = tShapePolyLineM;
             }
             public override bool FillObject(shapes.ShapeReader sr, ref rboxrec pbox)
             {
@@ -3536,8 +3546,11 @@ namespace Shapes
                 //read in bound
 
 
-                if (!FillInBox(sr, ref pbox))
-                    return false;
+                if (!avoidgettingbounds)
+                {
+                    if (!FillInBox(sr, ref pbox))
+                        return false;
+                }
 
 
                 numparts = sr.ReadInteger(0);
@@ -3616,6 +3629,37 @@ namespace Shapes
                 foreach (coord c in Pointcol)
                 {
                     error = sw.WriteCoordXY(c);
+                    if (error.Length > 0)
+                        return error;
+                }
+
+                error = sw.WriteDouble(bound.mincoord.z, 0);
+                if (error.Length > 0)
+                    return error;
+
+                error = sw.WriteDouble(bound.maxcoord.z, 0);
+                if (error.Length > 0)
+                    return error;
+
+                foreach (coord c in Pointcol)
+                {
+                    error = sw.WriteDouble(c.z, 0);
+                    if (error.Length > 0)
+                        return error;
+                }
+
+                double m = 0d;
+                error = sw.WriteDouble(m, 0);
+                if (error.Length > 0)
+                    return error;
+
+                error = sw.WriteDouble(m, 0);
+                if (error.Length > 0)
+                    return error;
+
+                foreach (coord c in Pointcol)
+                {
+                    error = sw.WriteDouble(m, 0);
                     if (error.Length > 0)
                         return error;
                 }
