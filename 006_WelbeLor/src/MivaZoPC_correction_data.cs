@@ -451,6 +451,7 @@ namespace WelbeLor
             time = t;
             range_obs = obs;
             range_calc = calc;
+            range_off = obs - calc;
         }
 
         /// <summary>
@@ -633,7 +634,7 @@ namespace WelbeLor
             Pen pen1 = new Pen(color);
             // Calculated ranges are joined in list order, so entries should be in time order.
             // DrawLines needs at least two points. Other kinds are drawn as separate crosses.
-            if (ptype == plot_type.calculation) g.DrawLines(pen1, pts);
+            if (ptype == plot_type.calculation) { if (pts.Length > 1) g.DrawLines(pen1, pts); }
             else for (int index = 0; index < pts.Length; index++)
                 {
                     draw_shape(g, shape.cross, color, pts[index]);
@@ -723,11 +724,11 @@ namespace WelbeLor
             double h = world.top - world.bottom;
 
             //scale so we know how much to scale the object
-            scalex = bounds.Width / w;
-            // A zero world width or height, such as all samples at one time, divides by zero and
-            // gives an infinite scale. For example, a width of 256 pixels over 128 seconds gives
+            scalex = w != 0 ? bounds.Width / w : 1.0;
+            // A zero world width or height, such as all samples at one time, uses a scale of 1.
+            // For example, a width of 256 pixels over 128 seconds gives
             // scalex 2.
-            scaley = bounds.Height / h;
+            scaley = h != 0 ? bounds.Height / h : 1.0;
 
             wcentre = new coord((world.left + world.right) / 2.0, (world.bottom + world.top) / 2.0, 0);
             // Integer halving rounds the screen centre down.
