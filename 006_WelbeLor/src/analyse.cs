@@ -52,7 +52,7 @@ namespace WelbeLor
 
 
                                 // After a match, the search resumes just past it. After a miss, it
-                                // resumes at the last reference time examined.
+                                // resumes where this search started.
                                 if (gt.same_receiver_time(ref_group[i]))
                                 {
                                     v++;
@@ -60,7 +60,7 @@ namespace WelbeLor
                                     break;
                                 }
                                 else
-                                    iref = i;
+                                    continue;
                             }
                         }
                     }
