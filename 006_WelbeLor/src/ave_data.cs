@@ -52,9 +52,9 @@ namespace WelbeLor
                 this.r_rov = R_rov;
                 this.r_rov_sum = 0;
             }
-            // r_rov only changes on a restart, so each term is the restart code range minus
-            // carrier progress, a constant plus noise.
-            r_rov_t1 = r_rov - (PHI_rov - p1_rov);
+            // Each term is this epoch's code range minus carrier progress since the restart,
+            // a constant plus noise.
+            r_rov_t1 = R_rov - (PHI_rov - p1_rov);
 
             r_rov_sum += r_rov_t1;
             n_rov++;
@@ -64,9 +64,9 @@ namespace WelbeLor
             // subtract the integer ambiguity
             double a = mean + (PHI_rov - p1_rov);
 
-            // r_rov_prev holds the restart code range, not this epoch's, so the slip test compares
-            // against that value.
-            r_rov_prev = r_rov;
+            // r_rov_prev holds this epoch's code range, so the slip test compares against that
+            // value.
+            r_rov_prev = R_rov;
             p_rov_prev = PHI_rov;
 
             return a;
@@ -92,7 +92,7 @@ namespace WelbeLor
                 this.r_ref = R_ref;
                 this.r_ref_sum = 0;
             }
-            r_ref_t1 = r_ref - (PHI_ref - p1_ref);
+            r_ref_t1 = R_ref - (PHI_ref - p1_ref);
 
             r_ref_sum += r_ref_t1;
             n_ref++;
@@ -100,7 +100,7 @@ namespace WelbeLor
             // subtract the integer ambiguity
             double a = mean + (PHI_ref - p1_ref);
 
-            r_ref_prev = r_ref;
+            r_ref_prev = R_ref;
             p_ref_prev = PHI_ref;
 
             return a;
