@@ -960,7 +960,8 @@ namespace WelbeLor
                     add("self contained solution valid!!!!");
                     if (ss.calculate_solution())
                     {
-                        te.pos.ec.KMLpoint = te.pos.soltype >= 100;
+                        if (te.pos != null)
+                            te.pos.ec.KMLpoint = te.pos.soltype >= 100;
                         try
                         {
                             mcallat.add(ss.Corrected.latdeg);
@@ -1680,7 +1681,7 @@ namespace WelbeLor
                         if (capturing && series!=null)
                         {
                             coord offset = global_cor.coord_offset(series.mean, series.sd);
-                            te_start.cor_pos = new gpscorrected_position(te.pos.ec, series.median, offset, series.Count);
+                            te_start.cor_pos = new gpscorrected_position(te_start.pos.ec, series.median, offset, series.Count);
                             te_start = null;
                             capturing = false;
                         }
