@@ -308,10 +308,11 @@ namespace WelbeLor
 
             for (int i = 0; i < span; ++i)
             {
-                sol = iterate_solution(approx_point, i);
+                double[] epoch_sol = iterate_solution(approx_point, i);
 
-                if (sol != null)
+                if (epoch_sol != null)
                 {
+                    sol = epoch_sol;
                     times++;
                     for (int j = 0; j < 3; ++j)
                     {
@@ -321,6 +322,9 @@ namespace WelbeLor
                     }
                 }
             }
+
+            if (times == 0)
+                return null;
 
             for (int j = 0; j < 3; ++j)
             {
@@ -388,7 +392,7 @@ namespace WelbeLor
 
             // On non-convergence the unconverged solution is still returned; only the failure
             // reason on dlg marks it.
-            if (standdev > leasterror)
+            if (standdev > leasterror || Double.IsNaN(standdev))
             {//  cannot converge
                 dlg.correction_fail = correction_failure.solution_could_not_converge;
                 return solution;
