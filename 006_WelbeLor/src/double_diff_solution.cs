@@ -106,9 +106,10 @@ namespace WelbeLor
             else
                 if (nsats >= 5)
                 {
-                    // With five or more satellites the solution is computed, but final_solution is
-                    // not assigned.
+                    // With five or more satellites the solution is computed and stored in
+                    // final_solution.
                     var solution = calculate_solution();
+                    final_solution = solution == null ? null : solution.solution;
                 }
                 else
                 {
@@ -459,7 +460,7 @@ namespace WelbeLor
 
             EarthCoordinate ecref = rov.pos.ec;
             double differential_correction = 0.0;
-            double tropo_correction = 0.0;
+            double tropo_correction = tropocorr(El);
             double supplied_clock = clock_correction * c + differential_correction * c - tropo_correction;
             double corrected_pseudorange = pseudorange + supplied_clock;
 
