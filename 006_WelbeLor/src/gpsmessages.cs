@@ -610,15 +610,15 @@ namespace WelbeLor
             List<byte> fullbytes = new List<byte>();
             try
             {
-                // Any exception from reading or decoding is swallowed here and the method still
-                // returns true, so one bad record does not stop the load.
+                // Any exception from reading or decoding is caught here and the method returns
+                // false, so the load reports an incomplete dataset and stops.
                 br.ReadByteList(ref fullbytes);
                 if (fullbytes.Count > 0)
                 {
                     add_message(fullbytes);
                 }                
             }
-            catch (Exception x) { string s =  x.Message; }
+            catch (Exception x) { string s =  x.Message; return false; }
 
             return true;
         }
@@ -996,6 +996,7 @@ namespace WelbeLor
 
                 if (et != null) et.save_record();
                 if (rt != null) rt.save_record();
+                if (nt != null) nt.save_record();
                 if (si != null) si.save_record();
                 if (pr != null) pr.save_record();
                 if (cc != null) cc.save_record();
@@ -1010,6 +1011,7 @@ namespace WelbeLor
                 if (gv != null) gv.save_record();
                 if (ete != null) ete.save_record();
                 if (rms != null) rms.save_record();
+                if (dop != null) dop.save_record();
                 if (doppler != null) doppler.save_record();
 
             }
