@@ -252,6 +252,7 @@ namespace WelbeLor
                     if (rover_map[i].KMLpoint) //ignore the odd rover point that has no ROVERID prefix.
                         kml_coords.Add(c);
                     rover_coords.Add(c);
+                    minmax.update(c);
                 }
                 for (int i = 0; i < corrected_map.Count; i++)
                 {
@@ -259,6 +260,7 @@ namespace WelbeLor
                     coord c = p.offset;
                     c = new coord(c.x - anchor.x, c.y - anchor.y, 0.0);
                     corrected_coords.Add(c);
+                    minmax.update(c);
                 }
                 foreach (polar a in actual_map)
                 {
@@ -266,6 +268,7 @@ namespace WelbeLor
                     coord c = p.offset;
                     c = new coord(c.x - anchor.x, c.y - anchor.y, 0.0);
                     actual_coords.Add(c);
+                    minmax.update(c);
                 }
                 List<polar> min_dist_corrected = new List<polar>();
                 foreach (polar mp in min_dist)
