@@ -80,9 +80,8 @@ namespace WelbeLor
             for (int i = 0; i < pc.Count; i++)
             {
                 int start = i;
-                // The backward scan stops at index 1, so entry 0 joins the window only when i is
-                // 0, and a slip entry starts the window.
-                for (int j = i; j >= i - max_cycles && j > 0; j--)
+                // The backward scan reaches index 0 at most, and a slip entry starts the window.
+                for (int j = i; j >= i - max_cycles && j >= 0; j--)
                 {
                     if (pc[j].cycle_slip)
                     {
@@ -92,13 +91,13 @@ namespace WelbeLor
                     start = j;
                 }
                 int end = i;
-                // The forward scan reaches at most i + 99 and stops at a slip entry, which is
-                // included as the end.
+                // The forward scan reaches at most i + 99 and stops before a slip entry, which
+                // belongs to the next arc.
                 for (int j = i + 1; j < i + max_cycles && j < pc.Count; j++)
                 {
                     if (pc[j].cycle_slip)
                     {
-                        end = j;
+                        end = j - 1;
                         break;
                     }
                     end = j;
