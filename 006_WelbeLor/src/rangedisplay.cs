@@ -24,7 +24,7 @@ namespace WelbeLor
 
             // Index 0 selects the first plot; an empty range_plots list throws here.
             comboBox_prn.SelectedIndex = selected_prn;
-            rplot = range_plots[selected_prn];
+            rplot = range_plots[comboBox_prn.SelectedIndex];
         }
 
         private void comboBox_prn_SelectedIndexChanged(object sender, EventArgs e)
