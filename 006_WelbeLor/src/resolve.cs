@@ -80,7 +80,7 @@ namespace WelbeLor
 			if ( solutions.Count == 0)
 				return null;
 			
-			int ind = solutions.Count-1 - index;
+			int ind = index;
 
 			// Each comparison line reads "index,topcon,double_diff,final", with distances from
 			// valid_error_and_solution.
@@ -1090,9 +1090,9 @@ namespace WelbeLor
 		{
 			if ( !prns_match ( sats))
 				return false;
+			satlists.Add(sats);
 			//initialise again for the new epoch
 			initialise_variables (sats);
-			satlists.Add(sats);
 			
 			return true;
 		}
