@@ -337,7 +337,7 @@ namespace WelbeLor
 
             double new_convergence_error = Double.NaN;
             double[] res;
-            double[] dX = null;
+            double[] dX = new double[dim];
             double[] old_solution = new double[solution.Length];
             // Seed far from any real correction so the first iteration cannot appear converged.
             for (int i = 0; i < old_solution.Length; i++) old_solution[i] = -10000;
