@@ -203,6 +203,7 @@ namespace WelbeLor
 			b.PseudoRange_To_Reference = PseudoRange_To_Reference;
 			b.PseudoRange_To_Rover = PseudoRange_To_Rover;
             b.DDCarrierRange = DDCarrierRange;
+            b.DDPseudorange = DDPseudorange;
             b.DDGeometry = DDGeometry;
             b.DDAmbiguity = DDAmbiguity;
             b.Status = Status;
@@ -228,6 +229,8 @@ namespace WelbeLor
             b.timeepoch_Rov = timeepoch_Rov;
             b.Trel = Trel;
             b.Prn = Prn;
+            b.Use = Use;
+            b.Epoch_From_Start = Epoch_From_Start;
 
             return b;
         }
