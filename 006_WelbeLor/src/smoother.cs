@@ -263,9 +263,9 @@ namespace WelbeLor
             // wraps to a huge value.
             uint dt = (te_rov_last == null ? 1000 : te.rec_time.tow - te_rov_last.rec_time.tow);
             te_rov_last = te;
-            // Fewer than 1000 units makes csteps 0, and the step divisions below then give
-            // infinity or NaN.
-            int csteps = (int)dt / 1000;
+            // Fewer than 1000 units is taken as a single step, so the step divisions below stay
+            // finite.
+            int csteps = Math.Max(1, (int)dt / 1000);
 
             // Spreads the change evenly so a multi-second gap is fed as one-second steps.
             double CPR_step = (Cnew - CR_rov) / csteps;
@@ -316,7 +316,7 @@ namespace WelbeLor
             // Same stepping as the rover version, with the same dt and csteps limits.
             uint dt = (te_ref_last == null ? 1000 : te.rec_time.tow - te_ref_last.rec_time.tow);
             te_ref_last = te;
-            int csteps = (int)dt / 1000;
+            int csteps = Math.Max(1, (int)dt / 1000);
 
             double CPR_step = (Cnew - CR_ref) / csteps;
             double PR_step = (Pnew - PR_ref) / csteps;
