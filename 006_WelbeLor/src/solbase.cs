@@ -987,8 +987,8 @@ namespace WelbeLor
 
 		/// <summary>
 		/// Returns the satellite clock offset in seconds at transmit time Ttr, or NaN if there is
-		/// no ephemeris. clock holds {tgd, toc, af0, af1, af2}, so this expression multiplies af2
-		/// as the constant term and af0 as the quadratic term.
+		/// no ephemeris. clock holds {tgd, toc, af0, af1, af2}, so this expression uses af0
+		/// as the constant term and af2 as the quadratic term.
 		/// </summary>
 		public double get_SV_clock_correction(int prn, double Ttr, double Trel)
 		{
@@ -1002,7 +1002,7 @@ namespace WelbeLor
 				return TransmitTime;
 			}
 
-			TransmitTime= clock[4] + clock[3] * (Ttr - clock[1]) + clock[2] * (Ttr - clock[1]) * (Ttr - clock[1]) + Trel - clock[0];
+			TransmitTime= clock[2] + clock[3] * (Ttr - clock[1]) + clock[4] * (Ttr - clock[1]) * (Ttr - clock[1]) + Trel - clock[0];
 
 			return TransmitTime;
 		}
