@@ -19,6 +19,7 @@ namespace WelbeLor
         /// </summary>
         gpsionospheric IO = null;
         bool use_simple_vector_difference = false;
+        bool standalone_ok = false;
         /// <summary>
         /// Construcor for solution
         /// </summary>
@@ -64,7 +65,7 @@ namespace WelbeLor
 
             standalone_solution sol = new standalone_solution(dlg, ref this.hp, 
                 this.svn, this.svnglo, this.IO, epoch_rov, hatchlist, avelist);
-            sol.calculate_solution();
+            standalone_ok = sol.calculate_solution();
             this.corrected = sol.Corrected;
             this.reference = sol.Reference;
             this.slist = sol.slist;
@@ -114,12 +115,11 @@ namespace WelbeLor
             double[] Pref = new double[global_cor.satdim];
             double[] Prov = new double[global_cor.satdim];
 
-            // The standalone path reports success without checking the result of the standalone
-            // calculation.
+            // The standalone path reports the result of the standalone calculation.
             if (replace_with_standalone)
             {
                 Replace_withstandalone();
-                return true;
+                return standalone_ok;
             }
 
             // A new coordinate is created on every call so a failed attempt does not leave values
@@ -155,7 +155,7 @@ namespace WelbeLor
                         corrected.altrad = Xlla[2];
                         corrected.tow = epoch_rov.ET.tod;
 
-                        rover = epoch_rov.pos.ec;
+                        rover = epoch_rov.pos != null ? epoch_rov.pos.ec : hp.ec;
                         reference = epoch_ref.pos.ec;
                         if (output_position)
                         {
@@ -164,7 +164,7 @@ namespace WelbeLor
                         }
                         if (output_comparison)
                         {
-                            comparison(Trc, corrected, epoch_rov.pos.ec, epoch_ref.pos.ec);
+                            comparison(Trc, corrected, rover, epoch_ref.pos.ec);
                         }
                     }
                     else
