@@ -97,9 +97,8 @@ namespace WelbeLor
                 return false;
             }
 
-            // This dereferences epoch_ref.pos without the null check done further down, so a
-            // position must be present here.
-            if (epoch_ref.pos.ec.KMLpoint == true)
+            // This checks epoch_ref.pos for null before use, as is done further down.
+            if (epoch_ref.pos != null && epoch_ref.pos.ec.KMLpoint == true)
             {
                 add("**************************KMLPOINT**************************");
             }
@@ -567,13 +566,13 @@ namespace WelbeLor
                     add("Az, El : " + (prnno).ToString() + ", " +
                         (AZ[prnno - 1] * 180.0 / Math.PI).ToString("F5") + ", " + (EL[prnno - 1] * 180.0 / Math.PI).ToString("F5"));
 
-                    // Satellite clock offset in seconds: clk[4] + clk[3]*(tr-clk[1]) +
-                    // clk[2]*(tr-clk[1])^2 + dtsv - clk[0]. Columns follow the clk fill order tgd,
+                    // Satellite clock offset in seconds: clk[2] + clk[3]*(tr-clk[1]) +
+                    // clk[4]*(tr-clk[1])^2 + dtsv - clk[0]. Columns follow the clk fill order tgd,
                     // toc, af0, af1, af2. Multiplied by c this becomes metres in the pseudorange
                     // correction.
-                    dtr = clk[prnno - 1, 4] +
+                    dtr = clk[prnno - 1, 2] +
                              (clk[prnno - 1, 3] * (tr - clk[prnno - 1, 1])) +
-                             (clk[prnno - 1, 2] * (tr - clk[prnno - 1, 1]) * (tr - clk[prnno - 1, 1])) +
+                             (clk[prnno - 1, 4] * (tr - clk[prnno - 1, 1]) * (tr - clk[prnno - 1, 1])) +
                              dtsv - clk[prnno - 1, 0];
 
                     lat = Xlla[0];
@@ -709,9 +708,9 @@ namespace WelbeLor
                             add("Az, El : " + (prnno).ToString() + "," +
                                 (az * 180.0 / Math.PI).ToString("F5") + ", " + (el * 180.0 / Math.PI).ToString("F5"));
 
-                            dtr = clk[prnno - 1, 4] +
+                            dtr = clk[prnno - 1, 2] +
                                      (clk[prnno - 1, 3] * (tr - clk[prnno - 1, 1])) +
-                                     (clk[prnno - 1, 2] * (tr - clk[prnno - 1, 1]) * (tr - clk[prnno - 1, 1])) +
+                                     (clk[prnno - 1, 4] * (tr - clk[prnno - 1, 1]) * (tr - clk[prnno - 1, 1])) +
                                      dtsv - clk[prnno - 1, 0];
 
                             lat = Xlla[0];
