@@ -254,13 +254,31 @@ namespace netClientDriverAPI
 				return;
 			}
 
+			// Find the number of readings to average
+			int num_readings;
+			try
+			{
+				num_readings = Convert.ToInt32( NumberOfReadings_edit.Text );
+			}
+			catch( FormatException )
+			{
+				num_readings = 0;
+			}
+			catch( OverflowException )
+			{
+				num_readings = 0;
+			}
+			if( num_readings <= 0 )
+			{
+				ReadingStatus_text.Text = "Invalid number of readings.";
+				ReportErrors.Show("Invalid number of readings.");
+				return;
+			}
+
 			// The flag also changes what Cancel does: while it is set, Cancel only queues a stop
 			// instead of closing the dialog.
 			m_is_taking_readings = true;
 			TakeReadings_button.Enabled = false;
-
-			// Find the number of readings to average
-			int num_readings = Convert.ToInt32( NumberOfReadings_edit.Text );
 
 			// Create an array to hold the readings
 			GPSReading[] readings = new GPSReading[num_readings];
