@@ -464,6 +464,11 @@ namespace netClientDriverAPI
         bool m_has_scrambling = false;
 
         /// <summary>
+        /// Set while the mode combo is being reloaded so its selection events are ignored.
+        /// </summary>
+        bool m_loading_mode = false;
+
+        /// <summary>
         /// Populate must follow InitializeComponent because every Populate method touches the
         /// controls that it creates.
         /// </summary>
@@ -534,14 +539,22 @@ namespace netClientDriverAPI
             Mode_comboBox.Enabled = m_has_mode;
             // Cleared even when unsupported, so a rebuild after a mode change leaves no entries
             // from the previous mode.
-            Mode_comboBox.Items.Clear();
-            if (m_has_mode)
+            m_loading_mode = true;
+            try
             {
-                string cur = string.Empty;
-                DRVAPI.GetCurrentRadioMode(ref cur);
-                // LoadCombo receives the option string, the combo and the current value; its
-                // format and selection rules live in Utilities.
-                Utilities.LoadCombo(modes, ref Mode_comboBox, cur);
+                Mode_comboBox.Items.Clear();
+                if (m_has_mode)
+                {
+                    string cur = string.Empty;
+                    DRVAPI.GetCurrentRadioMode(ref cur);
+                    // LoadCombo receives the option string, the combo and the current value; its
+                    // format and selection rules live in Utilities.
+                    Utilities.LoadCombo(modes, ref Mode_comboBox, cur);
+                }
+            }
+            finally
+            {
+                m_loading_mode = false;
             }
         }
 
@@ -778,6 +791,10 @@ namespace netClientDriverAPI
 /// </summary>
 private void Mode_comboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (m_loading_mode)
+            {
+                return;
+            }
             string prev = string.Empty;
             DRVAPI.GetCurrentRadioMode(ref prev);
 
@@ -970,7 +987,11 @@ private void Mode_comboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (m_has_frequency)
             {
-                DRVAPI.SetRadioFrequency(Convert.ToDouble(Frequency_edit.Text));
+                double freq;
+                if (double.TryParse(Frequency_edit.Text, out freq))
+                {
+                    DRVAPI.SetRadioFrequency(freq);
+                }
             }
         }
 
