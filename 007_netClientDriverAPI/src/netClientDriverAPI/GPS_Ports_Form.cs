@@ -295,6 +295,7 @@ using netDriverAPIClient;
 
         protected override void Dispose( bool disposing ) {
             if( disposing ) {
+                myTimer.Tick -= new EventHandler(ProcessGPSTimer);
                 if (components != null) {
                     components.Dispose();
                 }
