@@ -279,6 +279,7 @@ namespace netClientDriverAPI
             {
                 // Settings are saved to the INI only after a successful send to the instrument.
                 DRVAPI.SaveInstrumentSettingsToINI();
+                pStatus = Form1.CloseStatusDialog();
             }
             else
             {
@@ -296,8 +297,8 @@ namespace netClientDriverAPI
                 {
                     result = setResult;
                 }
+                pStatus = Form1.CloseStatusDialog();
             }
-            pStatus = Form1.CloseStatusDialog();
             if (result != ErrorID.ERR_OK)
             {
                 ReportErrors.Show("Failed to connect.");
@@ -434,7 +435,18 @@ namespace netClientDriverAPI
             }
             else
             {
-                PopulateRTKBases();
+                if (UseAnyBase_toggle.Enabled)
+                {
+                    string nonNetBases = String.Empty;
+                    bool useAnyBase = false;
+                    DRVAPI.GetGPSRoverNonNetworkBaseID(ref nonNetBases, ref useAnyBase);
+                    Utilities.LoadCombo(nonNetBases, ref RTKBaseID_comboBox, nonNetBases);
+                    RTKBaseID_comboBox.Enabled = true;
+                }
+                else
+                {
+                    PopulateRTKBases();
+                }
             }
         }
 
@@ -453,7 +465,7 @@ namespace netClientDriverAPI
             if (DRVAPI.IsCurrentRadioOrModemDCInternet())
             {
                 ConfigureDCInternet configDCInternet = new ConfigureDCInternet();
-                configDCInternet.ShowDialog();
+                dialogResult = (configDCInternet.ShowDialog() == DialogResult.OK);
             }
             else if(DRVAPI.RadioOrModemIsRadio())
             {
