@@ -309,7 +309,15 @@ namespace netClientDriverAPI
 			if (m_has_elevation_mask)
 			{
 				// Convert value in degrees to an integral or floating point value in rads
-				double mask = System.Convert.ToDouble(ElevationMask_edit.Text)*System.Math.PI/180.0;
+				double mask;
+				try
+				{
+					mask = System.Convert.ToDouble(ElevationMask_edit.Text)*System.Math.PI/180.0;
+				}
+				catch (System.FormatException)
+				{
+					return;
+				}
 					DRVAPI.SetGPSElevationMask(mask);
 			}
 		}
