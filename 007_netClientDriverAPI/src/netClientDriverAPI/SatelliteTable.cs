@@ -214,6 +214,9 @@ namespace netClientDriverAPI
         {
             if( disposing )
             {
+                SatTimer.Enabled = false;
+                SatTimer.Tick -= new System.EventHandler(this.ProcessSatTimer);
+                SatTimer.Dispose();
                 if (components != null) 
                 {
                     components.Dispose();
