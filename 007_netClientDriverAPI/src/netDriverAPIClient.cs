@@ -504,9 +504,8 @@ public static partial class DRVAPI
     }
 
     /// <summary>
-    /// The native status of this call is not read. This wrapper returns ERR_OK whenever no
-    /// exception occurs, and it always overwrites port_driver and port_or_device with whatever the
-    /// buffers hold.
+    /// The native status of this call is passed through. port_driver and port_or_device are
+    /// assigned only on ERR_OK; settings is written by the native call.
     /// </summary>
     public static ErrorID GetInstrumentPortSettings(ref string port_driver, ref string port_or_device, ref PortSettings settings)
     {
@@ -514,10 +513,13 @@ public static partial class DRVAPI
         {
             StringBuilder driverBuffer = new StringBuilder(128);
             StringBuilder deviceBuffer = new StringBuilder(128);
-            DRVAPI_GetInstrumentPortSettings(driverBuffer, driverBuffer.Capacity, deviceBuffer, deviceBuffer.Capacity, ref settings);
-            port_driver = driverBuffer.ToString();
-            port_or_device = deviceBuffer.ToString();
-            return ErrorID.ERR_OK;
+            ErrorID result = DRVAPI_GetInstrumentPortSettings(driverBuffer, driverBuffer.Capacity, deviceBuffer, deviceBuffer.Capacity, ref settings);
+            if (result == ErrorID.ERR_OK)
+            {
+                port_driver = driverBuffer.ToString();
+                port_or_device = deviceBuffer.ToString();
+            }
+            return result;
         }
         catch (Exception ex)
         {
@@ -527,8 +529,8 @@ public static partial class DRVAPI
     }
 
     /// <summary>
-    /// As in GetInstrumentPortSettings, the native status is not used. All eight outputs are always
-    /// overwritten and ERR_OK is returned unless an exception occurs.
+    /// As in GetInstrumentPortSettings, the native status is passed through. All eight outputs are
+    /// assigned together and only on ERR_OK.
     /// </summary>
     public static ErrorID GetInstrumentPortSettings_Str(ref string port_driver, ref string port_or_device, ref string port_category, ref string baud, ref string parity, ref string data_bits, ref string stop_bits, ref string flow_control)
     {
@@ -542,7 +544,7 @@ public static partial class DRVAPI
             StringBuilder dataBitsBuffer = new StringBuilder(64);
             StringBuilder stopBitsBuffer = new StringBuilder(64);
             StringBuilder flowControlBuffer = new StringBuilder(64);
-            DRVAPI_GetInstrumentPortSettings_Str(
+            ErrorID result = DRVAPI_GetInstrumentPortSettings_Str(
                 driverBuffer, driverBuffer.Capacity,
                 deviceBuffer, deviceBuffer.Capacity,
                 categoryBuffer, categoryBuffer.Capacity,
@@ -551,15 +553,18 @@ public static partial class DRVAPI
                 dataBitsBuffer, dataBitsBuffer.Capacity,
                 stopBitsBuffer, stopBitsBuffer.Capacity,
                 flowControlBuffer, flowControlBuffer.Capacity);
-            port_driver = driverBuffer.ToString();
-            port_or_device = deviceBuffer.ToString();
-            port_category = categoryBuffer.ToString();
-            baud = baudBuffer.ToString();
-            parity = parityBuffer.ToString();
-            data_bits = dataBitsBuffer.ToString();
-            stop_bits = stopBitsBuffer.ToString();
-            flow_control = flowControlBuffer.ToString();
-            return ErrorID.ERR_OK;
+            if (result == ErrorID.ERR_OK)
+            {
+                port_driver = driverBuffer.ToString();
+                port_or_device = deviceBuffer.ToString();
+                port_category = categoryBuffer.ToString();
+                baud = baudBuffer.ToString();
+                parity = parityBuffer.ToString();
+                data_bits = dataBitsBuffer.ToString();
+                stop_bits = stopBitsBuffer.ToString();
+                flow_control = flowControlBuffer.ToString();
+            }
+            return result;
         }
         catch (Exception ex)
         {
