@@ -52,7 +52,7 @@ namespace GISRecorder2
                 FileStream fs = null;
                 try
                 {
-                    fs = new FileStream(@global.IconDir() + "\\default.ICO", FileMode.Open);
+                    fs = new FileStream(@global.IconDir() + "\\default.ICO", FileMode.Open, FileAccess.Read);
                     defaulticon = new Icon(fs);
                 }
                 catch { }
@@ -120,7 +120,7 @@ namespace GISRecorder2
                         byte[] bb = null;
                         try
                         {
-                            fs = new FileStream(dataFile, FileMode.Open);
+                            fs = new FileStream(dataFile, FileMode.Open, FileAccess.Read);
                             bread = new BinaryReader(fs);
                             bytesize = bm.BitmapFileLength;
                             bb = readasbytebuffer(bm.BitmapFileIndex, bm.BitmapFileLength, ref bread);
@@ -311,7 +311,7 @@ namespace GISRecorder2
                 BinaryReader bread = null;
                 try
                 {
-                    fs     = new FileStream(dataFile, FileMode.Open);
+                    fs     = new FileStream(dataFile, FileMode.Open, FileAccess.Read);
                     bread  = new BinaryReader(fs);
                     readoneitem(bms.BitmapFileIndex, bms.BitmapFileLength, ref bread, ref bm);
                 }
@@ -341,7 +341,7 @@ namespace GISRecorder2
                 BinaryReader bread = null;
                 try
                 {
-                    fs = new FileStream(dataFile, FileMode.Open);
+                    fs = new FileStream(dataFile, FileMode.Open, FileAccess.Read);
                     bread = new BinaryReader(fs);
                     Bitmap retbm = null;
                     if (readoneitem(bms.BitmapFileIndex, bms.BitmapFileLength, ref bread, ref retbm))
@@ -381,7 +381,7 @@ namespace GISRecorder2
                 BinaryReader bread = null;
                 try
                 {
-                    fs = new FileStream(dataFile, FileMode.Open);
+                    fs = new FileStream(dataFile, FileMode.Open, FileAccess.Read);
                     bread = new BinaryReader(fs);
                     Icon retic = null;
                     if (readoneitem(ics.IconFileIndex, ics.IconFileLength, ref bread, ref retic))
