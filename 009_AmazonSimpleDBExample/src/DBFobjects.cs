@@ -233,6 +233,7 @@ namespace AmazonSimpleDBExample
         public string fill(ref BinaryReader br, DBFfieldattribs fa)
         {
             byte[] barray = new byte[0];
+            long fieldstart = br.BaseStream.Position;
             switch (fa.type)
             {
                 case 'C':
@@ -252,10 +253,10 @@ namespace AmazonSimpleDBExample
 
                 case 'L':  // boolean
                     // The logical value is read as characters. Anything other than Y/y/T/t or
-                    // N/n/F/f, including a blank, gives "?".
+                    // N/n/F/f, including a blank, gives "", which leaves the value unset.
                     char[] bytes = br.ReadChars(fa.fieldlength);
                     string s = new string(bytes);
-                    svalue = "?"; 
+                    svalue = ""; 
                     if (s == "Y" || s == "y" || s == "T" || s == "t")
                         svalue = "True";
                     else if (s == "N" || s == "n" || s == "F" || s == "f")
@@ -265,18 +266,20 @@ namespace AmazonSimpleDBExample
                 case 'I':  // 4 byte long value
                     if (fa.fieldlength >= 4)
                     {
-                        int i = Convert.ToInt32(barray);
+                        barray = br.ReadBytes(fa.fieldlength);
+                        int i = BitConverter.ToInt32(barray, 0);
                         svalue = i.ToString();
                     }
                     break;
 
-                // Nothing is read for these types, so the stream does not advance past their
-                // bytes.
+                // Nothing is read for this type; the stream is moved past its bytes after the
+                // switch.
                 case 'T': // always zero since these are generated automatically
                     break;
 
                 case '@': // Timestamp
                 case 'V': // Varchar
+                    barray = br.ReadBytes(fa.fieldlength);
                     svalue = "";
                     for (int j = 0; j < barray.Length; j++)
                         svalue += (char)barray[j];
@@ -285,7 +288,8 @@ namespace AmazonSimpleDBExample
                 case 'O': // double 8 bytes
                     if (fa.fieldlength >= 8)
                     {
-                        double d = Convert.ToDouble(barray);
+                        barray = br.ReadBytes(fa.fieldlength);
+                        double d = BitConverter.ToDouble(barray, 0);
                         svalue = d.ToString();
                     }
                     break;
@@ -293,7 +297,8 @@ namespace AmazonSimpleDBExample
                 case '+': // Autoincrement (same as Integer)
                     if(fa.fieldlength >= 4)
                     {
-                        int i = Convert.ToInt32(barray);
+                        barray = br.ReadBytes(fa.fieldlength);
+                        int i = BitConverter.ToInt32(barray, 0);
                         svalue = i.ToString();
                     }
                     break;
@@ -311,6 +316,7 @@ namespace AmazonSimpleDBExample
                 case 'X': break;
                 case 'Y': break;
             }
+            br.BaseStream.Position = fieldstart + fa.fieldlength;
             return svalue;
         }
         
@@ -1018,6 +1024,7 @@ namespace AmazonSimpleDBExample
                     {
                         try
                         {
+                            dc.ExtendedProperties.Add("fieldattribs", a.ToString());
                             dt.Columns.Add(dc);
                         }
                         catch (Exception excp)
@@ -1072,7 +1079,8 @@ namespace AmazonSimpleDBExample
             if (dt == null)   // could also be initialized from .CSV/.TXT!
                 dt = new DataTable(name);
 
-            // Values are placed by position, so record entry i goes into column i.
+            // Values are placed by position after any leading deleted-flag entry, so field i goes
+            // into column i.
             DataColumnCollection colection = dt.Columns;
             DBFfieldattribs attrib = dbfhead.fieldattribs[0];
             string value = "";
@@ -1080,9 +1088,10 @@ namespace AmazonSimpleDBExample
             {
                 DataRow dr = dt.NewRow();
                 DataColumn dc = colection[0];   // the deleted flag column
-                for (int i = 0; i < ro.fieldvaluelist.Count; i++)
+                int skip = ro.fieldvaluelist.Count - dbfhead.fieldattribs.Count;
+                for (int i = skip; i < ro.fieldvaluelist.Count; i++)
                 {
-                    int nindex = i;
+                    int nindex = i - skip;
                     dc = colection[nindex];
                     value = AddRAWDataRowElement(ref dr, i, nindex, dc, ro);
                     if (value.Length > 0)
