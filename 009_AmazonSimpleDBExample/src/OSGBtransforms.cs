@@ -596,8 +596,8 @@ namespace AmazonSimpleDBExample
 
         public System.Boolean deltachange(EarthCoordinate plat, ref System.Double dlat,ref System.Double dlon)
             {
-            System.Double psi = U(plat.latrad);
-            System.Double lamda = V(plat.lonrad);
+            System.Double psi = U(plat.lat);
+            System.Double lamda = V(plat.lon);
             System.Double dlamdapsi = psi * lamda,dpsi2= psi * psi,dlamda2 = lamda * lamda;
             System.Double dpsi2lamda = dpsi2 * lamda,dpsilamda2 = psi * dlamda2;
             System.Double dpsi2lamda2 = dpsi2 * dlamda2,dpsi3 = psi * dpsi2,dpsilamda3 = psi * lamda * dlamda2;
@@ -633,8 +633,8 @@ namespace AmazonSimpleDBExample
             System.Double de = 0, dn = 0;
             if (this.deltachange(irish_grid, ref de, ref dn) == false) return false;
 
-            wgs.latrad = de;
-            wgs.lonrad = dn;
+            wgs.lat = irish_grid.lat + de;
+            wgs.lon = irish_grid.lon + dn;
             wgs.alt = irish_grid.alt;
 
             return true;
@@ -849,8 +849,8 @@ namespace AmazonSimpleDBExample
                 return false;
                 }
 
-            System.Double esw = cellwd * eindex;
-            System.Double nse = cellwd * nindex;
+            System.Double esw = cellwd * (eindex + eastoff);
+            System.Double nse = cellwd * (nindex + northoff);
 
             System.Double chpteastn = x - esw;
             System.Double chpnorthn = y - nse;
