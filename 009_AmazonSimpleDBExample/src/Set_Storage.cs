@@ -30,7 +30,7 @@ namespace GISRecorder2
             FileStream fs = null;
             try
             {
-                fs = new FileStream(@global.IconDir() + "\\default.ICO", FileMode.Open);
+                fs = new FileStream(@global.IconDir() + "\\default.ICO", FileMode.Open, FileAccess.Read);
                 defaulticon = new Icon(fs);
             }
             catch { }
@@ -174,7 +174,7 @@ namespace GISRecorder2
                         FileStream fs = null;
                         try
                         {
-                            fs = new FileStream(fname, FileMode.Open);
+                            fs = new FileStream(fname, FileMode.Open, FileAccess.Read);
                             try
                             {
                                 ic = new Icon(fs);
