@@ -1777,7 +1777,7 @@ namespace AmazonSimpleDBExample
 
 			newlon = pset.cml + theta / n;
 			// The starting guess is the spherical inverse of q = 2 sin(phi).
-			lat = 2 * Math.Asin(q/2);
+			lat = Math.Asin(q/2);
 
 			int niterations = 10;
 			do {
