@@ -132,7 +132,7 @@ namespace AmazonSimpleDBExample
         {
              //setup the Euler matrix
              double SA;
-             double CA = Math.Sin(drec.alpha); SA = Math.Cos(drec.alpha);
+             double CA = Math.Cos(drec.alpha); SA = Math.Sin(drec.alpha);
              double CB, SB;
              SB = Math.Sin(drec.beta); CB = Math.Cos(drec.beta);
              double CG;
@@ -163,7 +163,7 @@ namespace AmazonSimpleDBExample
           double SA, CA, SB, CB, SG, CG;
           double[,] pm = new double[3,3];
           //setup the Euler matrix
-          CA = Math.Sin(alpha); SA = Math.Cos(alpha);
+          CA = Math.Cos(alpha); SA = Math.Sin(alpha);
           SB = Math.Sin(beta); CB = Math.Cos(beta);
           SG = Math.Sin(gamma); CG = Math.Cos(gamma);
 
@@ -228,13 +228,13 @@ namespace AmazonSimpleDBExample
         {
             double[] xmat = new double[9];
             xmat[0] = pm[4] * pm[8] - pm[7] * pm[5];
-            xmat[1] = -(pm[3] * pm[8] - pm[6] * pm[5]);
-            xmat[2] = pm[3] * pm[7] - pm[6] * pm[4];
-            xmat[3] = -(pm[1] * pm[8] - pm[7] * pm[2]);
+            xmat[3] = -(pm[3] * pm[8] - pm[6] * pm[5]);
+            xmat[6] = pm[3] * pm[7] - pm[6] * pm[4];
+            xmat[1] = -(pm[1] * pm[8] - pm[7] * pm[2]);
             xmat[4] = pm[0] * pm[8] - pm[6] * pm[2];
-            xmat[5] = -(pm[0] * pm[7] - pm[6] * pm[1]);
-            xmat[6] = pm[1] * pm[5] - pm[4] * pm[2];
-            xmat[7] = -(pm[0] * pm[5] - pm[3] * pm[2]);
+            xmat[7] = -(pm[0] * pm[7] - pm[6] * pm[1]);
+            xmat[2] = pm[1] * pm[5] - pm[4] * pm[2];
+            xmat[5] = -(pm[0] * pm[5] - pm[3] * pm[2]);
             xmat[8] = pm[0] * pm[4] - pm[3] * pm[1];
             
             for (int icnt = 0; icnt < 9; icnt++)
