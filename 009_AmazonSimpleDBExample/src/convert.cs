@@ -39,7 +39,7 @@ namespace AmazonSimpleDBExample
         {
 
             string s = "F" + dps.ToString();
-            return d.ToString(s);
+            return d.ToString(s, format);
         }
         public static string ToString(char c)
         {
