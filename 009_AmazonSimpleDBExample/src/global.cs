@@ -866,7 +866,7 @@ namespace AmazonSimpleDBExample
             nlat = ConvertTextAngleToRadians(field("NLAT"));
             cml = ConvertTextAngleToRadians(field("CML"));
             ol = ConvertTextAngleToRadians(field("OL"));
-            sf = global_gps.getdouble(field("SF"));
+            if (field("SF").Trim().Length > 0) sf = global_gps.getdouble(field("SF"));
             sfr = global_gps.getdouble(field("SFR"));
             // A non-zero SFR overrides SF.
             if (sfr != 0) sf = SFfromSFR(sfr);
