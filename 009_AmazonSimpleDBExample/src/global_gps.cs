@@ -372,7 +372,7 @@ namespace AmazonSimpleDBExample
 
         /// <summary>
         /// Splits an angle into whole degrees, whole minutes and seconds; the sign is removed first
-        /// and put back on D only, so M and S are never negative. Example: -12.5 gives D = -12, M =
+        /// and put back on D, or on M and S when D is zero. Example: -12.5 gives D = -12, M =
         /// 30, S = 0.
         /// </summary>
         public static void ConvertToDMS(out int D, out int M, out double S, double angle, bool israd)
@@ -420,12 +420,19 @@ namespace AmazonSimpleDBExample
 
             // make negate it again
             if (neg)
+            {
                 D = -D;
+                if (D == 0)
+                {
+                    M = -M;
+                    S = -S;
+                }
+            }
         }
 
         /// <summary>
-        /// The sign comes from D alone; when D is negative, M and S are made positive before they
-        /// are added, so -12 30 0 gives -12.5.
+        /// The sign comes from D, or from M and S when D is zero; when D is negative, M and S are
+        /// made positive before they are added, so -12 30 0 gives -12.5.
         /// </summary>
         public static double ConvertToDegrees(int D, int M, double S)
         {
@@ -453,13 +460,15 @@ namespace AmazonSimpleDBExample
 
         /// <summary>
         /// Produces "D M S.ssss H": degrees without their sign, minutes, seconds to four decimals,
-        /// then N/S or E/W chosen by the sign of D.
+        /// then N/S or E/W chosen by the sign of D, or of M and S when D is zero.
         /// </summary>
         public static string Display_DMS(int D, int M, double S, bool islat)
         {
             string DMScoord = "";
-            bool isneg = (D < 0);
+            bool isneg = (D < 0) || (D == 0 && (M < 0 || S < 0.0));
             D = Math.Abs(D);
+            M = Math.Abs(M);
+            S = Math.Abs(S);
             string degs = D.ToString().Trim();
             string secs = M.ToString().Trim();
             string minutes = S.ToString("F4").Trim();
