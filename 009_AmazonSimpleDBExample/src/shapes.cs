@@ -1737,7 +1737,7 @@ namespace AmazonSimpleDBExample
 			/// <summary>
 			/// The length on disk is in 16-bit words; shifting left by one gives bytes. recordend
 			/// is the byte after the record, including its 8-byte header. The type integer is read
-			/// only when the content is at least 12 bytes; shorter records report type null.
+			/// only when the content is at least 4 bytes; shorter records report type null.
 			/// </summary>
 			public recordheaderrec ReadRecordHeader()
 			{
@@ -1750,7 +1750,7 @@ namespace AmazonSimpleDBExample
 				recordhead.recordend = recordhead.recordstart + recordhead.length + 8;
 				recordhead.shapetype = tShapeNull;
 
-				if (recordhead.length >= 12)
+				if (recordhead.length >= 4)
 				{
 					recordhead.shapetype = ReadInteger(LittleEndian);
 				}
@@ -2152,7 +2152,7 @@ namespace AmazonSimpleDBExample
 
 			public virtual bool FillObject(ShapeReader sr, ref rboxrec pbox)
 			{
-				return false;
+				return true;
 			}
 
 			public virtual string SaveObject(ref ShapeWriter sw)
@@ -2732,12 +2732,11 @@ namespace AmazonSimpleDBExample
 		public class ShapePolylineM : ShapePolyline
 		{
 			/// <summary>
-			/// This sets the type to the PointM code, not the PolylineM code. CreateShape and
-			/// ToString then see that value until the header is copied over it.
+			/// This sets the type to the PolylineM code.
 			/// </summary>
 			public ShapePolylineM()
 			{
-				rhead.shapetype = tShapePointM;
+				rhead.shapetype = tShapePolyLineM;
 			}
 
 			/// <summary>
@@ -3211,7 +3210,7 @@ namespace AmazonSimpleDBExample
 
 			public override bool FillObject(ShapeReader sr, ref rboxrec pbox)
 			{
-				if (!FillInBox(sr, ref pbox)) return false;
+				if (!avoidgettingbounds) if (!FillInBox(sr, ref pbox)) return false;
 				numparts = sr.ReadInteger(LittleEndian);
 				numpoints = sr.ReadInteger(LittleEndian);
 				Pointcol.Clear();
@@ -3255,8 +3254,8 @@ namespace AmazonSimpleDBExample
 			}
 
 			/// <summary>
-			/// Only the 2D body is written: box, counts, starts, types and points. z and measure
-			/// sections are not written.
+			/// Writes box, counts, starts, types and points, then the z section and the measure
+			/// section, with measures all written as zero.
 			/// </summary>
 			public override string SaveObject(ref ShapeWriter sw)
 			{
@@ -3280,6 +3279,25 @@ namespace AmazonSimpleDBExample
 				foreach (coord c in Pointcol)
 				{
 					res = sw.WriteCoordXY(c);
+					if (res.Length > 0) return res;
+				}
+				double zero = 0.0;
+				res = sw.WriteDouble(bound.mincoord.z, LittleEndian);
+				if (res.Length > 0) return res;
+				res = sw.WriteDouble(bound.maxcoord.z, LittleEndian);
+				if (res.Length > 0) return res;
+				foreach (coord c in Pointcol)
+				{
+					res = sw.WriteDouble(c.z, LittleEndian);
+					if (res.Length > 0) return res;
+				}
+				res = sw.WriteDouble(zero, LittleEndian);
+				if (res.Length > 0) return res;
+				res = sw.WriteDouble(zero, LittleEndian);
+				if (res.Length > 0) return res;
+				foreach (coord c in Pointcol)
+				{
+					res = sw.WriteDouble(zero, LittleEndian);
 					if (res.Length > 0) return res;
 				}
 				return res;
