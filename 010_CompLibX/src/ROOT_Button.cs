@@ -697,6 +697,7 @@ namespace CompLibX
 
             // Text width is clamped to the width inside both margins.
             float inwidth = Width-contentmargin-contentmargin;
+            int iw = (buttImage != null) ? buttImage.Width : ((buttIcon != null) ? buttIcon.Width : 0);
 
             w = textsize.Width;
             if (w > inwidth)
@@ -710,7 +711,7 @@ namespace CompLibX
                 case imageplace.left:
                     // Text starts after the margin, the image and a second margin. For example,
                     // margin 3 and a 20-pixel image give x = 26.
-                    x = contentmargin + contentmargin + image.Width;
+                    x = contentmargin + contentmargin + iw;
                     y = (Height - h)/2;
                     w = Width - contentmargin - x;
                     if (textcentre)
@@ -718,7 +719,7 @@ namespace CompLibX
                         // Text is centred across the whole button only if it fits between two
                         // image widths and two margins. For example, Width 100, margin 3 and image
                         // 20 give 54, so text up to 54 wide is centred.
-                        float wex = Width - contentmargin - contentmargin - image.Width - image.Width;
+                        float wex = Width - contentmargin - contentmargin - iw - iw;
                         if (wex >= textsize.Width)
                         {
                             x = (Width - textsize.Width) / 2;
@@ -730,10 +731,10 @@ namespace CompLibX
                 case imageplace.right:
                     x = contentmargin;
                     y = (Height - h)/2;
-                    w = Width - contentmargin - contentmargin - contentmargin - image.Width;
+                    w = Width - contentmargin - contentmargin - contentmargin - iw;
                     if (textcentre)
                     {
-                        float wex = Width - contentmargin - contentmargin - image.Width - image.Width;
+                        float wex = Width - contentmargin - contentmargin - iw - iw;
                         if (wex >= textsize.Width)
                         {
                             x = (Width - textsize.Width) / 2;
@@ -1184,7 +1185,7 @@ namespace CompLibX
         }
 
         /// <summary>
-        /// Left empty, so Click is raised only from OnMouseUp through base.OnClick.
+        /// Left empty, so Click is raised only through base.OnClick, from OnMouseUp and OnKeyPress.
         /// </summary>
         protected override void OnClick(EventArgs e)
         {
@@ -1203,11 +1204,12 @@ namespace CompLibX
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            if (Focused)
+            // Enter clicks like a mouse release, so not on the main panel either.
+            if (Focused && ((string)((Parent).Tag) != "SOL_MAINPANEL"))
             {
                 if (e.KeyChar == '\r')
                 {
-                    OnClick(e);
+                    base.OnClick(e);
                 }
             }
             // On the main panel, KeyPress is not raised.
