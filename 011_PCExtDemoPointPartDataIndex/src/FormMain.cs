@@ -370,8 +370,10 @@ namespace PC_ExtDemoPointPartDataIndex
                     //write the xml file
                     dtForm.WriteXml(fout);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show("Data not saved: " + ex.Message);
+                    return;
                 }
 
                 //send message that data is in file now
