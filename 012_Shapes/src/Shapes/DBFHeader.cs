@@ -120,9 +120,9 @@ namespace Shapes
                 byte b = (byte)version;
                 bw.Write(b);
                 int y = 0;
-                // For version 3 the year is stored as an offset from 2000, so 2024 is written as
-                // 24.
-                if (version == 3) y = year - 2000; else y = year - 1900;
+                // For version 3 the year is stored as an offset from 1900, so 2024 is written as
+                // 124.
+                if (version == 3) y = year - 1900; else y = year - 1900;
                 b = (byte)y;
                 bw.Write(b);
                 b = (byte)month;
