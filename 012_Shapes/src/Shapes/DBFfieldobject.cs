@@ -50,7 +50,8 @@ namespace Shapes
                     {
                         if (fa.fieldlength >= 4)
                         {
-                            int v = Convert.ToInt32(b); svalue = v.ToString();
+                            b = br.ReadBytes(fa.fieldlength);
+                            int v = BitConverter.ToInt32(b, 0); svalue = v.ToString();
                         }
                         break;
                     }
@@ -59,13 +60,13 @@ namespace Shapes
                 case 'K':
                     break;
                 // The value must be exactly one of these single letters. Any other content,
-                // including a longer field, gives "?".
+                // including a longer field, gives "", which leaves the value unset.
                 case 'L':
                     {
                         // ReadChars counts characters, not bytes, in the reader's encoding.
                         char[] ch = br.ReadChars(fa.fieldlength);
                         string s = new string(ch);
-                        svalue = "?";
+                        svalue = "";
                         if ( s == "Y" || s == "y" || s == "T" || s == "t" )
                         {
                             svalue =  "True";
@@ -84,11 +85,13 @@ namespace Shapes
                 case 'S':
                     break;
                 case 'T':
+                    br.ReadBytes(fa.fieldlength);
                     break;
                 case 'U':
                     break;
                 case 'V':
                      {
+                         b = br.ReadBytes(fa.fieldlength);
                          svalue = "";
                          for(int i = 0; i < b.Length; i++) svalue = svalue + (char)b[i];
                      }
@@ -96,11 +99,14 @@ namespace Shapes
                 case 'W':
                     break; 
                 case 'X':
+                    br.ReadBytes(fa.fieldlength);
                     break;
                 case 'Y':
+                    br.ReadBytes(fa.fieldlength);
                     break; 
                 case '@':
                     {
+                        b = br.ReadBytes(fa.fieldlength);
                         svalue = "";
                         for(int i = 0; i < b.Length; i++) svalue = svalue + (char)b[i];
                         break;
@@ -109,7 +115,8 @@ namespace Shapes
                     {
                         if (fa.fieldlength >= 8)
                         {
-                            double v = Convert.ToDouble(b); svalue = v.ToString();
+                            b = br.ReadBytes(fa.fieldlength);
+                            double v = BitConverter.ToDouble(b, 0); svalue = v.ToString();
                         }
                         break;
                     }
@@ -117,7 +124,8 @@ namespace Shapes
                     {
                         if (fa.fieldlength >= 4)
                         {
-                            int v = Convert.ToInt32(b); svalue = v.ToString();
+                            b = br.ReadBytes(fa.fieldlength);
+                            int v = BitConverter.ToInt32(b, 0); svalue = v.ToString();
                         }
                         break;
                     }
