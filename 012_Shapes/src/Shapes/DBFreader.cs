@@ -128,6 +128,7 @@ namespace Shapes
             if( !ReadHeader()) return null;
             if (ReadRecords(false) != DBFfillcode.filleof) return null;  // false means not in RAW mode
             close();
+            foreach (DBFrecordobject ro in dbflist.recordlist) ro.fieldvaluelist.RemoveAt(0);  // drop the delete flag entry
             return ConvertToTable();
         }
 
@@ -464,7 +465,7 @@ namespace Shapes
         }
 
         /// <summary>
-        /// Value c goes to column c, so this depends on one column per value, in the same order.
+        /// Value c goes to the column named after field c. Fields without a column are skipped.
         /// </summary>
         private bool AddRAWRecordsToDataTable(string name)
         {
@@ -479,8 +480,9 @@ namespace Shapes
                 DataColumn dc = dtc[0];
                 for (int c = 0; c < ro.fieldvaluelist.Count; c++)
                 {
-                    int ii = c + 0;
-                    dc = dtc[ii];
+                    if (!dtc.Contains(dbfhead.fieldattribs[c].name)) continue;
+                    dc = dtc[dbfhead.fieldattribs[c].name];
+                    int ii = dc.Ordinal;
                     // The returned text is an error message. An empty string means success.
                     svalue = AddRAWDataRowElement(ref dr, c, ii, dc, ro);
                     if (svalue.Length > 0)
