@@ -79,8 +79,8 @@ namespace Shapes
                         SType = "Polygon";
                         break;
                 }
-                // Once this returns, sr is null. ReadShapeHeader needs a reader opened again from
-                // a file first.
+                // Once this returns, sr is null. ReadShapeHeader opens its own reader from
+                // filename.
                 this.sr.closestreams();
                 this.sr = null;
                 return true;
@@ -91,9 +91,18 @@ namespace Shapes
             /// </summary>
             public mainheaderrec ReadShapeHeader()
             {
-                this.sr.FS.Seek(0L, SeekOrigin.Begin);
-                this.mainheader = this.sr.ReadMainHeader();
-                this.sr.FS.Seek(0L, SeekOrigin.Begin);
+                ShapeReader reader = this.sr ?? new ShapeReader(this.filename);
+                if (reader.FS == null)
+                {
+                    return this.mainheader;
+                }
+                reader.FS.Seek(0L, SeekOrigin.Begin);
+                this.mainheader = reader.ReadMainHeader();
+                reader.FS.Seek(0L, SeekOrigin.Begin);
+                if (reader != this.sr)
+                {
+                    reader.closestreams();
+                }
                 return this.mainheader;
             }
             public void initbound()
