@@ -501,7 +501,7 @@ namespace xmlDbEditor
 				ClearAutoCheck();
 				// An unknown keyword leaves every auto-fill box clear, and GetAutoCheck then
 				// writes "NONE".
-				switch (infosplit[8].ToUpper())
+				switch ((infosplit.Length>8 ? infosplit[8] : "NONE").ToUpper())
 				{
 					case("NONE"):
 					{AutoFilled_None.Checked = true;break;}
@@ -601,7 +601,7 @@ namespace xmlDbEditor
 		{
 			// The colour always comes from the button itself, so a saved Gray field reads
 			// "True,False,False,False,False,False,False,,NONE,-8355712,False,False".
-			string res = Convert.ToString(Compulsory)+","+Convert.ToString(Increment)+","+Convert.ToString(GlobalD)+","+Convert.ToString(DeftoLast)+","+Convert.ToString(DeftoCheck)+","+Convert.ToString(UseasTitle)+","+Convert.ToString(UseUnicode)+","+Defto+","+Autofilled+","+AutoFilled_colorButton1.CenterColor.ToArgb()+","+Convert.ToString(Hidden)+","+Convert.ToString(ViewOnly);
+			string res = Convert.ToString(Compulsory)+","+Convert.ToString(Increment)+","+Convert.ToString(GlobalD)+","+Convert.ToString(DeftoLast)+","+Convert.ToString(DeftoCheck)+","+Convert.ToString(UseasTitle)+","+Convert.ToString(UseUnicode)+","+Defto.Replace(",","")+","+Autofilled+","+AutoFilled_colorButton1.CenterColor.ToArgb()+","+Convert.ToString(Hidden)+","+Convert.ToString(ViewOnly);
 			return res;
 		}
 
