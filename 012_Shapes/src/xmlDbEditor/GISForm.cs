@@ -59,7 +59,10 @@ namespace xmlDbEditor
                 this.Text = dt.TableName;
             }
             else
+            {
                 this.Text = "Unknown";
+                return false;
+            }
             DataGridTableStyle tableStyle1 = new DataGridTableStyle();
             tableStyle1.MappingName = dt.TableName;
 
@@ -169,7 +172,7 @@ namespace xmlDbEditor
                 {
                     DataRow dr = dt.Rows[iii];
                     // A value that is not a string throws here and ends the loop through the outer
-                    // catch. Fields after it are not copied, yet the row is still added.
+                    // catch. Fields after it are not copied, and the method returns false.
                     string st = (string)dr[1];    // value
                     if (st.Length == 0)
                         dro[iii]=System.DBNull.Value;
@@ -212,6 +215,7 @@ namespace xmlDbEditor
             catch (Exception ex)
             {
                 MessageBox.Show("Exception found copying the data fields: " + ex.Message);
+                return false;
             }
 
             if (editrow < 0)
