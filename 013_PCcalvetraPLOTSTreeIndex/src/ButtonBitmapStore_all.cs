@@ -374,6 +374,7 @@ namespace PC_calvetraPLOTSTreeIndex
             gt.Clear(System.Drawing.Color.White);
             gt.DrawLine(rpen, 0, 0, 3, 3);
             gt.DrawLine(rpen, 0, 3, 3, 0);
+            defaulticon = System.Drawing.Icon.FromHandle(defaultimg.GetHicon());
         }
         /// <summary>
         /// The stream wraps bb without copying, so bytes written into bb afterwards are seen
