@@ -675,10 +675,9 @@ namespace PC_calvetraPLOTSTreeIndex
 
                     case keypadtype.unsigned_numeric:
                     case keypadtype.numeric:
-                        // double.Parse uses the current culture here. Where the culture's decimal
-                        // separator is a comma, the '.' produced by ProcessString may not parse as
-                        // a fraction.
-                        doubleval = double.Parse(tempr);
+                        // double.Parse uses the invariant culture here, so the '.' produced by
+                        // ProcessString is always read as the decimal point.
+                        doubleval = double.Parse(tempr, System.Globalization.CultureInfo.InvariantCulture);
                         this.doubleval = doubleval;
                         break;
                 }
