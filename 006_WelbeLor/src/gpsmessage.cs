@@ -112,8 +112,8 @@ namespace WelbeLor
             }
         }
         /// <summary>
-        /// Reads the first four bytes of the buffer as a big-endian unsigned value scaled by 2^-19,
-        /// always from index 0 and never moving count. Example: bytes 00 08 00 00 give 0x00080000 =
+        /// Reads the four bytes at count as a big-endian unsigned value scaled by 2^-19, and moves
+        /// count past them. Example: bytes 00 08 00 00 give 0x00080000 =
         /// 524288, times 2^-19 = 1.0.
         /// </summary>
         public float fstar4
@@ -123,7 +123,8 @@ namespace WelbeLor
                 try
                 {
                     byte[] b = new byte[4];
-                    bytes.CopyTo(0, b, 0, 4);
+                    bytes.CopyTo(count, b, 0, 4);
+                    count += 4;
                     uint u1 = b[0];
                     uint u2 = b[1];
                     uint u3 = b[2];

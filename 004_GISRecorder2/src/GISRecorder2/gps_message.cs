@@ -144,7 +144,7 @@ namespace GISRecorder2
         }
 
         /// <summary>
-        /// Always reads the first four bytes, whatever the cursor position, as a big-endian
+        /// Reads the four bytes at the cursor, and moves it past them, as a big-endian
         /// unsigned value scaled by 2^-19. For example 0x00080000 gives 1.0.
         /// </summary>
         public float fstar4
@@ -154,7 +154,8 @@ namespace GISRecorder2
             {
                 try {
                     byte[] arr = new byte[4];
-                    bytes.CopyTo(0, arr, 0, 4);
+                    bytes.CopyTo(count, arr, 0, 4);
+                    count += 4;
 
                     uint b4 = arr[0];
                     uint b3 = arr[1];

@@ -124,8 +124,8 @@ namespace GISRecorder2
             }
         }
         /// <summary>
-        /// Reads the first 4 bytes as a big-endian unsigned value scaled by 2^-19, so 0x00080000
-        /// gives 1.0. It ignores and does not advance count.
+        /// Reads the 4 bytes at count as a big-endian unsigned value scaled by 2^-19, so 0x00080000
+        /// gives 1.0, and advances count past them.
         /// </summary>
         public float fstar4
         {
@@ -134,7 +134,8 @@ namespace GISRecorder2
                 try
                 {
                     byte[] b = new byte[4];
-                    bytes.CopyTo(0, b, 0, 4);
+                    bytes.CopyTo(count, b, 0, 4);
+                    count += 4;
                     uint b0 = b[0];
                     uint b1 = b[1];
                     uint b2 = b[2];
