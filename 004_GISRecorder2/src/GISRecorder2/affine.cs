@@ -165,7 +165,8 @@ namespace GISRecorder2
         }
     
         /// <summary>
-        /// pm is a 3x3 matrix flattened row by row; each entry is replaced by a signed 2x2 minor.
+        /// pm is a 3x3 matrix flattened row by row; it is replaced by its adjugate, the transpose of
+        /// its signed 2x2 minors.
         /// All nine values are computed into tmp first, because the formulas read entries that
         /// would otherwise already be overwritten.
         /// </summary>
@@ -173,13 +174,13 @@ namespace GISRecorder2
         {
             double[] tmp = new double[9];
             tmp[0] = (pm[4] * pm[8] - pm[7] * pm[5]);
-            tmp[1] = -(pm[3] * pm[8] - pm[6] * pm[5]);
-            tmp[2] = (pm[3] * pm[7] - pm[6] * pm[4]);
-            tmp[3] = -(pm[1] * pm[8] - pm[7] * pm[2]);
+            tmp[3] = -(pm[3] * pm[8] - pm[6] * pm[5]);
+            tmp[6] = (pm[3] * pm[7] - pm[6] * pm[4]);
+            tmp[1] = -(pm[1] * pm[8] - pm[7] * pm[2]);
             tmp[4] = (pm[0] * pm[8] - pm[6] * pm[2]);
-            tmp[5] = -(pm[0] * pm[7] - pm[6] * pm[1]);
-            tmp[6] = (pm[1] * pm[5] - pm[4] * pm[2]);
-            tmp[7] = -(pm[0] * pm[5] - pm[3] * pm[2]);
+            tmp[7] = -(pm[0] * pm[7] - pm[6] * pm[1]);
+            tmp[2] = (pm[1] * pm[5] - pm[4] * pm[2]);
+            tmp[5] = -(pm[0] * pm[5] - pm[3] * pm[2]);
             tmp[8] = (pm[0] * pm[4] - pm[3] * pm[1]);
             for (int i = 0; i < 9; i++)
             {
@@ -258,14 +259,14 @@ namespace GISRecorder2
     
         /// <summary>
         /// The angle is expected in radians; the output is degrees, minutes and seconds joined by
-        /// commas, with seconds to seven decimals.
+        /// commas, with seconds to seven decimals. An angle between -1 and 0 degrees keeps its sign.
         /// </summary>
         public static string GetDMSdisplay(double radangle) 
         {
             int d, m;
             double s;
             global_gps.ConvertToDMS(out d, out m, out s, radangle, true);
-            string sdms = d.ToString() + "," + m.ToString() + "," + s.ToString("F7");
+            string sdms = (radangle < 0 && d == 0 ? "-" : "") + d.ToString() + "," + m.ToString() + "," + s.ToString("F7");
             return(sdms);
         }
 
