@@ -599,7 +599,7 @@ namespace AmazonSimpleDBExample
                 int t;
 
                 if (version == 3)
-                    t = (year - 2000);
+                    t = (year - 1900);
                 else
                     t = (year - 1900);
                 b = (byte)t;

@@ -141,9 +141,9 @@ namespace Shapes
                 bw.Write(fff);      // Version
                 int ffineger = 0;
                 if (version == 3){
-                        // Version 3 stores the year as an offset from 2000, so 2024 is written as
-                        // 24.
-                        ffineger = year - 2000;
+                        // Version 3 stores the year as an offset from 1900, so 2024 is written as
+                        // 124.
+                        ffineger = year - 1900;
                 }else{
                         ffineger = year - 1900;
                 }//if (version == 3)
