@@ -37,9 +37,7 @@ namespace Shapes
         public static string ToString(double d, int dps)
         {
             string s = "F" + dps.ToString();
-            // Unlike the single-argument overload, this uses the current culture, so the decimal
-            // mark can differ from text written with the shared format.
-            return d.ToString(s);
+            return d.ToString(s, GISRecorder2.global.format);
         }
 
         public static string ToString(char c)

@@ -26,10 +26,8 @@ namespace Shapes
         }
         public static string ToString(double d, int dps)
         {
-            // This form uses the current culture, so the decimal mark can differ from the other
-            // overloads.
             string s = "F" + dps.ToString();
-            return d.ToString(s);
+            return d.ToString(s, format);
         }
         public static string ToString(char c)
         {
