@@ -999,19 +999,27 @@ private void Mode_comboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (m_has_network_id)
             {
-                DRVAPI.SetRadioNetworkID(Convert.ToDouble(NetworkID_edit.Text));
+                double network_id;
+                if (double.TryParse(NetworkID_edit.Text, out network_id))
+                {
+                    DRVAPI.SetRadioNetworkID(network_id);
+                }
             }
         }
 
         /// <summary>
-        /// Convert.ToInt32 accepts only whole numbers in the int range. Out-of-range or non-numeric
-        /// text raises an exception before SetRadioBaseSN is called.
+        /// Only whole numbers in the int range are sent; out-of-range or non-numeric text leaves the
+        /// base serial number unchanged.
         /// </summary>
         private void GetAndApplyBaseSN()
         {
             if (m_has_base_sn)
             {
-                DRVAPI.SetRadioBaseSN(Convert.ToInt32(BaseSN_edit.Text));
+                int base_sn;
+                if (int.TryParse(BaseSN_edit.Text, out base_sn))
+                {
+                    DRVAPI.SetRadioBaseSN(base_sn);
+                }
             }
         }
 

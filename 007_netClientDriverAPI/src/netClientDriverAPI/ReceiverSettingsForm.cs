@@ -346,10 +346,11 @@ namespace netClientDriverAPI
 
 		private void GetAndApplyDGPSAgeLimit()
 		{
-			// This is guarded by the populate result, so the "n/a" placeholder is never handed to
-			// Convert.ToInt32.
-			if (m_has_dgps_age_limit)
-				DRVAPI.SetGPSDGPSAgeLimit(System.Convert.ToInt32(DGPSAgeLimit_edit.Text));
+			// This is guarded by the populate result, so the "n/a" placeholder is never parsed;
+			// non-numeric text leaves the limit unchanged.
+			int age_limit;
+			if (m_has_dgps_age_limit && int.TryParse(DGPSAgeLimit_edit.Text, out age_limit))
+				DRVAPI.SetGPSDGPSAgeLimit(age_limit);
 		}
 
 		private void GetAndApplyVeriposRegion()
