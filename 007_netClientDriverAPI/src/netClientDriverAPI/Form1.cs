@@ -471,6 +471,7 @@ namespace netClientDriverAPI
 			SatelliteTable sat_table=new SatelliteTable();
 			// The dialog is modal, so the stream stays on only while the table is open.
 			sat_table.ShowDialog();
+			sat_table.Dispose();
 
 			// now we don't need the stream, so we turn it off
 			status_cb=Form1.StartStatusDialog();
