@@ -134,6 +134,7 @@ namespace CartoTIFF
 
         public void update(rboxrec r)
         {
+            if (r.left > r.right) return;
             update(r.left, r.bottom);
             update(r.right, r.top);
         }

@@ -993,10 +993,12 @@ namespace AmazonSimpleDBExample
         }
 
         /// <summary>
-        /// Merges another box by adding its two opposite corners.
+        /// Merges another box by adding its two opposite corners; an empty box (left &gt; right)
+        /// leaves this one unchanged.
         /// </summary>
         public void update(rboxrec r)
         {
+            if (r.left > r.right) return;
             update(r.left, r.bottom);
             update(r.right, r.top);
         }

@@ -249,8 +249,8 @@ namespace Shapes
         // grow this box by both corners of the other box...
         public void update(rboxrec r)
         {
-            // r should hold at least one point; the corners of an empty box would stretch this one
-            // out to the double limits.
+            // an empty box (left > right) leaves this one unchanged
+            if (r.left > r.right) return;
             this.update(r.left, r.bottom);
             this.update(r.right, r.top);
         }
