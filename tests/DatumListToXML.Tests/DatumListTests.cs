@@ -66,7 +66,14 @@ namespace DatumListToXML.Tests
             country.Text = "World";
             Ui.Call(again, "comboBox_country_SelectedIndexChanged");
             Assert.Equal(3, Ui.Field<DataTable>(again, "dt").Rows.Count);
+            // saving that country's rows keeps the other countries in the file
+            Ui.Call(again, "button_Save_Click");
             again.Dispose();
+            var third = new DatumListToXML();
+            third.Show();
+            Ui.Call(third, "LoadProjpresXML_Click");
+            Assert.Equal(7, Ui.Field<DataTable>(third, "dt").Rows.Count);
+            third.Dispose();
         }
 
         [Fact]
@@ -142,7 +149,7 @@ namespace DatumListToXML.Tests
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
             Directory.CreateDirectory(dir);
             string datumText = Path.Combine(dir, "mydatums.txt");
-            File.WriteAllText(datumText, "* dx,dy,dz,a,e2,name\n375,-111,431,6377563.396,0.00667054,OSGB36\n" +
+            File.WriteAllText(datumText, "* dx,dy,dz,a,e2,name\n375,-111,431,6377563.396,0.00667054,OSGB36\n\n" +
                 "0,0,0,6378137,0.00669438,WGS84,1,2,3,4,1\n");
             string datumXml = Path.Combine(dir, "mydatums.xml");
             Ui.Answering(() => Ui.Call(form, "butload_Click"), Ui.FileDialog(datumText));
@@ -168,6 +175,9 @@ namespace DatumListToXML.Tests
             DataRow row = ds.Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { "Irish Grid", "Ireland", "TM", "8 0 0 W", "200000" },
                 new[] { row["NAME"], row["COUNTRY"], row["TYPE"], row["CML"], row["FE"] });
+            // the saved file loads back into the grid
+            Ui.Answering(() => Ui.Call(other, "LoadProjpresXMLsaved_Click"), Ui.FileDialog(projXml));
+            Assert.Equal("Irish Grid", Ui.Field<DataTable>(other, "dt").Rows[0]["NAME"]);
             other.Dispose();
 
             // a line with neither 6 nor 11 fields is refused
