@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -28,6 +29,28 @@ namespace CompLibX.Tests
             Assert.Equal(Color.Red.ToArgb(), on.ToArgb());
             // red (255,0,0) greys to (255 + 85) / 2 = 170 on each channel
             Assert.Equal(Color.FromArgb(170, 170, 170).ToArgb(), off.ToArgb());
+        }
+
+        static Bitmap IconButton(string text)
+        {
+            using (var form = new Form())
+            {
+                var button = new SOL_O_RectButton { Size = new Size(200, 40), icon = SystemIcons.Information, Text = text,
+                                                    ContentAlign = HorizontalAlignment.Left };
+                form.Controls.Add(button);
+                form.Show();
+                var shot = new Bitmap(200, 40);
+                button.DrawToBitmap(shot, new Rectangle(0, 0, 200, 40));
+                return shot;
+            }
+        }
+
+        [Fact]
+        public void AnIconButtonDrawsItsText()
+        {
+            Bitmap with = IconButton("Go"), without = IconButton("");
+            // the text goes right of the margin and icon width, left of the centred icon
+            Assert.Contains(Enumerable.Range(30, 50), x => Enumerable.Range(0, 40).Any(y => with.GetPixel(x, y) != without.GetPixel(x, y)));
         }
     }
 }
