@@ -20,7 +20,7 @@ namespace CartoTIFF.Tests
             return y >= 128 && y < 192 ? new byte[] { 0, 200, 0 } : x < 128 ? new byte[] { 220, 0, 0 } : new byte[] { 0, 0, 220 };
         }
 
-        public static string GeoTiff(string path)
+        public static string GeoTiff(string path, int zone = 30)
         {
             Tiff.TiffExtendProc parent = null;
             parent = Tiff.SetTagExtender(tif =>
@@ -39,11 +39,11 @@ namespace CartoTIFF.Tests
             {
                 Write(path, tif =>
                 {
-                    const string ascii = "WGS 84 / UTM zone 30N|WGS 84|";
+                    string ascii = "WGS 84 / UTM zone " + zone + "N|WGS 84|";
                     tif.SetField((TiffTag)33550, 3, new double[] { Pixel, Pixel, 0 });
                     tif.SetField((TiffTag)33922, 6, new double[] { 0, 0, 0, East, North, 0 });
                     tif.SetField((TiffTag)34735, 28, new short[] { 1, 1, 0, 6, 1024, 0, 1, 1, 1025, 0, 1, 1, 1026, unchecked((short)34737), 22, 0,
-                                                                    2049, unchecked((short)34737), 7, 22, 3072, 0, 1, 32630, 3076, 0, 1, 9001 });
+                                                                    2049, unchecked((short)34737), 7, 22, 3072, 0, 1, (short)(32600 + zone), 3076, 0, 1, 9001 });
                     tif.SetField((TiffTag)34737, ascii);
                 });
             }

@@ -88,6 +88,16 @@ namespace CartoTIFF.Tests
         }
 
         [Fact]
+        public void TagsWithAOneDigitZoneGeoreferenceTheImage()
+        {
+            string tif = GeoTiffFiles.GeoTiff(Path.Combine(dir, "zone9.tif"), 9);
+            string saved = Load(tif);
+
+            Assert.Equal(9, Ui.Field<NumericUpDown>(form, "numericUpDown_utmzone").Value);
+            Assert.Contains("zone9.tiles", saved);
+        }
+
+        [Fact]
         public void AWorldFileGeoreferencesAPlainTiffInTheFormsZone()
         {
             string tif = GeoTiffFiles.TiffWithWorldFile(Path.Combine(dir, "plain.tif"));
