@@ -68,5 +68,31 @@ namespace GISRecorder2.Tests
             Assert.Equal(wgs84.lat, back.lat, 1e-7);
             Assert.Equal(wgs84.lon, back.lon, 1e-7);
         }
+
+        [Fact]
+        public void AlbersEqualAreaRoundTripsAMidLatitudePosition()
+        {
+            // the reference list with an Albers preset added: standard parallels 29.5 and 45.5 N
+            string list = System.IO.File.ReadAllText(global.RefDir() + "\\projpres.xml");
+            int from = list.LastIndexOf("<projpres>", list.IndexOf("UTM WGS84 Zone 30 North"));
+            string albers = list.Substring(from, list.IndexOf("</projpres>", from) - from + 11)
+                .Replace("UTM WGS84 Zone 30 North", "Albers WGS84").Replace("<TYPE>UTM</TYPE>", "<TYPE>AEA</TYPE>")
+                .Replace("<CML />", "<CML>96 0 0 W</CML>").Replace("<OL />", "<OL>23 0 0 N</OL>")
+                .Replace("<SPN />", "<SPN>45 30 0 N</SPN>").Replace("<SPS />", "<SPS>29 30 0 N</SPS>")
+                .Replace("<ZONE>30</ZONE>", "<ZONE />").Replace("<SEGMENT>U</SEGMENT>", "<SEGMENT />");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "albers_projpres.xml");
+            System.IO.File.WriteAllText(file, list.Replace("</DocumentElement>", albers + "</DocumentElement>"));
+            System.IO.File.Copy(global.RefDir() + "\\projpres.xsd", System.IO.Path.ChangeExtension(file, ".xsd"), true);
+            var aea = new Transforms(file, "Albers WGS84", global.RefDir() + "\\datums.xml");
+            Assert.True(aea.is_transformation_valid());
+
+            var local = new EarthCoordinate(45, -90, 0);
+            coord enl = null;
+            Assert.True(aea.from_local_lla_to_enl(local, ref enl));
+            EarthCoordinate back = null;
+            Assert.True(aea.from_enl_to_local_lla(ref back, enl));
+            Assert.Equal(local.lat, back.lat, 1e-8);
+            Assert.Equal(local.lon, back.lon, 1e-8);
+        }
     }
 }
