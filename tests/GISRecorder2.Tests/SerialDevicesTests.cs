@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using GISRecorderMobile;
 using Tests.Shared;
@@ -140,6 +141,7 @@ namespace GISRecorder2.Tests
         {
             Ui.Answering(OpenPorts, Ports(SerialDevices.Gps, "NMEA"), NoPort(), NoPort());
             Assert.Equal(SerialDevices.Gps, global.gpscomport);
+            Assert.Contains(SerialDevices.Gps, File.ReadAllText(GIS.config_file()));   // OK saves the ports
             RecordAGpsPoint();
         }
 
@@ -187,6 +189,14 @@ namespace GISRecorder2.Tests
             string depth = placemark.tag["name"].InnerText;
             Assert.Contains(depth, new[] { "1.400", "2.100", "3.700", "5.000" });
             Assert.Contains("<Data name=\"Depth\"><value>" + depth + "</value>", placemark.tag.OuterXml);
+
+            // a batch of CRLF lines: a short GPS line and a garbled reading come before the depth line
+            global.sensor_close_open_port();
+            sensor_depth sensor = (sensor_depth)typeof(global).GetField("sensor_used", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Ui.SetField(sensor, "buf", "");
+            Ui.Answering(() => sensor.ReadSerialChars(null, new ReadCharsEventArgs("$GPCHC,,,,,,,,,,,0*79\r\n" +
+                "$D500, 500001,   14, 20:18, 04/02/15, 12, P, H, A, 87, M, ?.?*70\r\n$D500, 500001,   14, 20:19, 04/02/15, 12, P, H, A, 87, M, 2.1*77\r\n")), Ui.Message("OK"));
+            Assert.Equal("2.100", global.kml.rootnode.nodes.OfType<KML.KMLplacemark>().Last().tag["name"].InnerText);
         }
 
         [Fact]
