@@ -59,5 +59,20 @@ namespace GISRecorder2.Tests
             Assert.Equal(wgs84.lat, loaded.lat, 3e-5);   // 3e-5 degree is a few metres
             Assert.Equal(wgs84.lon, loaded.lon, 3e-5);
         }
+
+        [Fact]
+        public void AShapefileWithADeletedShapeReadsEveryRecord()
+        {
+            string shp = Path.Combine(dir, "deleted.shp");
+            var shapes = new Shapes.shapes.ShapeList(shp);
+            shapes.CreateShapeFromCoordList(new List<List<coord>> { new List<coord> { new coord(1.7, 52.6, 0) } }, 1);
+            shapes.AddShape(new Shapes.shapes.ShapeNull());
+            shapes.CreateShapeFromCoordList(new List<List<coord>> { new List<coord> { new coord(1.8, 52.7, 0) } }, 1);
+            Assert.True(shapes.WriteShapeFile(shp));
+
+            var read = new Shapes.shapes.ShapeList();
+            Assert.True(read.ReadShapeFile(shp));
+            Assert.Equal(3, read.shapelist.Count);
+        }
     }
 }
