@@ -101,6 +101,7 @@ namespace WelbeLor.Tests
             Assert.Equal(10, cors.Count);
             GISRecorder2.gpscorrected_position last = cors.Last();
             Assert.Equal(FieldData.RoverLat + 0.00003, last.ec_original.lat, 9);   // the rover's own fix
+            Assert.Equal(FieldData.RoverLat + 0.00003 - FieldData.Wander, cors[cors.Count - 2].ec_original.lat, 9);   // the point before keeps its own fix
             Assert.Equal(FieldData.RoverLat, last.ec_corrected.lat, 6);            // corrected onto where it stood
             Assert.Equal(FieldData.RoverLon, last.ec_corrected.lon, 6);
             Assert.Equal(FieldData.RoverAlt, last.ec_corrected.alt, 1);

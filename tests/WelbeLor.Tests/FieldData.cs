@@ -25,13 +25,13 @@ namespace WelbeLor.Tests
         /// <summary>A reference file: its HP position, ionosphere, ephemerides and epochs from StartTow.</summary>
         public static void WriteRef(string path, int epochs)
         {
-            Write(path, BaseLat, BaseLon, BaseAlt, BaseLat, BaseLon, BaseAlt, StartTow, epochs, 1);
+            Write(path, BaseLat, BaseLon, BaseAlt, BaseLat, BaseLon, BaseAlt, StartTow, epochs, 1, 0);
         }
 
-        /// <summary>A rover file starting start seconds after the reference, its fixes a few metres out; the last epochs a captured point (soltype 100).</summary>
+        /// <summary>A rover file starting start seconds after the reference, its fixes a few metres out and wandering north 0.1 m an epoch up to the last; the last epochs a captured point (soltype 100).</summary>
         public static void WriteRov(string path, int start, int epochs)
         {
-            Write(path, RoverLat, RoverLon, RoverAlt, RoverLat + 0.00003, RoverLon - 0.00004, RoverAlt + 3, StartTow + (uint)start, epochs, 100);
+            Write(path, RoverLat, RoverLon, RoverAlt, RoverLat + 0.00003, RoverLon - 0.00004, RoverAlt + 3, StartTow + (uint)start, epochs, 100, Wander);
         }
 
         /// <summary>A KMZ holding the rover file and a small KML.</summary>
@@ -47,7 +47,9 @@ namespace WelbeLor.Tests
             }
         }
 
-        static void Write(string path, double lat, double lon, double alt, double fixlat, double fixlon, double fixalt, uint tow0, int epochs, byte lastsoltype)
+        public const double Wander = 0.000001;   // degrees of latitude an epoch
+
+        static void Write(string path, double lat, double lon, double alt, double fixlat, double fixlon, double fixalt, uint tow0, int epochs, byte lastsoltype, double wander)
         {
             double[] xr = Ecef(lat, lon, alt);
             List<int> sats = Visible(xr, lat, lon, tow0);
@@ -72,7 +74,8 @@ namespace WelbeLor.Tests
                     Record(w, "RC", b => { foreach (double r in ranges) b.Write(r / C); });
                     Record(w, "PC", b => { foreach (double r in ranges) b.Write(r / global_cor.L1_wavelength(1)); });
                     byte soltype = k >= epochs - 5 ? lastsoltype : (byte)1;
-                    Record(w, "PG", b => { b.Write(fixlat * Math.PI / 180); b.Write(fixlon * Math.PI / 180); b.Write(fixalt); b.Write(1.5f); b.Write(soltype); });
+                    double wandered = fixlat - (epochs - 1 - k) * wander;
+                    Record(w, "PG", b => { b.Write(wandered * Math.PI / 180); b.Write(fixlon * Math.PI / 180); b.Write(fixalt); b.Write(1.5f); b.Write(soltype); });
                     Record(w, "::", b => b.Write(tod));
                 }
             }
