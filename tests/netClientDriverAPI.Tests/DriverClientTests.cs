@@ -189,6 +189,8 @@ namespace netClientDriverAPI.Tests
                     Press(f, "TakeReadings_button");
                     Ui.Find(f, "BroadcastID_edit").Text = "abc";
                     Press(f, "SetBasePosition_button");
+                    Ui.Find(f, "NumberOfReadings_edit").Text = "ten";
+                    Press(f, "TakeReadings_button");   // refused; the earlier average is kept
                     Ui.Find(f, "BroadcastID_edit").Text = "12";
                     Press(f, "SetBasePosition_button");
                 }, null),
