@@ -767,7 +767,7 @@ public enum ErrorID
     /// </summary>
     ERR_MAX_ERRORS,
     /// <summary>
-    /// Another name for ERR_OK (0), which DRVAPI.2.cs and some forms use; it takes no number of
+    /// Another name for ERR_OK (0), which DRVAPI.RadiosModemsNetworks.cs and some forms use; it takes no number of
     /// its own.
     /// </summary>
     SUCCESS = ERR_OK
