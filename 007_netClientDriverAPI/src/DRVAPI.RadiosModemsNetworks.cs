@@ -153,8 +153,7 @@ public static partial class DRVAPI
 		{
 			// port_name is optional. A null string crosses to the native side as a null pointer,
 			// and how that is handled is up to the driver.
-			ErrorID err = DRVAPI_SetDCRadioOrModemRTKOutputPort( port_driver, port_name );
-			return err;
+			return DRVAPI_SetDCRadioOrModemRTKOutputPort( port_driver, port_name );
 		}
 		catch ( Exception e )
 		{
@@ -235,8 +234,7 @@ public static partial class DRVAPI
 		{
 			// The serial number is written directly into the caller's variable through the ref
 			// parameter. No success check is made at this layer.
-			ErrorID err = DRVAPI_GetRadioBaseSN( ref base_sn );
-			return err;
+			return DRVAPI_GetRadioBaseSN( ref base_sn );
 		}
 		catch ( Exception e )
 		{
@@ -255,8 +253,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioBaseSN( base_sn );
-			return err;
+			return DRVAPI_SetRadioBaseSN( base_sn );
 		}
 		catch ( Exception e )
 		{
@@ -329,8 +326,7 @@ public static partial class DRVAPI
 		{
 			// The name must be one of the values returned by GetRadioModes. Matching is done by
 			// the driver, not here.
-			ErrorID err = DRVAPI_SetRadioMode( radio_mode );
-			return err;
+			return DRVAPI_SetRadioMode( radio_mode );
 		}
 		catch ( Exception e )
 		{
@@ -401,8 +397,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioLocation( location );
-			return err;
+			return DRVAPI_SetRadioLocation( location );
 		}
 		catch ( Exception e )
 		{
@@ -473,8 +468,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioProtocol( protocol );
-			return err;
+			return DRVAPI_SetRadioProtocol( protocol );
 		}
 		catch ( Exception e )
 		{
@@ -545,8 +539,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioPower( radio_power );
-			return err;
+			return DRVAPI_SetRadioPower( radio_power );
 		}
 		catch ( Exception e )
 		{
@@ -617,8 +610,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioPowerManagement( power_management );
-			return err;
+			return DRVAPI_SetRadioPowerManagement( power_management );
 		}
 		catch ( Exception e )
 		{
@@ -689,8 +681,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioModulation( modulation );
-			return err;
+			return DRVAPI_SetRadioModulation( modulation );
 		}
 		catch ( Exception e )
 		{
@@ -764,8 +755,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioChannel( channel );
-			return err;
+			return DRVAPI_SetRadioChannel( channel );
 		}
 		catch ( Exception e )
 		{
@@ -788,8 +778,7 @@ public static partial class DRVAPI
 		{
 			// The frequency is written directly into the caller's variable. Unlike the string
 			// getters, there is no SUCCESS guard here.
-			ErrorID err = DRVAPI_GetCurrentRadioFrequency( ref frequency );
-			return err;
+			return DRVAPI_GetCurrentRadioFrequency( ref frequency );
 		}
 		catch ( Exception e )
 		{
@@ -812,8 +801,7 @@ public static partial class DRVAPI
 		{
 			// SUCCESS only means the driver accepted the value. Per the summary, the radio may
 			// still fall back to another channel.
-			ErrorID err = DRVAPI_SetRadioFrequency( frequency );
-			return err;
+			return DRVAPI_SetRadioFrequency( frequency );
 		}
 		catch ( Exception e )
 		{
@@ -884,8 +872,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioChannelSpacing( channel_spacing );
-			return err;
+			return DRVAPI_SetRadioChannelSpacing( channel_spacing );
 		}
 		catch ( Exception e )
 		{
@@ -956,8 +943,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioSquelch( squelch );
-			return err;
+			return DRVAPI_SetRadioSquelch( squelch );
 		}
 		catch ( Exception e )
 		{
@@ -1028,8 +1014,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioOverTheAirBaud( over_the_air_baud_str );
-			return err;
+			return DRVAPI_SetRadioOverTheAirBaud( over_the_air_baud_str );
 		}
 		catch ( Exception e )
 		{
@@ -1100,8 +1085,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioStationAddress( station_address );
-			return err;
+			return DRVAPI_SetRadioStationAddress( station_address );
 		}
 		catch ( Exception e )
 		{
@@ -1172,8 +1156,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioRemoteAddress( remote_address );
-			return err;
+			return DRVAPI_SetRadioRemoteAddress( remote_address );
 		}
 		catch ( Exception e )
 		{
@@ -1226,8 +1209,7 @@ public static partial class DRVAPI
 			// value as true.
 			Int32 val = ( on_off ? 1 : 0 );
 
-			ErrorID err = DRVAPI_SetRadioForwardErrorCorrection( val );
-			return err;
+			return DRVAPI_SetRadioForwardErrorCorrection( val );
 		}
 		catch ( Exception e )
 		{
@@ -1275,8 +1257,7 @@ public static partial class DRVAPI
 		{
 			Int32 val = ( on_off ? 1 : 0 );
 
-			ErrorID err = DRVAPI_SetRadioScrambling( val );
-			return err;
+			return DRVAPI_SetRadioScrambling( val );
 		}
 		catch ( Exception e )
 		{
@@ -1297,8 +1278,7 @@ public static partial class DRVAPI
 		{
 			// The driver writes straight into the caller's variable. Whether it is touched on
 			// failure depends on the native side.
-			ErrorID err = DRVAPI_GetCurrentRadioNetworkID( ref network_id );
-			return err;
+			return DRVAPI_GetCurrentRadioNetworkID( ref network_id );
 		}
 		catch ( Exception e )
 		{
@@ -1317,8 +1297,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetRadioNetworkID( network_id );
-			return err;
+			return DRVAPI_SetRadioNetworkID( network_id );
 		}
 		catch ( Exception e )
 		{
@@ -1454,8 +1433,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemBand( band );
-			return err;
+			return DRVAPI_SetModemBand( band );
 		}
 		catch ( Exception e )
 		{
@@ -1526,8 +1504,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemProtocol( protocol );
-			return err;
+			return DRVAPI_SetModemProtocol( protocol );
 		}
 		catch ( Exception e )
 		{
@@ -1598,8 +1575,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemCSDMode( csd_mode );
-			return err;
+			return DRVAPI_SetModemCSDMode( csd_mode );
 		}
 		catch ( Exception e )
 		{
@@ -1644,8 +1620,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemDNS( domain_name_server );
-			return err;
+			return DRVAPI_SetModemDNS( domain_name_server );
 		}
 		catch ( Exception e )
 		{
@@ -1693,8 +1668,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemPin( pin );
-			return err;
+			return DRVAPI_SetModemPin( pin );
 		}
 		catch ( Exception e )
 		{
@@ -1743,8 +1717,7 @@ public static partial class DRVAPI
 			// Auto connect is sent as exactly 1 or 0.
 			Int32 val = ( auto_connect ? 1 : 0 );
 		
-			ErrorID err = DRVAPI_SetModemAutoConnect( val );
-			return err;
+			return DRVAPI_SetModemAutoConnect( val );
 		}
 		catch ( Exception e )
 		{
@@ -1817,8 +1790,7 @@ public static partial class DRVAPI
 		{
 			// The provider must be one of the names returned by GetModemAPNProviders. This wrapper
 			// does not check it.
-			ErrorID err = DRVAPI_SetModemAPNProvider( provider );
-			return err;
+			return DRVAPI_SetModemAPNProvider( provider );
 		}
 		catch ( Exception e )
 		{
@@ -1863,8 +1835,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemAPNServer( server );
-			return err;
+			return DRVAPI_SetModemAPNServer( server );
 		}
 		catch ( Exception e )
 		{
@@ -1909,8 +1880,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemAPNUserName( username );
-			return err;
+			return DRVAPI_SetModemAPNUserName( username );
 		}
 		catch ( Exception e )
 		{
@@ -1957,8 +1927,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemAPNPassword( password );
-			return err;
+			return DRVAPI_SetModemAPNPassword( password );
 		}
 		catch ( Exception e )
 		{
@@ -2003,8 +1972,7 @@ public static partial class DRVAPI
 	{
 		try
 		{
-			ErrorID err = DRVAPI_SetModemGPRSDial( gprs_dial );
-			return err;
+			return DRVAPI_SetModemGPRSDial( gprs_dial );
 		}
 		catch ( Exception e )
 		{
@@ -2055,8 +2023,7 @@ public static partial class DRVAPI
 			// Sent as exactly 1 or 0.
 			Int32 val = ( on_off ? 1 : 0 );
 
-			ErrorID err = DRVAPI_SetRadioOrModemAutoGSTAR1OnOff( val );
-			return err;
+			return DRVAPI_SetRadioOrModemAutoGSTAR1OnOff( val );
 		}
 		catch ( Exception e )
 		{
@@ -2104,8 +2071,7 @@ public static partial class DRVAPI
 		{
 			Int32 val = ( on_off ? 1 : 0 );
 
-			ErrorID err = DRVAPI_SetRadioOrModemAutoGSTAR2OnOff( val );
-			return err;
+			return DRVAPI_SetRadioOrModemAutoGSTAR2OnOff( val );
 		}
 		catch ( Exception e )
 		{
@@ -2153,8 +2119,7 @@ public static partial class DRVAPI
 		{
 			Int32 val = ( on_off ? 1 : 0 );
 
-			ErrorID err = DRVAPI_SetRadioOrModemAutoGPZDAOnOff( val );
-			return err;
+			return DRVAPI_SetRadioOrModemAutoGPZDAOnOff( val );
 		}
 		catch ( Exception e )
 		{
@@ -2182,8 +2147,7 @@ public static partial class DRVAPI
 			// The callback is handed to native code, which may invoke it during the call. The
 			// caller must keep the delegate referenced until the session has ended so it is not
 			// collected first.
-			ErrorID err = DRVAPI_RadioOrModemEndSession( val, status );
-			return err;
+			return DRVAPI_RadioOrModemEndSession( val, status );
 		}
 		catch ( Exception e )
 		{

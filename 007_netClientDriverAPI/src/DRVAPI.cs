@@ -522,8 +522,7 @@ public static partial class DRVAPI
   {
     try
     {
-      ErrorID err = DRVAPI_SetRoverPosition(lat, lon, elv, status);
-      return err;
+      return DRVAPI_SetRoverPosition(lat, lon, elv, status);
     }
     catch (Exception ex)
     {
