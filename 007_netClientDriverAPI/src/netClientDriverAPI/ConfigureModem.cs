@@ -239,7 +239,7 @@ namespace netClientDriverAPI
 			Utilities.GetSelection(APNProvider_comboBox, ref selection);
 
 			// Set the new APN provider.
-			if ( (int)DRVAPI.SetModemAPNProvider(selection) != 0 )
+			if ( DRVAPI.SetModemAPNProvider(selection) != ErrorID.ERR_OK )
 			{
 				// If the driver rejects the provider, the dependent fields keep their previous
 				// values.

@@ -69,7 +69,7 @@ namespace netClientDriverAPI
 
             // The detail boxes are overwritten only when the driver returns zero; on any other
             // code they keep the previous base's details.
-            if (0 == (Int32)DRVAPI.GetNTRIPBaseInformation(Mountpoint_comboBox.Text, ref identifier, ref shortID,
+            if (ErrorID.ERR_OK == DRVAPI.GetNTRIPBaseInformation(Mountpoint_comboBox.Text, ref identifier, ref shortID,
                                                                         ref typeString, ref format, ref position,
                                                                         ref misc, ref sendRover))
             {

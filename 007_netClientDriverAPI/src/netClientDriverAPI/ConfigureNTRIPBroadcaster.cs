@@ -267,8 +267,7 @@ namespace netClientDriverAPI
             ErrorID err = DRVAPI.DownloadBasesFromNTRIPCaster(callback);
             callback = Form1.CloseStatusDialog();
 
-            // Zero is treated as success, the same as ERR_OK.
-            if (err == 0) {
+            if (err == ErrorID.ERR_OK) {
                 MessageBox.Show("NTRIP bases successfully downloaded.\n");
             }
             else

@@ -10,7 +10,7 @@ namespace netDriverAPIClient
             // The delegate passed here is a temporary; nothing in this class keeps a reference to
             // it, so if the native side calls it later it depends on that delegate not having been
             // collected.
-            APIWrapper.trimAPI_Init((STATUS_CALLBACK)statusHandler);
+            APIWrapper.trimAPI_Init(statusHandler);
         }
 
         private int statusHandler(int percent, string status)
