@@ -768,8 +768,7 @@ namespace WelbeLor
             gtype = gpstype.pseudorange;
             foreach (double rang in pr.ranges)
             {
-                double ra = (double)rang;
-                ranges.Add(ra);
+                ranges.Add(rang);
             }
             this.Add_smoothing(cc);
         }
@@ -809,8 +808,7 @@ namespace WelbeLor
             string s = "RC ranges:" + ranges.Count.ToString().Trim();
             foreach (double rang in ranges)
             {
-                double ra = (double)rang;
-                s += " " + ra.ToString().Trim();
+                s += " " + rang.ToString().Trim();
             }
             return s;
         }
@@ -910,8 +908,8 @@ namespace WelbeLor
             {
                 // Duplicate values resolve to the first index. Since distance depends only on the
                 // value, the printed number is the same.
-                int i = (int)ranges.IndexOf(rang);
-                double ra = (double)distance(i);
+                int i = ranges.IndexOf(rang);
+                double ra = distance(i);
                 s += " " + ra.ToString().Trim();
             }
             return s;
@@ -1250,8 +1248,7 @@ namespace WelbeLor
             string s = "CP phases:" + phases.Count.ToString().Trim();
             foreach (double phase in phases)
             {
-                double ph = (double)phase;
-                s += " " + ph.ToString().Trim();
+                s += " " + phase.ToString().Trim();
             }
             return s;
         }

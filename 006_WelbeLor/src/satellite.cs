@@ -141,7 +141,7 @@ namespace WelbeLor
 			double dz = xs[2] - xr[2];
             dist = dx*dx + dy*dy + dz*dz;
             // Guards Math.Sqrt against a zero sum.
-            dist = dist > 0 ? (double)Math.Sqrt(dist) : 0;
+            dist = dist > 0 ? Math.Sqrt(dist) : 0;
             return dist;
         }
 

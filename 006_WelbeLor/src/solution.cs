@@ -204,7 +204,7 @@ namespace WelbeLor
         {
             // rec_time.tow is in milliseconds. For example, 123456789 ms becomes Trc = 123456.789
             // s.
-            Trc = (double)(epoch_ref.rec_time.tow / 1000.0);
+            Trc = epoch_ref.rec_time.tow / 1000.0;
 
             if (this.ionospheric != null)
             {

@@ -159,7 +159,7 @@ namespace WelbeLor
                 string s = "Elevations of sats are: ";
                 foreach (sbyte el in epoch_ref.elev.el)
                 {
-                    int elev = (int)Convert.ToInt32(el);
+                    int elev = Convert.ToInt32(el);
                     // The value comes from an sbyte, so it is already in -128..127 and this branch
                     // never runs.
                     if (elev > 127)
