@@ -132,7 +132,7 @@ namespace WelbeLor
             // The inverse is computed on a copy so AᵀA itself is kept.
             alglib.matinv.rmatrixinverse(ref inversepartial, columns, ref report_info, invreport);
 
-            bool singularity = (report_info == 1);
+            bool inversion_ok = (report_info == 1);
 
             delta_solution = matrix.Multiply(inversepartial, sol_partial, columns, columns);
 
@@ -226,7 +226,7 @@ namespace WelbeLor
 
                 alglib.matinv.rmatrixluinverse(ref inversepartial, P_indices, columns, ref report_info, invreport);
 
-                 bool singularity = (report_info == 1);
+                 bool inversion_ok = (report_info == 1);
 
                 delta_solution = matrix.Multiply(inversepartial, sol_partial, columns, columns);
 

@@ -255,10 +255,10 @@ namespace WelbeLor
                 int idx = rov.find_epoch_with_same_time(ref_epochs);
                 if (idx >= 0)
                 {
-                    timeepoch maybe = ref_epochs[idx];
-                    if (maybe.calculation_epoch && rov.calculation_epoch)
+                    timeepoch ref_te = ref_epochs[idx];
+                    if (ref_te.calculation_epoch && rov.calculation_epoch)
                     {
-                        ref_valid_epochs.Add(maybe);
+                        ref_valid_epochs.Add(ref_te);
                         rov_valid_epochs.Add(rov);
                         count++;
                     }
@@ -829,17 +829,17 @@ namespace WelbeLor
         public double[] prime_with_initial_values(double[] approx_coord)
         {
             int n = sats_used();
-            double[] horn = new double[n + approx_coord.Length];
+            double[] initial_values = new double[n + approx_coord.Length];
             int i;
             for (i = 0; i < n + approx_coord.Length; i++)
             {
-                horn[i] = 0.0f;
+                initial_values[i] = 0.0f;
             }
             for (i = 0; i < approx_coord.Length; i++)
             {
-                horn[i] = approx_coord[i];
+                initial_values[i] = approx_coord[i];
             }
-            return horn;
+            return initial_values;
         }
         public void construct_design_matrix()
         {
@@ -1191,8 +1191,8 @@ namespace WelbeLor
             else
                 get_sat_lists_for_all_valid_epochs();
 
-            EarthCoordinate eff = rov_valid_epochs[0].pos.ec;
-            double[] approx_ecef = LLA2XYZ(eff);
+            EarthCoordinate rover_fix = rov_valid_epochs[0].pos.ec;
+            double[] approx_ecef = LLA2XYZ(rover_fix);
 
             double[] old_solution = null;
             double[] new_solution = null;
@@ -1334,20 +1334,20 @@ namespace WelbeLor
                     Corrected.tow = rov_valid_epochs[0].rec_time.tow;
                     if (rov_valid_epochs[0].pos.ec.KMLpoint || global_cor.following_points > 0)
                     {
-                        string opname = "";
+                        string outstring = "";
                         double error_m = report_error_from_fixed("Double diff corrected point(m) to nearest fixed position: ", approximate);
-                        double cons = report_error_from_fixed("Distance of original coordinate to nearest fixed position ", approx_ecef);
-                        opname += "Double diff point calculated: " + Corrected.CSVoutputDMS + " Ambiguities: ";
-                        double dered = global_cor.distancexy_between(approx_ecef, new_solution);
+                        double error_of_approx_individual = report_error_from_fixed("Distance of original coordinate to nearest fixed position ", approx_ecef);
+                        outstring += "Double diff point calculated: " + Corrected.CSVoutputDMS + " Ambiguities: ";
+                        double moved_distance = global_cor.distancexy_between(approx_ecef, new_solution);
                         // If the double-difference point moved further horizontally from the
                         // receiver's own fix than acceptance_distance, the receiver's fix is kept
                         // instead.
-                        if (dered > global_cor.acceptance_distance) new_solution = approx_ecef;
+                        if (moved_distance > global_cor.acceptance_distance) new_solution = approx_ecef;
                         XYZ2LLA(new_solution, corrected);
                         double error_mfinal = report_error_from_fixed("Finally corrected point(m) to nearest fixed position: ", new_solution);
                         global_cor.sum_error += error_mfinal;
                         global_cor.sum_square_error += error_mfinal * error_mfinal;
-                        global_cor.sum_approx_error += cons;
+                        global_cor.sum_approx_error += error_of_approx_individual;
                         global_cor.kml_points++;
                         double errormean = global_cor.sum_error / global_cor.kml_points;
                         // Running population standard deviation from sums: sqrt(E[x^2] - mean^2).
@@ -1358,7 +1358,7 @@ namespace WelbeLor
                         global.diagnostic("Initial point mean error from fixed: " + approxmean.ToString("F3") + " Mean error per calculated point: " + errormean.ToString("F3") + " SD per calculated point: " + errorsdv.ToString("F3"));
                         global.diagnostic("Sats: " + slist.output);
                         global.diagnostic("Iterations: " + ictr.ToString());
-                        global.diagnostic("Identifying Topcon position: " + eff.CSVoutputDMS);
+                        global.diagnostic("Identifying Topcon position: " + rover_fix.CSVoutputDMS);
                         global.diagnostic("----------End of point----------");
                         this.corrected = new EarthCoordinate();
                         Corrected.latrad = corrected[0];
@@ -1367,11 +1367,11 @@ namespace WelbeLor
                         string diagline = "";
                         if (dlg.graph_by_timeline)
                         {
-                            diagline += global_cor.current_epoch.ToString() + "," + cons.ToString("F5") + "," + error_m.ToString("F5");
+                            diagline += global_cor.current_epoch.ToString() + "," + error_of_approx_individual.ToString("F5") + "," + error_m.ToString("F5");
                         }
                         else
                         {
-                            diagline += global_cor.kml_points.ToString() + "," + cons.ToString("F5") + "," + error_m.ToString("F5");
+                            diagline += global_cor.kml_points.ToString() + "," + error_of_approx_individual.ToString("F5") + "," + error_m.ToString("F5");
                         }
                         global_cor.diaglist.Add(diagline);
                    }

@@ -189,10 +189,10 @@ namespace WelbeLor
 			do
 			{
 				
-				double sql = lambda * lambda;
+				double lambda_sq = lambda * lambda;
 				// If g is negative, Sqrt returns NaN. Then d is NaN, d > eps is false, and the
 				// loop stops with NaN ranges. A cos_th of exactly 1 divides by zero.
-				g = sql - 2 * ( sql - c * c)/(1.0 - cos_th); 
+				g = lambda_sq - 2 * ( lambda_sq - c * c)/(1.0 - cos_th); 
 				double xa = (-lambda + Math.Sqrt(g))/(2.0);
 				double xb = xa + lambda;
 				double cosine = global_cor.cosine_rule(xa, xb, c);
@@ -226,8 +226,8 @@ namespace WelbeLor
 			do
 			{
 				
-				double sql = lambda * lambda;
-				g = sql - 2 * ( sql - c * c)/(1.0 - cos_th); 
+				double lambda_sq = lambda * lambda;
+				g = lambda_sq - 2 * ( lambda_sq - c * c)/(1.0 - cos_th); 
 				double xa = (-lambda + Math.Sqrt(g))/(2.0);
 				double xb = xa + lambda;
 				double cosine = global_cor.cosine_rule(xa, xb, c);

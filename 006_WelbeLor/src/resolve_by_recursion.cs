@@ -227,14 +227,14 @@ namespace WelbeLor
          */
         double error_estimate(double[] solution)
         {
-            double triad = 0;
+            double distance = 0;
             for (int i = 0; i < 3; i++)
             {
-                triad += solution[i] * solution[i];
+                distance += solution[i] * solution[i];
             }
-            triad = (triad > 0) ? Math.Sqrt(triad) : 0;
+            distance = (distance > 0) ? Math.Sqrt(distance) : 0;
 
-            return triad;
+            return distance;
         }
 
         /// <summary>

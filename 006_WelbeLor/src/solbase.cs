@@ -1492,8 +1492,8 @@ namespace WelbeLor
         #region additional functions
         public void calc_error(double lat, double lon, double height) 
         { 
-            EarthCoordinate someplace = new EarthCoordinate(lat, lon, height); 
-            double dist = global_gps.get_cartesian_distance(hp.ec, someplace); 
+            EarthCoordinate point = new EarthCoordinate(lat, lon, height); 
+            double dist = global_gps.get_cartesian_distance(hp.ec, point); 
             global.WriteDiag("From reference = " + dist.ToString("F3") + " m"); 
         }
 

@@ -479,7 +479,7 @@ namespace WelbeLor
             add("Xr[1] (y): )", Xr[1]);
             add("Xr[2] (z): )", Xr[2]);
 
-            double fathom = 0;
+            double dclk = 0;
             double lat = 0;
             double lon = 0;
             double height = 0;
@@ -605,10 +605,10 @@ namespace WelbeLor
             }
 
             /////////////////////////pass 1
-            fathom = 0.0;
-            // First least-squares pass from the approximate position in Xr. fathom starts at 0 and
+            dclk = 0.0;
+            // First least-squares pass from the approximate position in Xr. dclk starts at 0 and
             // comes back as the receiver clock term in metres, which pass 2 reuses.
-            status = solve(Xs, SV, P0, Xr, ref fathom, false);
+            status = solve(Xs, SV, P0, Xr, ref dclk, false);
             if (status == false)
             {
                 add("*********************************");
@@ -616,14 +616,14 @@ namespace WelbeLor
                     if (SV[i] == true)
                         add("sat_xyz(" + i.ToString() + ") = (" + Xs[i, 0].ToString("F3") + "," + Xs[i, 1].ToString("F3") +
                             "," + Xs[i, 2].ToString("F3") + ") r = " + P0[i].ToString("F3") + " usr_xyz=( " + Xr[0].ToString("F3") +
-                            "," + Xr[1].ToString("F3") + "," + Xr[2].ToString("F3") + ") dclk = " + fathom.ToString() +
+                            "," + Xr[1].ToString("F3") + "," + Xr[2].ToString("F3") + ") dclk = " + dclk.ToString() +
                             " status= " + status.ToString());
                 add("Error in solve 1 - check input data\n");
                 add("***********************************");
                 return false;
             }
             add("Pos XYZ: " + Xr[0].ToString("F5") + "," + Xr[1].ToString("F5") + "," + Xr[2].ToString("F5") +
-            ", dclk: " + fathom.ToString("F5"));
+            ", dclk: " + dclk.ToString("F5"));
 
             // Xlla is overwritten with the pass 1 fix in radians/radians/metres. Pass 2 takes its
             // ionospheric lat/lon from it.
@@ -643,8 +643,8 @@ namespace WelbeLor
             for (int prnno = 1; prnno <= global_cor.satdim; prnno++)
             {
                 // Pass 2 takes the travel time from the pass 1 range plus clock term. For example,
-                // P0 = 21,000,000 m and fathom = 0 gives 21e6 / 299,792,458 ≈ 0.07005 s.
-                s2d = (P0[prnno - 1] + fathom) / c;
+                // P0 = 21,000,000 m and dclk = 0 gives 21e6 / 299,792,458 ≈ 0.07005 s.
+                s2d = (P0[prnno - 1] + dclk) / c;
                 int foundit = -1;
 
                 if (global_cor.glonass_include == true && (foundit = svnglo.Has_PRN(prnno)) >= 0)
@@ -739,9 +739,9 @@ namespace WelbeLor
                                 tcorr = (correc * c);
                             }
 
-                            // Unlike pass 1, fathom from pass 1 is added here. solve receives this
-                            // range along with the same fathom reference.
-                            P0[prnno - 1] = Praw[prnno - 1] + dtr * c + tcorr - tropo + fathom;
+                            // Unlike pass 1, dclk from pass 1 is added here. solve receives this
+                            // range along with the same dclk reference.
+                            P0[prnno - 1] = Praw[prnno - 1] + dtr * c + tcorr - tropo + dclk;
                         }
                     }
                 }
@@ -749,14 +749,14 @@ namespace WelbeLor
 
             // Satellites masked or failed in pass 2 now have SV false. This solve uses only the
             // remaining set and fails if too few remain.
-            status = solve(Xs, SV, P0, Xr, ref fathom, false);
+            status = solve(Xs, SV, P0, Xr, ref dclk, false);
             if (status == false)
             {
                 add("Error in solve 2 - check input data");
                 return false;
             }
             add("Pos XYZ: " + Xr[0].ToString("F5") + ", " + Xr[1].ToString("F5") + ", " + Xr[2].ToString("F5") +
-            ", dclk: " + fathom.ToString("F5"));
+            ", dclk: " + dclk.ToString("F5"));
 
             XYZ2LLA(Xr, Xlla);
 
