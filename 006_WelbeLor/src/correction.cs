@@ -997,20 +997,17 @@ namespace WelbeLor
             }
             foreach (EarthCoordinate ll in rovs)
             {
-                EarthCoordinate lss = ll;
-                polar p = new polar(allstat.median, lss);
+                polar p = new polar(allstat.median, ll);
                 rover_map.Add(p);
             }
             foreach (EarthCoordinate ll in cors)
             {
-                EarthCoordinate lss = ll;
-                polar p = new polar(allstat.median, lss);
+                polar p = new polar(allstat.median, ll);
                 corrected_map.Add(p);
             }
             foreach (EarthCoordinate ll in dlg.fixed_points)
             {
-                EarthCoordinate lss = ll;
-                polar p = new polar(allstat.median, lss);
+                polar p = new polar(allstat.median, ll);
                 actual_map.Add(p);
             }
             double sigma=0;
@@ -1388,20 +1385,19 @@ namespace WelbeLor
                 //get all values of this GPS.
                 foreach (pr_state prr in prs)
                 {
-                    pr_state prrp = prr;
                     // prn here is the 0-based slot; this_prn is the 1-based satellite number used
                     // for the plot.
-                    if (prrp.has_prn(prn))
+                    if (prr.has_prn(prn))
                     {
-                        if (prs.IndexOf(prrp) != 0)
+                        if (prs.IndexOf(prr) != 0)
                         {
-                            xyz_x.Add(prrp.Time);
-                            xyz_y.Add(prrp.get_value(prn));
+                            xyz_x.Add(prr.Time);
+                            xyz_y.Add(prr.get_value(prn));
                             xyz_z.Add(1.0);
-                            if (prrp.Time < xyz_min) xyz_min = prrp.Time;
-                            if (prrp.Time > xyz_max) xyz_max = prrp.Time;
-                            if (prrp.Time < t_min) t_min = prrp.Time;
-                            if (prrp.Time > t_max) t_max = prrp.Time;
+                            if (prr.Time < xyz_min) xyz_min = prr.Time;
+                            if (prr.Time > xyz_max) xyz_max = prr.Time;
+                            if (prr.Time < t_min) t_min = prr.Time;
+                            if (prr.Time > t_max) t_max = prr.Time;
                         }
                     }
                 }
@@ -1415,14 +1411,13 @@ namespace WelbeLor
                     double[] outcome = null;
                     foreach (pr_state prr in prs)
                     {
-                        pr_state prrp = prr;
-                        if (prrp.has_prn(prn))
+                        if (prr.has_prn(prn))
                         {
-                            if (prs.IndexOf(prrp) != 0)
+                            if (prs.IndexOf(prr) != 0)
                             {
                                 causes_graph_prns = true;
-                                double x = prrp.Time;
-                                double y = prrp.get_value(prn);
+                                double x = prr.Time;
+                                double y = prr.get_value(prn);
                                 double z = 0.0;
                                 double diff = z - y;  //opposite of usual as we are keeping our measurements not smoothing them
                                 if (y < p_min) p_min = y;
@@ -1431,7 +1426,7 @@ namespace WelbeLor
                                 if (z > p_max) p_max = z;
                                 double ms = x / 1000.0; //change the x scale from milliseconds to seconds
                                 //place the difference back in the timeepoch object which has the sorted prns in its sats member.
-                                prrp.change_pseudorange_in_timeepoch(z, prn);   //was "diff" however we don't need double differences here as the calculations are applied at a base and rover individually
+                                prr.change_pseudorange_in_timeepoch(z, prn);   //was "diff" however we don't need double differences here as the calculations are applied at a base and rover individually
                                 range_data rd = new range_data(ms, y, z);
                                 r.Add(rd);
                                 //we could also note these changes in pseudorange for the double_difference_sequential (where we maintain a history of 5 epochs anyway.)
@@ -1594,18 +1589,17 @@ namespace WelbeLor
                 //get all values of this GPS.
                 foreach (cr_state crr in crs)
                 {
-                    cr_state crrp = crr;
-                    if (crrp.has_prn(prn))
+                    if (crr.has_prn(prn))
                     {
-                        if (crs.IndexOf(crrp) != 0)
+                        if (crs.IndexOf(crr) != 0)
                         {
-                            xyz_x.Add(crrp.Time);
-                            xyz_y.Add(crrp.get_value(prn));
+                            xyz_x.Add(crr.Time);
+                            xyz_y.Add(crr.get_value(prn));
                             xyz_z.Add(1.0);
-                            if (crrp.Time < xyz_min) xyz_min = crrp.Time;
-                            if (crrp.Time > xyz_max) xyz_max = crrp.Time;
-                            if (crrp.Time < t_min) t_min = crrp.Time;
-                            if (crrp.Time > t_max) t_max = crrp.Time;
+                            if (crr.Time < xyz_min) xyz_min = crr.Time;
+                            if (crr.Time > xyz_max) xyz_max = crr.Time;
+                            if (crr.Time < t_min) t_min = crr.Time;
+                            if (crr.Time > t_max) t_max = crr.Time;
                         }
                     }
                 }
@@ -1619,14 +1613,13 @@ namespace WelbeLor
                     double[] outcome = null;
                     foreach (cr_state crr in crs)
                     {
-                        cr_state crrp = crr;
-                        if (crrp.has_prn(prn))
+                        if (crr.has_prn(prn))
                         {
-                            if (crs.IndexOf(crrp) != 0)
+                            if (crs.IndexOf(crr) != 0)
                             {
                                 causes_graph_prns = true;
-                                double x = crrp.Time;
-                                double y = crrp.get_value(prn);
+                                double x = crr.Time;
+                                double y = crr.get_value(prn);
                                 double z = 0.0;
                                 double diff = z - y;  //opposite of usual as we are keeping our measurements not smoothing them
                                 if (y < p_min) p_min = y;
@@ -1635,7 +1628,7 @@ namespace WelbeLor
                                 if (z > p_max) p_max = z;
                                 double ms = x / 1000.0; //change the x scale from milliseconds to seconds
                                 //place the difference back in the timeepoch object which has the sorted prns in its sats member.
-                                crrp.change_carrierrange_in_timeepoch(z, prn);   //was "diff" however we don't need double differences here as the calculations are applied at a base and rover individually
+                                crr.change_carrierrange_in_timeepoch(z, prn);   //was "diff" however we don't need double differences here as the calculations are applied at a base and rover individually
                                 range_data rd = new range_data(ms, y, z);
                                 r.Add(rd);
                                 //we could also note these changes in pseudorange for the double_difference_sequential (where we maintain a history of 5 epochs anyway.)
@@ -1830,20 +1823,17 @@ namespace WelbeLor
             }
             foreach (EarthCoordinate ll in rov_ecs)
             {
-                EarthCoordinate lss = ll;
-                polar p = new polar(mapstat.median, lss);
+                polar p = new polar(mapstat.median, ll);
                 rover_map.Add(p);
             }
             foreach (EarthCoordinate ll in cor_ecs)
             {
-                EarthCoordinate lss = ll;
-                polar p = new polar(mapstat.median, lss);
+                polar p = new polar(mapstat.median, ll);
                 corrected_map.Add(p);
             }
             foreach (EarthCoordinate ll in dlg.fixed_points)
             {
-                EarthCoordinate lss = ll;
-                polar p = new polar(mapstat.median, lss);
+                polar p = new polar(mapstat.median, ll);
                 actual_map.Add(p);
             }
 

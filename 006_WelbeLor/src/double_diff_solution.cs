@@ -439,8 +439,7 @@ namespace WelbeLor
             if (i < 0 || i >= rov.carrierphase.phases.Count)
                 return;
             double pseudorange;
-            sat_ob ss = s;
-            ss.Xrov = new double[] { rover_xyz[0], rover_xyz[1], rover_xyz[2] };
+            s.Xrov = new double[] { rover_xyz[0], rover_xyz[1], rover_xyz[2] };
             double[] xyz = s.Xrov;
             Trc = rov.rec_time.tow / 1000.0;
             pseudorange = (rov.carrierphase.phases[i]) * global_cor.L1_wavelength(s.Prn);

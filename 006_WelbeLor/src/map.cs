@@ -264,8 +264,7 @@ namespace WelbeLor
                 }
                 foreach (polar a in actual_map)
                 {
-                    polar p = a;
-                    coord c = p.offset;
+                    coord c = a.offset;
                     c = new coord(c.x - anchor.x, c.y - anchor.y, 0.0);
                     actual_coords.Add(c);
                     minmax.update(c);
@@ -273,9 +272,8 @@ namespace WelbeLor
                 List<polar> min_dist_corrected = new List<polar>();
                 foreach (polar mp in min_dist)
                 {
-                    polar p = mp;
-                    coord start = new coord(p.cstart.x - anchor.x, p.cstart.y - anchor.y, 0.0);
-                    coord end = new coord(p.cend.x - anchor.x, p.cend.y - anchor.y, 0.0);
+                    coord start = new coord(mp.cstart.x - anchor.x, mp.cstart.y - anchor.y, 0.0);
+                    coord end = new coord(mp.cend.x - anchor.x, mp.cend.y - anchor.y, 0.0);
                     min_dist_corrected.Add(new polar(start, end));
                 }
                 min_dist = min_dist_corrected;
@@ -517,9 +515,8 @@ namespace WelbeLor
 
             foreach (coord c in rover_coords) // get averages of rover data
             {
-                coord cc = c;
-                xr.add(cc.x);
-                yr.add(cc.y);
+                xr.add(c.x);
+                yr.add(c.y);
             }
             Point meanr = stran.ToScreen(new coord(xr.Mean, yr.Mean,0.0));
             Point medr = stran.ToScreen(new coord(xr.Median, yr.Median,0.0));
@@ -528,9 +525,8 @@ namespace WelbeLor
             draw_shape(g, shape.bigcircle, medr);
             foreach (coord c in corrected_coords) // get averages of corrected data
             {
-                coord cc = c;
-                xc.add(cc.x);
-                yc.add(cc.y);
+                xc.add(c.x);
+                yc.add(c.y);
             }
             Point meanc = stran.ToScreen(new coord(xc.Mean, yc.Mean,0.0));
             Point medc = stran.ToScreen(new coord(xc.Median, yc.Median,0.0));

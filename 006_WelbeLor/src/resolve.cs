@@ -513,8 +513,7 @@ namespace WelbeLor
 			ArrayList glist = new ArrayList();
 			foreach ( resolve_obs rit in raw_obs)
 			{
-				resolve_obs robs = rit;
-				glist.Add(robs);
+				glist.Add(rit);
 			}
 			IComparer pc = new IncreasingResolveClass();
 			glist.Sort(pc);
@@ -535,8 +534,7 @@ namespace WelbeLor
 			ArrayList glist = new ArrayList();
 			foreach ( resolve_obs rit in obs)
 			{
-				resolve_obs robs = rit;
-				glist.Add(robs);
+				glist.Add(rit);
 			}
 			IComparer pc = new AscendingSatsClass();
 			glist.Sort(pc);
