@@ -11,22 +11,22 @@ namespace Shapes
     public class DBFheader
     {
 
-        public int version = (int)0;
-        public int year = (int)0;
-        public int month = (int)0;
-        public int day = (int)0;
-        public uint records = (uint)0;
-        public int headerlength = (int)0;
-        public int recordlength = (int)0;
+        public int version = 0;
+        public int year = 0;
+        public int month = 0;
+        public int day = 0;
+        public uint records = 0;
+        public int headerlength = 0;
+        public int recordlength = 0;
         public byte[] reserved1 = new byte[2];
-        public int incompletetransaction = (int)0;
-        public int encryptionflag = (int)0;
-        public int freerecordthread = (int)0;
+        public int incompletetransaction = 0;
+        public int encryptionflag = 0;
+        public int freerecordthread = 0;
         public byte[] resevedformultuser = new byte[8];
-        public int mdxflag = (int)0;
-        public int languagedriver = (int)0;
+        public int mdxflag = 0;
+        public int languagedriver = 0;
         public byte[] reserved2 = new byte[2];
-        public int fieldsavailable = (int)0;
+        public int fieldsavailable = 0;
 
         private long hlenstartpos = 0;
         private long rlenstartpos = 0;
@@ -50,29 +50,29 @@ namespace Shapes
                     return false;
             }//if (br.BaseStream.Position
 
-            version = (int)br.ReadByte();
+            version = br.ReadByte();
             // The stored year is an offset from 1900, so a stored 24 reads as 1924.
-            year = (int)1900 + br.ReadByte();
-            month = (int)br.ReadByte();
-            day = (int)br.ReadByte();
+            year = 1900 + br.ReadByte();
+            month = br.ReadByte();
+            day = br.ReadByte();
             records = br.ReadUInt32();
 
-            headerlength = (int)br.ReadUInt16();
-            recordlength = (int)br.ReadUInt16();
+            headerlength = br.ReadUInt16();
+            recordlength = br.ReadUInt16();
             reserved1 = br.ReadBytes(2);
-            incompletetransaction = (int)br.ReadByte();
-            encryptionflag = (int)br.ReadByte();
-            freerecordthread = (int)br.ReadInt32();
+            incompletetransaction = br.ReadByte();
+            encryptionflag = br.ReadByte();
+            freerecordthread = br.ReadInt32();
             resevedformultuser = br.ReadBytes(8);
-            mdxflag = (int)br.ReadByte();
-            languagedriver = (int)br.ReadByte();
+            mdxflag = br.ReadByte();
+            languagedriver = br.ReadByte();
             reserved2 = br.ReadBytes(2);
 
             char endofheaderflag = (char)13;
             // The descriptor count is derived from the header length, e.g. a headerlength of 97
             // gives (97 - 32) / 32 = 2 fields; the terminator byte is lost in the integer
             // division.
-            fieldsavailable = (int)(headerlength - 32) / 32;
+            fieldsavailable = (headerlength - 32) / 32;
             if (fieldsavailable <= 0){
                     return false;
             }//if (fieldsavailable <= 0)
@@ -137,29 +137,29 @@ namespace Shapes
 
             try
             {
-                byte fff = (byte)version;
-                bw.Write(fff);      // Version
-                int ffineger = 0;
+                byte outbyte = (byte)version;
+                bw.Write(outbyte);      // Version
+                int storedyear = 0;
                 if (version == 3){
                         // Version 3 stores the year as an offset from 1900, so 2024 is written as
                         // 124.
-                        ffineger = year - 1900;
+                        storedyear = year - 1900;
                 }else{
-                        ffineger = year - 1900;
+                        storedyear = year - 1900;
                 }//if (version == 3)
-                fff = (byte)ffineger;
-                bw.Write(fff);     // Year
-                fff = (byte)month;
-                bw.Write(fff);     // Month
-                fff = (byte)day;
-                bw.Write(fff);     // Day
+                outbyte = (byte)storedyear;
+                bw.Write(outbyte);     // Year
+                outbyte = (byte)month;
+                bw.Write(outbyte);     // Month
+                outbyte = (byte)day;
+                bw.Write(outbyte);     // Day
                 bw.Write(records);     
 
                 // The header and record lengths are unknown until all descriptors are written, so
                 // their positions are kept and patched afterwards.
                 hlenstartpos = bw.BaseStream.Position;
-                ushort ufff = (ushort)headerlength;
-                bw.Write(ufff); // Length of header structure
+                ushort headerlen = (ushort)headerlength;
+                bw.Write(headerlen); // Length of header structure
 
                 rlenstartpos = bw.BaseStream.Position;
                 ushort recordlength = (ushort)this.recordlength;
@@ -169,21 +169,21 @@ namespace Shapes
                 bw.Write(reserved1);
 
                 //
-                fff = (byte)incompletetransaction;
-                bw.Write(fff);
-                fff = (byte)encryptionflag;
-                bw.Write(fff);
+                outbyte = (byte)incompletetransaction;
+                bw.Write(outbyte);
+                outbyte = (byte)encryptionflag;
+                bw.Write(outbyte);
                 bw.Write(freerecordthread);
                 bw.Write(resevedformultuser);
-                fff = (byte)mdxflag;
-                bw.Write(fff);
-                fff = (byte)languagedriver;
-                bw.Write(fff);
+                outbyte = (byte)mdxflag;
+                bw.Write(outbyte);
+                outbyte = (byte)languagedriver;
+                bw.Write(outbyte);
                 bw.Write(reserved2);
 
                 // Every record starts with a one-byte delete flag, so record length starts at 1
                 // before the field widths are added.
-                recordlength = (ushort)1;                      // NOTE! this is 1 to include the record delete field
+                recordlength = 1;                              // NOTE! this is 1 to include the record delete field
 
                 attriblist.Clear();
                 System.Data.DataColumnCollection dcs = dt.Columns;
@@ -202,14 +202,14 @@ namespace Shapes
                 }//foreach
 
                 // Write the header terminator
-                    byte fff1 = 13;
-                    bw.Write(fff1);
+                    byte terminator = 13;
+                    bw.Write(terminator);
                     long pos = bw.BaseStream.Position;
 
                 // Write the length
-                ufff = (ushort)pos;
+                headerlen = (ushort)pos;
                 bw.BaseStream.Seek(hlenstartpos, System.IO.SeekOrigin.Begin);
-                bw.Write(ufff);     // Write the length of the whole header
+                bw.Write(headerlen);     // Write the length of the whole header
 
                 bw.BaseStream.Seek(rlenstartpos, System.IO.SeekOrigin.Begin);
                 bw.Write(recordlength);
