@@ -11,12 +11,12 @@ namespace Shapes
         public string name = "";
         public char type;
         public byte[] reserved1 = new byte[4];
-        public int fieldlength = (int)0;
-        public int decimalcount = (int)0;
+        public int fieldlength = 0;
+        public int decimalcount = 0;
         public byte[] reserved2 = new byte[2];
-        public int WorkAreaId = (int)0;
+        public int WorkAreaId = 0;
         public byte[] reserved3 = new byte[2];
-        public int setfields = (int)0;
+        public int setfields = 0;
         public byte[] reserved4 = new byte[7];
         public int indexfieldflag = 0;
 
@@ -54,14 +54,14 @@ namespace Shapes
 
             type = (char)br.ReadByte();
             reserved1 = br.ReadBytes(4);
-            fieldlength = (int)br.ReadByte();
+            fieldlength = br.ReadByte();
             decimalcount = br.ReadByte();
             reserved2 = br.ReadBytes(2);
-            WorkAreaId = (int)br.ReadByte();
+            WorkAreaId = br.ReadByte();
             reserved3 = br.ReadBytes(2);
             setfields = br.ReadByte();
             reserved4 = br.ReadBytes(7);
-            indexfieldflag = (int)br.ReadByte();
+            indexfieldflag = br.ReadByte();
 
             return true;
         }//fill()

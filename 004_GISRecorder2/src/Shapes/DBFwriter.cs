@@ -90,13 +90,13 @@ namespace Shapes
             string serror = "";
             try
             {
-                byte fff;
+                byte outbyte;
 
                 foreach (DBFrecordobject ro in dbflist.recordlist)  {
 
-                    char dd = (ro.deleted) ? (char)'*' : (char)' ';
-                    fff = (byte)dd;
-                    bw.Write(fff); // delete flag
+                    char dd = (ro.deleted) ? '*' : ' ';
+                    outbyte = (byte)dd;
+                    bw.Write(outbyte); // delete flag
 
                     int i = 0;
 
@@ -135,8 +135,8 @@ namespace Shapes
 
                 }//foreach (DBFrecordobject ro in dbflist.recordlist) 
 
-                fff = (byte)26; //end of file marker
-                bw.Write(fff);
+                outbyte = 26; //end of file marker
+                bw.Write(outbyte);
 
             }//try
             catch (Exception e)
@@ -207,7 +207,7 @@ namespace Shapes
 
                     for (int i = 0; i < dcc.Count; i++)  {
 
-                        int index = (int)i;
+                        int index = i;
                         // Every cell becomes its ToString form; a null cell becomes an empty
                         // string.
                         string s = dr[i].ToString();
