@@ -25,14 +25,14 @@ GISRecorder2
         /// ARGB values are signed 32-bit integers; a short or non-numeric string throws.
         /// </summary>
         public static void
-DecodeDisplayParam(string DispString, ref ColourKMLObject KKobj)
+DecodeDisplayParam(string DispString, ref ColourKMLObject colourobj)
         {
             string[] ss = DispString.Split(new
 char[] { ',' });
-            KKobj.CenterColor = Color.FromArgb(Convert.ToInt32(ss[0]));
-            KKobj.ColorFill = Color.FromArgb(Convert.ToInt32(ss[1]));
-            KKobj.Transparency = Convert.ToInt32(ss[2]);
-            KKobj.IconName = ss[3];
+            colourobj.CenterColor = Color.FromArgb(Convert.ToInt32(ss[0]));
+            colourobj.ColorFill = Color.FromArgb(Convert.ToInt32(ss[1]));
+            colourobj.Transparency = Convert.ToInt32(ss[2]);
+            colourobj.IconName = ss[3];
         }
         /// <summary>
         /// Returns an empty string when the table is null or the key is absent.
@@ -62,7 +62,7 @@ char[] { ',' });
             ColourList.Clear();
             if (ds.Tables.Count == 0)
                 return;
-            string kkk;
+            string displayparam;
             ColourKMLObject obj;
             foreach (DataTable dt in ds.Tables)
             {
@@ -74,8 +74,8 @@ char[] { ',' });
                 {
                     try
                     {
-                        kkk = ColourClass.FindProperty(dt, "DisplayParam");
-                        ColourClass.DecodeDisplayParam(kkk, ref
+                        displayparam = ColourClass.FindProperty(dt, "DisplayParam");
+                        ColourClass.DecodeDisplayParam(displayparam, ref
 obj);
                     }
                     catch
