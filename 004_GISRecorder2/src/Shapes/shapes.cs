@@ -2656,7 +2656,7 @@ namespace Shapes
                 ArrayList myp, myc;
                 int j, ii, kk, jpcount;
                 coord thisPoint;
-                int teresa;
+                int partstart;
                 Point q = new Point(0, 0), previous = new Point(0, 0);
                 Boolean answer = false;
                 totalparts = 0;
@@ -2689,13 +2689,13 @@ namespace Shapes
                     {
                         // Each part runs from its start index to one before the next part's start.
                         // The last part runs to the end of the point list.
-                        teresa = (int)myc[ii];
-                        j = teresa;
+                        partstart = (int)myc[ii];
+                        j = partstart;
 
                         if (ii < myc.Count - 1)
                         {
-                            teresa = (int)myc[ii + 1];
-                            kk = teresa - 1;
+                            partstart = (int)myc[ii + 1];
+                            kk = partstart - 1;
                         }
                         else
                         {
