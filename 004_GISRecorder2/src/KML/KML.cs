@@ -396,9 +396,9 @@ namespace KML
                     // each child's subtree is filled into rootnode a second time.
                     this.fillnode(root, rootnode);
                     XmlNodeList livenodes = root.ChildNodes; // Get the children nodes
-                    foreach (XmlNode wtysnode in livenodes)
+                    foreach (XmlNode childnode in livenodes)
                     {
-                        this.fillnode(wtysnode, rootnode);
+                        this.fillnode(childnode, rootnode);
                     }
                 }
                 // Records how many top-level objects existed at load time, as a starting point for

@@ -142,10 +142,10 @@ namespace KML
 
                // The outline is drawn with the opaque fill colour; the line colour and pen
                // thickness worked out above are not used for it.
-               using (Pen ppp = new Pen(polycolor))
+               using (Pen outlinepen = new Pen(polycolor))
                {
                    if (style.polystyle.outline)
-                       g.DrawPolygon(ppp, p);
+                       g.DrawPolygon(outlinepen, p);
                }
 
                // should do a place_marker
