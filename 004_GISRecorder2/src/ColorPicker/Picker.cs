@@ -315,7 +315,7 @@ namespace ColorPicker
             double imageScaleHeight = (double)pictureBoxGreyScale.Image.Height / (double)pictureBoxGreyScale.Size.Height;
             newColor = (pictureBoxGreyScale.Image as System.Drawing.Bitmap).GetPixel((int)(e.X * imageScaleWidth), (int)(e.Y * imageScaleHeight));
             // Only the red channel is used, so any tint in the strip image becomes pure grey.
-            newColor = Color.FromArgb((int)newColor.R, (int)newColor.R, (int)newColor.R);
+            newColor = Color.FromArgb(newColor.R, newColor.R, newColor.R);
             SetColor(newColor);
             if (m_isFore)
             {

@@ -542,7 +542,7 @@ namespace GISRecorderMobile
 		/// </summary>
 		private bool Validate_input(string s)  
 		{   
-			if(((string)s)==string.Empty)
+			if(s==string.Empty)
 			{
 				return false;
 			}

@@ -127,7 +127,7 @@ namespace KML
             int trans = GISRecorder2.ColourClass.GetTransparency(id);
             Color fillcol = GISRecorder2.ColourClass.GetPolyFillColor(id);
             //fill polygon
-            Brush brush = new SolidBrush(Color.FromArgb(trans, (int)col.R, (int)col.G, (int)col.B));
+            Brush brush = new SolidBrush(Color.FromArgb(trans, col.R, col.G, col.B));
             Brush b = brush;
             g.FillPolygon(b, pointpath);
 

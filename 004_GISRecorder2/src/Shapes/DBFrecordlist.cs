@@ -28,7 +28,7 @@ namespace Shapes
             // Start after the header.
             br.BaseStream.Position = dbfhead.headerlength;
 
-            for (int i = 0; i < (long)dbfhead.records; i++)
+            for (int i = 0; i < dbfhead.records; i++)
             {
                 DBFrecordobject ro = new DBFrecordobject();
                 DBFfillcode dbfc = ro.fill(ref br, dbfhead, inrawmode);

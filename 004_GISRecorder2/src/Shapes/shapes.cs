@@ -1814,10 +1814,10 @@ namespace Shapes
             public rboxrec ReadBox()
             {
                 ReadBox_b = new rboxrec();
-                ReadBox_b.left = (double)ReadDouble(0);
-                ReadBox_b.bottom = (double)ReadDouble(0);
-                ReadBox_b.right = (double)ReadDouble(0);
-                ReadBox_b.top = (double)ReadDouble(0);
+                ReadBox_b.left = ReadDouble(0);
+                ReadBox_b.bottom = ReadDouble(0);
+                ReadBox_b.right = ReadDouble(0);
+                ReadBox_b.top = ReadDouble(0);
 
                 return ReadBox_b;
             }
@@ -1892,7 +1892,7 @@ namespace Shapes
                 // A body shorter than 4 bytes leaves the shape type at 0, which is the null
                 // shape.
                 if (rh.length >= 4)
-                    rh.shapetype = (int)ReadInteger(0);
+                    rh.shapetype = ReadInteger(0);
 
                             /*
                  * notice here that the code does not try to correct an incorrect
