@@ -24,12 +24,12 @@ namespace KML
     {
         int System.Collections.IComparer.Compare(object x, object y)
         {
-            DistanceNodeClass des = null;
-            DistanceNodeClass dks = null;
+            DistanceNodeClass first = null;
+            DistanceNodeClass second = null;
             try
             {
-                des = (DistanceNodeClass)x;
-                dks = (DistanceNodeClass)y;
+                first = (DistanceNodeClass)x;
+                second = (DistanceNodeClass)y;
 
             }
             catch
@@ -40,8 +40,8 @@ namespace KML
             }
             int ret = 0;
             // Equal distances return 0, so ties keep no guaranteed order.
-            if (des.dist > dks.dist) ret = 1;
-            else if (des.dist < dks.dist) ret = -1;
+            if (first.dist > second.dist) ret = 1;
+            else if (first.dist < second.dist) ret = -1;
             return ret;
         }
     }
@@ -62,12 +62,12 @@ namespace KML
     {
         int System.Collections.IComparer.Compare(object x, object y)
         {
-            DistanceCoordClass des = null;
-            DistanceCoordClass dks = null;
+            DistanceCoordClass first = null;
+            DistanceCoordClass second = null;
             try
             {
-                des = (DistanceCoordClass)x;
-                dks = (DistanceCoordClass)y;
+                first = (DistanceCoordClass)x;
+                second = (DistanceCoordClass)y;
 
             }
             catch
@@ -76,8 +76,8 @@ namespace KML
                 return -1;
             }
             int ret = 0;
-            if (des.dist > dks.dist) ret = 1;
-            else if (des.dist < dks.dist) ret = -1;
+            if (first.dist > second.dist) ret = 1;
+            else if (first.dist < second.dist) ret = -1;
             return ret;
         }
     }
