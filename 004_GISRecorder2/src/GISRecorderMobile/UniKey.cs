@@ -78,7 +78,7 @@ namespace GISRecorderMobile
         /// loadFont. FontName and FontFileName are assigned twice, and only the second pair, the
         /// Khmer OS file, reaches loadFont.
         /// </summary>
-        void CalcMemoryUse()
+        void RegisterKeyboardFont()
         {
             
             string EXEDir = @global.RefDir();
@@ -1060,21 +1060,21 @@ namespace GISRecorderMobile
     /// </summary>
     private string CheckForSpacer(string st)
     {
-        string HKS;
-        UTF8Encoding AE = new UTF8Encoding();
-        byte[] TKS = StrToByteArray(st);
-        if (TKS.Length > 0 && TKS[0] == SpacerChar[0])
+        string label;
+        UTF8Encoding utf8 = new UTF8Encoding();
+        byte[] labelbytes = StrToByteArray(st);
+        if (labelbytes.Length > 0 && labelbytes[0] == SpacerChar[0])
         {
-            byte[] TTKS = new byte[TKS.Length - 1];
-            for (int k = 0; k < TKS.Length - 1; k++)
-                TTKS[k] = TKS[k + 1];
-            HKS = AE.GetString(TTKS, 0, TTKS.Length);
-            return HKS;
+            byte[] strippedbytes = new byte[labelbytes.Length - 1];
+            for (int k = 0; k < labelbytes.Length - 1; k++)
+                strippedbytes[k] = labelbytes[k + 1];
+            label = utf8.GetString(strippedbytes, 0, strippedbytes.Length);
+            return label;
         }
         else
         {
-            HKS = AE.GetString(TKS, 0, TKS.Length);
-            return HKS;
+            label = utf8.GetString(labelbytes, 0, labelbytes.Length);
+            return label;
         }
                 
         
