@@ -529,7 +529,7 @@ namespace GISRecorderMobile
             }
         }
 
-        private void au(object sender, EventArgs e)
+        private void close_on_event(object sender, EventArgs e)
         {
             this.Close();
         }
