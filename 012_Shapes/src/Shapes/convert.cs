@@ -77,8 +77,7 @@ namespace Shapes
             string s = "";
             foreach (double d in darray)
             {
-                double dd = (double)d;
-                s = s + dd.ToString("F3", format) + separator;
+                s = s + d.ToString("F3", format) + separator;
             }
             if (s.Length > 0) s = s.Substring(0, s.Length - 1);
             return s;
@@ -184,7 +183,7 @@ namespace Shapes
         /// </summary>
         public static decimal ToDecimal(string s)
         {
-            return (decimal)((double)ToDouble(s));
+            return (decimal)ToDouble(s);
         }
         public static byte ToByte(string s)
         {

@@ -469,7 +469,7 @@ namespace GISRecorder2
 
                 case "textbox":
                     TextBox tb = (TextBox)InputControl;
-                    return (string)tb.Text;
+                    return tb.Text;
 
                 case "listbox":
                     ComboBox cb1 = (ComboBox)InputControl;
@@ -481,11 +481,11 @@ namespace GISRecorder2
 
                 case "decimal":
                     Button db = (Button)InputControl;
-                    return (string)db.Text;
+                    return db.Text;
 
                 case "int32":
                     Button db1 = (Button)InputControl;
-                    return (string)db1.Text;
+                    return db1.Text;
 
             }
             return res;
