@@ -476,7 +476,7 @@ namespace GISRecorder2
         /// </summary>
         private void setdefaultbitmap()
         {
-            Graphics gr = Graphics.FromImage((Image)defaultimg);
+            Graphics gr = Graphics.FromImage(defaultimg);
             Pen rpen    = new Pen(Color.Red);
             gr.Clear(Color.White);
             gr.DrawLine(rpen, 0, 0, 3, 3);

@@ -103,7 +103,7 @@ namespace GISRecorder2
             this_day_of_the_year = DateTime.Now.DayOfYear;
             // The year fraction uses day/365. Day 182 of a year gives about +0.499, and day 366 in
             // a leap year slightly exceeds 1.
-            this_year = DateTime.Now.Year + (double)this_day_of_the_year / 365.0;
+            this_year = DateTime.Now.Year + this_day_of_the_year / 365.0;
 
             double d = this_year - reference_year;
 
@@ -179,7 +179,7 @@ namespace GISRecorder2
 
             // Elapsed years with a day fraction. For day 182 of 2010, d ≈ 10.499, dz = -0.0105 -
             // 0.0018×10.499 ≈ -0.0294, and M = 1.34 + 0.08×10.499 ≈ 2.180.
-            double d = this_year - reference_year + (double)this_day_of_the_year / 365.0;
+            double d = this_year - reference_year + this_day_of_the_year / 365.0;
 
             dx += dxr * d;
             dy += dyr * d;
