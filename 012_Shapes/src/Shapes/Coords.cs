@@ -196,10 +196,10 @@ namespace Shapes
         /// </summary>
         public rboxrec()
         {
-            left = (double)double.MaxValue;
-            right = (double)double.MinValue;
-            bottom = (double)double.MaxValue;
-            top = (double)double.MinValue;
+            left = double.MaxValue;
+            right = double.MinValue;
+            bottom = double.MaxValue;
+            top = double.MinValue;
         }
 
         public rboxrec(rboxrec rbox)
@@ -224,10 +224,10 @@ namespace Shapes
 
         public void initialise()
         {
-            left = (double)double.MaxValue;
-            bottom = (double)double.MaxValue;
-            right = (double)double.MinValue;
-            top = (double)double.MinValue;
+            left = double.MaxValue;
+            bottom = double.MaxValue;
+            right = double.MinValue;
+            top = double.MinValue;
         }
 
         /// <summary>

@@ -429,10 +429,10 @@ namespace Shapes
             public rboxrec ReadBox()
             {
                 this.ReadBox_b = new rboxrec();
-                this.ReadBox_b.left = (double)this.ReadDouble(0);
-                this.ReadBox_b.bottom = (double)this.ReadDouble(0);
-                this.ReadBox_b.right = (double)this.ReadDouble(0);
-                this.ReadBox_b.top = (double)this.ReadDouble(0);
+                this.ReadBox_b.left = this.ReadDouble(0);
+                this.ReadBox_b.bottom = this.ReadDouble(0);
+                this.ReadBox_b.right = this.ReadDouble(0);
+                this.ReadBox_b.top = this.ReadDouble(0);
                 return this.ReadBox_b;
             }
             /// <summary>
@@ -507,7 +507,7 @@ namespace Shapes
                 {
                     // Seeks to the absolute end of the record, so this works however much of the
                     // record body was consumed.
-                    this.r.BaseStream.Seek((long)rhead.recordend, SeekOrigin.Begin);
+                    this.r.BaseStream.Seek(rhead.recordend, SeekOrigin.Begin);
                 }
                 catch (Exception ex)
                 {
