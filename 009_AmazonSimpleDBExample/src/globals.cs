@@ -182,9 +182,9 @@ namespace GISRecorder2
 
         public static double distancexy(coord  c1 , coord c2)
         {
-            double ysq = sqr(c2.x - c1.x);
-            double xsq = sqr(c2.y - c1.y);
-            double total = ysq + xsq;
+            double xsq = sqr(c2.x - c1.x);
+            double ysq = sqr(c2.y - c1.y);
+            double total = xsq + ysq;
 
             double dist = (total > 0.0) ? Math.Sqrt(total) : 0.0;
             return (dist);
@@ -192,13 +192,13 @@ namespace GISRecorder2
 
         public static double distancexyz(coord  c1, coord  c2)
         {
-            double ysq = sqr(c2.x - c1.x);
-            double xsq = sqr(c2.y - c1.y);
+            double xsq = sqr(c2.x - c1.x);
+            double ysq = sqr(c2.y - c1.y);
             double zsq = sqr(c2.z - c1.z);
             
 
 
-            double total = ysq + xsq + zsq;
+            double total = xsq + ysq + zsq;
 
             double dist = (total > 0.0) ? Math.Sqrt(total) : 0.0;
             return (dist);
