@@ -601,8 +601,7 @@ namespace xmlDbEditor
 		{
 			// The colour always comes from the button itself, so a saved Gray field reads
 			// "True,False,False,False,False,False,False,,NONE,-8355712,False,False".
-			string res = Convert.ToString(Compulsory)+","+Convert.ToString(Increment)+","+Convert.ToString(GlobalD)+","+Convert.ToString(DeftoLast)+","+Convert.ToString(DeftoCheck)+","+Convert.ToString(UseasTitle)+","+Convert.ToString(UseUnicode)+","+Defto.Replace(",","")+","+Autofilled+","+AutoFilled_colorButton1.CenterColor.ToArgb()+","+Convert.ToString(Hidden)+","+Convert.ToString(ViewOnly);
-			return res;
+			return Convert.ToString(Compulsory)+","+Convert.ToString(Increment)+","+Convert.ToString(GlobalD)+","+Convert.ToString(DeftoLast)+","+Convert.ToString(DeftoCheck)+","+Convert.ToString(UseasTitle)+","+Convert.ToString(UseUnicode)+","+Defto.Replace(",","")+","+Autofilled+","+AutoFilled_colorButton1.CenterColor.ToArgb()+","+Convert.ToString(Hidden)+","+Convert.ToString(ViewOnly);
 		}
 
 		/// <summary>
@@ -719,8 +718,7 @@ namespace xmlDbEditor
 		{
 			// FAString changes only on OK, so a caller that reads it after Cancel gets the string
 			// that was passed in.
-			string t = GetFieldParam(CompulsoryCheckBox.Checked,IncrementCheckBox.Checked,GlobalcheckBox.Checked,DefaulttoLastCheckBox.Checked,Default2CheckBox.Checked,UseForTitlecheckBox.Checked,UseUnicodeCheckbox.Checked,Default2textBox.Text,GetAutoCheck(),Convert.ToString(AutoFilled_colorButton1.CenterColor.ToArgb()),HiddencheckBox.Checked,ViewcheckBox.Checked);
-			FAString = t;
+			FAString = GetFieldParam(CompulsoryCheckBox.Checked,IncrementCheckBox.Checked,GlobalcheckBox.Checked,DefaulttoLastCheckBox.Checked,Default2CheckBox.Checked,UseForTitlecheckBox.Checked,UseUnicodeCheckbox.Checked,Default2textBox.Text,GetAutoCheck(),Convert.ToString(AutoFilled_colorButton1.CenterColor.ToArgb()),HiddencheckBox.Checked,ViewcheckBox.Checked);
 			DialogResult = DialogResult.OK;
 		}
 		

@@ -193,16 +193,14 @@ namespace xmlDbEditor
                                 // and the column keeps its earlier value.
                                 try
                                 {
-                                    double dd = double.Parse(st);
-                                    dro[iii] = dd;
+                                    dro[iii] = double.Parse(st);
                                 }
                                 catch { }
                                 break;
                             case "int32":
                                 try
                                 {
-                                    Int32 dd = Int32.Parse(st);
-                                    dro[iii] = dd;
+                                    dro[iii] = Int32.Parse(st);
                                 }
                                 catch { }
                                 break;

@@ -83,8 +83,7 @@ namespace GISRecorder2
             List<string> data = new List<string>();
             foreach (DataColumn dc in xsd_table.Columns)
             {
-                string mdata = "";
-                data.Add(mdata);
+                data.Add("");
             }
             return get_propertylist(xsd_table, data);
         }
@@ -504,8 +503,7 @@ namespace GISRecorder2
             List<DataTable> dtables = Get_all_tables_with_the_same_type(dataset, gtype);
             foreach (DataTable dt in dtables)
             {
-                string name = dt.TableName;
-                res.Add(name);
+                res.Add(dt.TableName);
             }
             return res;
         }
@@ -535,8 +533,7 @@ namespace GISRecorder2
             {
                 return null;
             }
-            DataTable dtable = dataset.Tables[tablename];
-            return dtable;
+            return dataset.Tables[tablename];
         }
     }
 }
