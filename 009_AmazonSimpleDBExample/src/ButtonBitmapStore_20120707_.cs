@@ -270,8 +270,7 @@ namespace GISRecorder2
             }
             else
             {
-                Size sz = new Size(0, 0);
-                return sz;
+                return new Size(0, 0);
             }
         }
         private Size GetSize(string bitmapName)
@@ -534,8 +533,7 @@ namespace GISRecorder2
                 binread.Read(bb, 0, (int)byteCount);
                 // The bitmap is built on the memory stream, which is not closed here and stays
                 // tied to the image.
-                Bitmap bm = new Bitmap(msreadwrite);
-                image = bm;
+                image = new Bitmap(msreadwrite);
                 return true;
             }
             catch
@@ -554,8 +552,7 @@ namespace GISRecorder2
                 binread.BaseStream.Seek(filepos, SeekOrigin.Begin);         //just in case
                 //
                 binread.Read(bb, 0, (int)byteCount);
-                Icon icc = new Icon(msreadwrite);
-                icon = icc;
+                icon = new Icon(msreadwrite);
                 return true;
             }
             catch

@@ -124,8 +124,7 @@ private static bool add_config(DataTable dt, string name, string data)
         /// </summary>
         public static string CSVoutput(SharpKml.Base.Vector V)
         {
-            string csv = V.Longitude.ToString("F13", CultureInfo.InvariantCulture) + "," + V.Latitude.ToString("F14", CultureInfo.InvariantCulture) + "," + V.Altitude.GetValueOrDefault().ToString("F3", CultureInfo.InvariantCulture);
-            return csv;
+            return V.Longitude.ToString("F13", CultureInfo.InvariantCulture) + "," + V.Latitude.ToString("F14", CultureInfo.InvariantCulture) + "," + V.Altitude.GetValueOrDefault().ToString("F3", CultureInfo.InvariantCulture);
 
         }
     }

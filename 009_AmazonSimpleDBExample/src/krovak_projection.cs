@@ -329,15 +329,13 @@ namespace GISRecorder2{
             {
                 case krovak_type.southing_and_westing:
                     {
-                        coord c = kp.Southing_and_Westing(ec.latrad, ec.lonrad, ec.altrad);
-                        return c;
+                        return kp.Southing_and_Westing(ec.latrad, ec.lonrad, ec.altrad);
 
                     }
 
                 case krovak_type.northing_and_easting:
                     {
-                        coord c = kp.Northing_and_Easting(ec.latrad, ec.lonrad, ec.altrad);
-                        return c;
+                        return kp.Northing_and_Easting(ec.latrad, ec.lonrad, ec.altrad);
                     }
 
                 case krovak_type.modified_northing_and_easting:
@@ -354,15 +352,13 @@ namespace GISRecorder2{
             {
                 case krovak_type.southing_and_westing:
                     {
-                        EarthCoordinate gec = kp.gauss_geodetic(c);
-                        return gec;
+                        return kp.gauss_geodetic(c);
 
                     }
 
                 case krovak_type.northing_and_easting:
                     {
-                        EarthCoordinate gec = kp.gauss_from_n_and_e(c);
-                        return gec;
+                        return kp.gauss_from_n_and_e(c);
                     }
 
                 case krovak_type.modified_northing_and_easting:
