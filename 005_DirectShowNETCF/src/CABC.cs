@@ -71,9 +71,9 @@ namespace DirectShowNETCF
 				for (int i = 0; i < text_.Length; ++i)
 					width_ += CLetter.getLetterWidth(text_[i]);
 
-				// 0x40 is LMEM_ZEROINIT, so the buffer starts zeroed. The size is one byte per
+				// LMEM_ZEROINIT, so the buffer starts zeroed. The size is one byte per
 				// pixel, total glyph width times the shared letter height.
-				pText = PInvoke.LocalAlloc(0x40, width_ * Height);
+				pText = PInvoke.LocalAlloc(PInvoke.LMEM_ZEROINIT, width_ * Height);
 
 				int oft = 0;
 				for (int cnty = 0; cnty < Height; ++cnty)
