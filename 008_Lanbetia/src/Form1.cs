@@ -48,9 +48,9 @@ namespace Lanbetia
 		{
 			InitializeComponent();
 			String[] data = new String[100];
-			String CurrentMonth = "";
-			String CurrentDay = "";
-			String ContrastSetting = "";
+			String CurrentEasting = "";
+			String CurrentNorthing = "";
+			String CurrentHeight = "";
 			String currentpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
 			/**
 			 * HOME should be where the program is run so it takes that information and puts the file in that directory
@@ -64,7 +64,7 @@ namespace Lanbetia
 				{
 					String test = "";
 					int datalines = 0;
-					// File layout: a line count N, then N data lines, then month, day and contrast
+					// File layout: a line count N, then N data lines, then easting, northing and height
 					// lines. Any other layout throws, and the outer catch leaves the file as it
 					// was.
 					StreamReader datafilein = new StreamReader(strPathFile);
@@ -82,9 +82,9 @@ namespace Lanbetia
 							data[linecount] = datafilein.ReadLine();
 						}
 						//take the last three values from the file for later use
-						CurrentMonth = datafilein.ReadLine();
-						CurrentDay = datafilein.ReadLine();
-						ContrastSetting = datafilein.ReadLine();
+						CurrentEasting = datafilein.ReadLine();
+						CurrentNorthing = datafilein.ReadLine();
+						CurrentHeight = datafilein.ReadLine();
 						//close the stream
 						datafilein.Close();
 					}
@@ -93,59 +93,59 @@ namespace Lanbetia
 						//make sure we do whats supposed to be done, ok?
 						if(datafilein != null) datafilein.Dispose();
 					}
-					CurrentMonth = CurrentMonth.Trim();
-					double theMonth = Convert.ToDouble(CurrentMonth);
+					CurrentEasting = CurrentEasting.Trim();
+					double theEasting = Convert.ToDouble(CurrentEasting);
 					//just in case we change it, ok?
-					theMonth = Math.Round(theMonth);
+					theEasting = Math.Round(theEasting);
 					// Keeps the last four digits of the rounded value. For example, 123456 becomes
 					// 12.3456, minus 12 gives 0.3456, times 10000 gives 3456.
-					theMonth /= 10000.0;
-					int temporary = (int)(theMonth);
-					theMonth -= Convert.ToDouble(temporary);
-					theMonth *= 10000.00;
-					temporary = (int)(Math.Round(theMonth));
-					theMonth = Convert.ToDouble(temporary);
+					theEasting /= 10000.0;
+					int temporary = (int)(theEasting);
+					theEasting -= Convert.ToDouble(temporary);
+					theEasting *= 10000.00;
+					temporary = (int)(Math.Round(theEasting));
+					theEasting = Convert.ToDouble(temporary);
 					// The sign is stripped below, so a negative value keeps its magnitude digits.
-					String rfMonth = Convert.ToString(theMonth);
-					CurrentDay = CurrentDay.Trim();
-					if(CurrentDay.Contains("-"))
-						CurrentDay.Remove(CurrentDay.IndexOf("-"), 1);
+					String rfEasting = Convert.ToString(theEasting);
+					CurrentNorthing = CurrentNorthing.Trim();
+					if(CurrentNorthing.Contains("-"))
+						CurrentNorthing.Remove(CurrentNorthing.IndexOf("-"), 1);
 					//again, just in case, ok?
-					double theDay = Convert.ToDouble(CurrentDay);
-					theDay = Math.Round(theDay);
-					theDay /= 10000.0;
-					temporary = (int)(theDay);
-					theDay -= Convert.ToDouble(temporary);
-					theDay *= 10000.0;
-					temporary = (int)(Math.Round(theDay));
-					theDay = Convert.ToDouble(temporary);
-					String rfDay = Convert.ToString(theDay);
-					if(rfMonth.Contains("-"))
-						rfMonth = rfMonth.Remove(rfMonth.IndexOf("-"), 1);
+					double theNorthing = Convert.ToDouble(CurrentNorthing);
+					theNorthing = Math.Round(theNorthing);
+					theNorthing /= 10000.0;
+					temporary = (int)(theNorthing);
+					theNorthing -= Convert.ToDouble(temporary);
+					theNorthing *= 10000.0;
+					temporary = (int)(Math.Round(theNorthing));
+					theNorthing = Convert.ToDouble(temporary);
+					String rfNorthing = Convert.ToString(theNorthing);
+					if(rfEasting.Contains("-"))
+						rfEasting = rfEasting.Remove(rfEasting.IndexOf("-"), 1);
 					// Three steps are enough to pad up to three missing digits. For example, "45"
 					// becomes "0045".
-					if(rfMonth.Length < 4)
-						rfMonth = "0" + rfMonth;
-					if(rfMonth.Length < 4)
-						rfMonth = "0" + rfMonth;
-					if(rfMonth.Length < 4)
-						rfMonth = "0" + rfMonth;
-					if(rfDay.Contains("-"))
-						rfDay = rfDay.Remove(rfDay.IndexOf("-"), 1);
-					if(rfDay.Length < 4)
-						rfDay = "0" + rfDay;
-					if(rfDay.Length < 4)
-						rfDay = "0" + rfDay;
-					if(rfDay.Length < 4)
-						rfDay = "0" + rfDay;
+					if(rfEasting.Length < 4)
+						rfEasting = "0" + rfEasting;
+					if(rfEasting.Length < 4)
+						rfEasting = "0" + rfEasting;
+					if(rfEasting.Length < 4)
+						rfEasting = "0" + rfEasting;
+					if(rfNorthing.Contains("-"))
+						rfNorthing = rfNorthing.Remove(rfNorthing.IndexOf("-"), 1);
+					if(rfNorthing.Length < 4)
+						rfNorthing = "0" + rfNorthing;
+					if(rfNorthing.Length < 4)
+						rfNorthing = "0" + rfNorthing;
+					if(rfNorthing.Length < 4)
+						rfNorthing = "0" + rfNorthing;
 					// A first data line shorter than two characters is replaced with the code in
-					// the form "MMMM.DDDD".
+					// the form "EEEE.NNNN".
 					if(data[1].Length < 2)
 					{
 						//we need a new guy in this
-						String bolsen = rfMonth + "." + rfDay;
-						bolsen = bolsen.Replace("-", "");
-						data[1] = bolsen;
+						String reference = rfEasting + "." + rfNorthing;
+						reference = reference.Replace("-", "");
+						data[1] = reference;
 					}
 					if(data[3].Contains("."))
 					{
@@ -153,9 +153,9 @@ namespace Lanbetia
 						{
 							// Convert.ToInt32 rounds half to even, so "2.5" becomes "2" and "3.7"
 							// becomes "4". Text that cannot be parsed is left unchanged.
-							double xxx = Convert.ToDouble(data[3]);
-							int yyy = Convert.ToInt32(xxx);
-							data[3] = Convert.ToString(yyy);
+							double parsedvalue = Convert.ToDouble(data[3]);
+							int roundedvalue = Convert.ToInt32(parsedvalue);
+							data[3] = Convert.ToString(roundedvalue);
 						}
 						catch
 						{
@@ -171,9 +171,9 @@ namespace Lanbetia
 					{
 						outStream.WriteLine(data[lineCounter]);
 					}
-					outStream.WriteLine(CurrentMonth);
-					outStream.WriteLine(CurrentDay);
-					outStream.WriteLine(ContrastSetting);
+					outStream.WriteLine(CurrentEasting);
+					outStream.WriteLine(CurrentNorthing);
+					outStream.WriteLine(CurrentHeight);
 					//close it so it saves ok, hopefully?
 					outStream.Close();
 				}
