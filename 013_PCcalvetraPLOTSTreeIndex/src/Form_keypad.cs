@@ -507,9 +507,9 @@ namespace PC_calvetraPLOTSTreeIndex
         /// Formats with three decimals using glob.format, so 2.5 shows as "2.500" when that format
         /// uses a point.
         /// </summary>
-        private void PutnewnumberonKeypad(double InDoub)
+        private void PutnewnumberonKeypad(double number)
         {
-            string str = InDoub.ToString(("F" + 3), glob.format);
+            string str = number.ToString("F3", glob.format);
             this.textBox_WhichVal.Text = str;
         }
 
@@ -547,16 +547,15 @@ namespace PC_calvetraPLOTSTreeIndex
         private string ProcessString(string temps)
         {
             string str = "";
-            bool flag = false;
-            bool flag2 = false;
+            bool separatorkept = false;
+            bool skiprest = false;
             for (int i = 0; i < temps.Length; i++)
             {
-                // flag2 is set by a separator in integer or unsigned modes, and from then on every
+                // skiprest is set by a separator in integer or unsigned modes, and from then on every
                 // character is skipped, truncating the fractional part.
-                if (!flag2)
+                if (!skiprest)
                 {
-                    char c4 = temps[i];
-                    switch (c4)
+                    switch (temps[i])
                     {
                         // A plus sign is always dropped; a positive value is written without a
                         // sign.
@@ -601,19 +600,19 @@ namespace PC_calvetraPLOTSTreeIndex
                             {
                                 case keypadtype.integer:
                                 case keypadtype.unsigned_integer:
-                                    flag2 = true;
+                                    skiprest = true;
                                     break;
 
                                 case keypadtype.numeric:
                                 case keypadtype.unsigned_numeric:
                                 case keypadtype.dms:
-                                    // flag records that a separator was already kept, so only the
+                                    // separatorkept records that a separator was already kept, so only the
                                     // first '.' or ',' survives.
-                                    if (!flag)
+                                    if (!separatorkept)
                                     {
                                         str = str + temps[i];
                                     }
-                                    flag = true;
+                                    separatorkept = true;
                                     break;
                             }
                             continue;
@@ -623,13 +622,13 @@ namespace PC_calvetraPLOTSTreeIndex
                             {
                                 case keypadtype.integer:
                                 case keypadtype.unsigned_integer:
-                                    flag2 = true;
+                                    skiprest = true;
                                     break;
 
                                 case keypadtype.numeric:
                                 case keypadtype.unsigned_numeric:
                                 case keypadtype.dms:
-                                    if (!flag)
+                                    if (!separatorkept)
                                     {
                                         // A comma is stored as '.', so the text handed to the
                                         // parser always uses a point.
@@ -637,7 +636,7 @@ namespace PC_calvetraPLOTSTreeIndex
                                     }
                                     break;
                             }
-                            flag = true;
+                            separatorkept = true;
                             continue;
                     }
                 }
@@ -653,10 +652,6 @@ namespace PC_calvetraPLOTSTreeIndex
         /// </summary>
         private bool UpdateValues(string tempr)
         {
-            int intval;
-            uint uintval;
-            double doubleval;
-            bool flag = false;
             try
             {
                 switch (this.ktype)
@@ -664,21 +659,18 @@ namespace PC_calvetraPLOTSTreeIndex
                     case keypadtype.integer:
                         // int.Parse throws OverflowException past Int32 limits, such as
                         // "9999999999"; the catch turns that into 0.
-                        intval = int.Parse(tempr);
-                        this.intval = intval;
+                        this.intval = int.Parse(tempr);
                         break;
 
                     case keypadtype.unsigned_integer:
-                        uintval = uint.Parse(tempr);
-                        this.uintval = uintval;
+                        this.uintval = uint.Parse(tempr);
                         break;
 
                     case keypadtype.unsigned_numeric:
                     case keypadtype.numeric:
                         // double.Parse uses the invariant culture here, so the '.' produced by
                         // ProcessString is always read as the decimal point.
-                        doubleval = double.Parse(tempr, System.Globalization.CultureInfo.InvariantCulture);
-                        this.doubleval = doubleval;
+                        this.doubleval = double.Parse(tempr, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                 }
                 return true;
@@ -701,7 +693,7 @@ namespace PC_calvetraPLOTSTreeIndex
                         break;
                 }
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -755,13 +747,13 @@ namespace PC_calvetraPLOTSTreeIndex
             if (tempr.Length > 0)
             {
                 int selectionStart = this.textBox_WhichVal.SelectionStart;
-                int num2 = 0;
+                int caret = 0;
                 if ((selectionStart >= 0) && (selectionStart < tempr.Length))
                 {
                     if (this.textBox_WhichVal.SelectionLength > 0)
                     {
                         tempr = tempr.Remove(selectionStart, this.textBox_WhichVal.SelectionLength);
-                        num2 = selectionStart;
+                        caret = selectionStart;
                     }
                     else
                     {
@@ -771,18 +763,18 @@ namespace PC_calvetraPLOTSTreeIndex
                         if ((selectionStart >= 0) && (selectionStart < tempr.Length))
                         {
                             tempr = tempr.Remove(selectionStart, 1);
-                            num2 = selectionStart;
+                            caret = selectionStart;
                         }
                     }
                 }
                 else
                 {
                     tempr = tempr.Remove(tempr.Length - 1, 1);
-                    num2 = tempr.Length;
+                    caret = tempr.Length;
                 }
                 this.textBox_WhichVal.Text = tempr;
                 this.textBox_WhichVal.SelectionLength = 0;
-                this.textBox_WhichVal.SelectionStart = num2;
+                this.textBox_WhichVal.SelectionStart = caret;
                 this.textBox_WhichVal.Focus();
             }
         }
@@ -800,19 +792,19 @@ namespace PC_calvetraPLOTSTreeIndex
         /// </summary>
         private void Form_keypad_KeyUp(object sender, KeyEventArgs e)
         {
-            bool flag = false;
-            bool flag2 = false;
+            bool escapepressed = false;
+            bool enterpressed = false;
             try
             {
                 TextBox textBox = (TextBox)sender;
                 switch (e.KeyValue)
                 {
                     case 0x1b:
-                        flag = true;
+                        escapepressed = true;
                         break;
 
                     case 13:
-                        flag2 = true;
+                        enterpressed = true;
                         break;
 
                     // 190 is the key value for the period key on the main keyboard, separate from
@@ -873,11 +865,11 @@ namespace PC_calvetraPLOTSTreeIndex
                 switch (e.KeyValue)
                 {
                     case 0x1b:
-                        flag = true;
+                        escapepressed = true;
                         break;
 
                     case 13:
-                        flag2 = true;
+                        enterpressed = true;
                         break;
 
                     case 190:
@@ -904,9 +896,9 @@ namespace PC_calvetraPLOTSTreeIndex
                 string tempr = this.textBox_WhichVal.Text;
                 // Every edit path (buttons, keys, Clear, external input) ends here, so the box
                 // always holds filtered text and the typed field matches it after each change.
-                string str2 = this.ProcessString(tempr);
-                this.textBox_WhichVal.Text = str2;
-                this.UpdateValues(str2);
+                string filtered = this.ProcessString(tempr);
+                this.textBox_WhichVal.Text = filtered;
+                this.UpdateValues(filtered);
                 this.preventreentry = false;
             }
         }
@@ -1016,24 +1008,24 @@ namespace PC_calvetraPLOTSTreeIndex
         private void AddChar(string achar)
         {
             int selectionStart = this.textBox_WhichVal.SelectionStart;
-            int num2 = 0;
-            string str2 = this.textBox_WhichVal.Text;
-            if ((selectionStart >= 0) && (selectionStart < str2.Length))
+            int caret = 0;
+            string text = this.textBox_WhichVal.Text;
+            if ((selectionStart >= 0) && (selectionStart < text.Length))
             {
                 if (this.textBox_WhichVal.SelectionLength > 0)
                 {
-                    str2 = str2.Remove(selectionStart, this.textBox_WhichVal.SelectionLength);
+                    text = text.Remove(selectionStart, this.textBox_WhichVal.SelectionLength);
                 }
-                str2 = str2.Insert(selectionStart, achar);
-                num2 = selectionStart + 1;
+                text = text.Insert(selectionStart, achar);
+                caret = selectionStart + 1;
             }
             else
             {
-                str2 = str2 + achar;
-                num2 = str2.Length;
+                text = text + achar;
+                caret = text.Length;
             }
-            this.textBox_WhichVal.Text = str2;
-            this.textBox_WhichVal.SelectionStart = num2;
+            this.textBox_WhichVal.Text = text;
+            this.textBox_WhichVal.SelectionStart = caret;
         }
 
 
@@ -1043,7 +1035,6 @@ namespace PC_calvetraPLOTSTreeIndex
         private void cleanup()
         {
             this.TopMost = false;
-            bool parenthelper = this.parenthelper;
         }
     }
 
