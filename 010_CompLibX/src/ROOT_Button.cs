@@ -545,11 +545,11 @@ namespace CompLibX
         // tab visual params
         //=====================================================
 
-        public virtual void SetBaseVisualParams(bool sculpt, bool bold, int scultplength, int opacity)
+        public virtual void SetBaseVisualParams(bool sculpt, bool bold, int sculptlength, int opacity)
         {
             sculpted = sculpt;
             sculptbold = bold;
-            sculptlen = scultplength;
+            sculptlen = sculptlength;
             Refresh();
         }
 
@@ -847,7 +847,7 @@ namespace CompLibX
             switch (image_placement)
             {
                 case imageplace.left:
-                    return new Rectangle((int)contentmargin, (Height - ph) / 2, pw, ph);
+                    return new Rectangle(contentmargin, (Height - ph) / 2, pw, ph);
 
                 case imageplace.right:
                     return new Rectangle (Width - pw - contentmargin, (Height - ph) / 2, pw, ph);
@@ -862,22 +862,22 @@ namespace CompLibX
                     int extra = Height - theight;
                     if (extra < 1)
                     {
-                        return new Rectangle((Width - pw) / 2, (int)0 , pw, ph);
+                        return new Rectangle((Width - pw) / 2, 0 , pw, ph);
                     }
                     else
                     {
                         switch(extra)
                         {
                             case 1: 
-                                return new Rectangle((Width - pw) / 2, (int)1 , pw, ph);
+                                return new Rectangle((Width - pw) / 2, 1 , pw, ph);
                             case 2:
-                                return new Rectangle((Width - pw) / 2, (int)1 , pw, ph);
+                                return new Rectangle((Width - pw) / 2, 1 , pw, ph);
                             case 3:
-                                return new Rectangle((Width - pw) / 2, (int)1 , pw, ph);
+                                return new Rectangle((Width - pw) / 2, 1 , pw, ph);
                             case 4:
-                                return new Rectangle((Width - pw) / 2, (int)2 , pw, ph);
+                                return new Rectangle((Width - pw) / 2, 2 , pw, ph);
                             case 5:
-                                return new Rectangle((Width - pw) / 2, (int)2 , pw, ph);
+                                return new Rectangle((Width - pw) / 2, 2 , pw, ph);
                             default:
                                 int half = extra / 2;
                                 int odd = extra % 2;
