@@ -146,9 +146,9 @@ namespace CartoTIFF
       // The key list is written next to the image with the extension swapped for .txt. A name
       // without a dot just gets .txt appended.
       int posn                            = filename.LastIndexOf( '.' ) ;
-      string findata2                     = ( posn >= 0 ) ? filename.Substring( 0, posn ) : filename ;
-      findata2                            += ".txt" ;
-      @global.WriteTextListToFile( findata2, listitems ) ;
+      string keyfile                      = ( posn >= 0 ) ? filename.Substring( 0, posn ) : filename ;
+      keyfile                             += ".txt" ;
+      @global.WriteTextListToFile( keyfile, listitems ) ;
 
       view_keys f2                        = new view_keys( leafname, listitems ) ;
    

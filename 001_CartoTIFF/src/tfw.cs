@@ -245,23 +245,23 @@ namespace CartoTIFF
             int pos2 = z.IndexOf('|');
             // Returns null if no '|' follows the zone text.
             if (pos2 < 0) return null;
-            string WGSDescain = z.Substring(0, pos2).Trim();
+            string zonetext = z.Substring(0, pos2).Trim();
             // Any 'S' in the zone text selects the south hemisphere; otherwise it is north.
-            hemi = (WGSDescain.IndexOf('S') < 0 ? hemisphere.north : hemisphere.south);
+            hemi = (zonetext.IndexOf('S') < 0 ? hemisphere.north : hemisphere.south);
             // The leading digits are read, so "30N" gives 30 and "7N" gives 7.
             int zonedigits = 0;
-            while ((zonedigits < WGSDescain.Length) && char.IsDigit(WGSDescain[zonedigits]))
+            while ((zonedigits < zonetext.Length) && char.IsDigit(zonetext[zonedigits]))
                 zonedigits++;
-            string strzone = WGSDescain.Substring(0, zonedigits);
+            string strzone = zonetext.Substring(0, zonedigits);
             if (!global.isvalidint(strzone)) return null;
             zone = global.getint(strzone);
-            int hemolabel = (hemi == hemisphere.north ? preset.GetSegmentIndex('N') : preset.GetSegmentIndex('M'));
+            int segmentindex = (hemi == hemisphere.north ? preset.GetSegmentIndex('N') : preset.GetSegmentIndex('M'));
 
 
             preset newpreset = new preset(gap);
             datum dm = global_gps.DefineWGS84Ellipsoid();
             newpreset.zone = zone;
-            newpreset.segment = hemolabel;
+            newpreset.segment = segmentindex;
             newpreset.ptype = projectiontype.UNIVERSAL_TRANSVERSE_MERCATOR;
             newpreset.initialise_preset();
 
