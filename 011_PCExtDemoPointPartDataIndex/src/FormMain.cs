@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Reflection;
+using PC_calvetraPLOTSTreeIndex;
 
 namespace PC_ExtDemoPointPartDataIndex
 {
@@ -58,7 +59,7 @@ namespace PC_ExtDemoPointPartDataIndex
             mymessslave = PlatformAPIs.RegWindowMessage("GIS360slave");
 
             //tell GIS360 this exe is running
-            try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, 3); } catch (Exception) { }
+            try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, (int)SlaveToMasterCodes.Hello); } catch (Exception) { }
 
             // Picks the image set by the rendered button height, so the hi images are used once
             // scaling pushes it past 70 pixels.
@@ -269,7 +270,7 @@ namespace PC_ExtDemoPointPartDataIndex
             if (SaveExternalDatabase())
             {
                 //send message to GIS360       
-                try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, 5); }
+                try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, (int)SlaveToMasterCodes.DataSaved); }
                 catch (Exception) { }
             }
         } //end of saving data
@@ -377,7 +378,7 @@ namespace PC_ExtDemoPointPartDataIndex
                 }
 
                 //send message that data is in file now
-                try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, 1); }
+                try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, (int)SlaveToMasterCodes.OK); }
                 catch (Exception ex) { MessageBox.Show("OK event: " + ex.Message); }
                 // Closes even when sending the message failed, after that error has been shown.
                 this.Close();
@@ -389,7 +390,7 @@ namespace PC_ExtDemoPointPartDataIndex
         private void pictureBoxCancel_Click(object sender, EventArgs e)
         {
             //quit without saving, but tell GIS360
-            try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, 2); }
+            try { PlatformAPIs.SendWindowsMessage("GIS360", mymessslave, myID, (int)SlaveToMasterCodes.Cancel); }
             catch (Exception ex) { MessageBox.Show("[[2] " + ex.Message); }            
             this.Close();
         }
@@ -410,19 +411,19 @@ namespace PC_ExtDemoPointPartDataIndex
 
                     switch (lParam.ToInt32())
                     {
-                        // 101 shows the form again and reloads DataIn.dat for the point that is
+                        // Display shows the form again and reloads DataIn.dat for the point that is
                         // now selected.
-                        case 101:   //show
+                        case (int)MasterToSlaveCodes.Display:   //show
                             Show();
                             this.BringToFront();
 
                             //data for point already set in here
                             PrepareDataOnRecall();
                             break;
-                        case 102://close
+                        case (int)MasterToSlaveCodes.Terminate://close
                             this.Close();
                             break;
-                        case 104:   //should be save data
+                        case (int)MasterToSlaveCodes.SaveDataNow:   //should be save data
                             SaveDataNow();
                             break;
                     }
