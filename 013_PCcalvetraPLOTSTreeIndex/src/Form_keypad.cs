@@ -799,17 +799,17 @@ namespace PC_calvetraPLOTSTreeIndex
                 TextBox textBox = (TextBox)sender;
                 switch (e.KeyValue)
                 {
-                    case 0x1b:
+                    case (int)System.Windows.Forms.Keys.Escape:
                         escapepressed = true;
                         break;
 
-                    case 13:
+                    case (int)System.Windows.Forms.Keys.Enter:
                         enterpressed = true;
                         break;
 
                     // 190 is the key value for the period key on the main keyboard, separate from
                     // the numeric keypad's Decimal key.
-                    case 190:
+                    case (int)System.Windows.Forms.Keys.OemPeriod:
                         this.AddSeparator();
                         return;
                 }
@@ -864,15 +864,15 @@ namespace PC_calvetraPLOTSTreeIndex
                 }
                 switch (e.KeyValue)
                 {
-                    case 0x1b:
+                    case (int)System.Windows.Forms.Keys.Escape:
                         escapepressed = true;
                         break;
 
-                    case 13:
+                    case (int)System.Windows.Forms.Keys.Enter:
                         enterpressed = true;
                         break;
 
-                    case 190:
+                    case (int)System.Windows.Forms.Keys.OemPeriod:
                         this.AddSeparator();
                         return;
                 }
