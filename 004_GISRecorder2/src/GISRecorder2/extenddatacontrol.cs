@@ -692,10 +692,10 @@ namespace GISRecorder2
                                 //if required field
                                 string[] fldstr = str.Split(',');
 
-                                bool androgeny_required = Convert.ToBoolean(fldstr[0]);
+                                bool required = Convert.ToBoolean(fldstr[0]);
                                 bool perm = Convert.ToBoolean(fldstr[2]);
 
-                                if (androgeny_required)
+                                if (required)
                                 {
                                     global.AddGISValueRec(perm, TableName, col.ColumnName, (string)r.ItemArray[1]);
                                     return;
