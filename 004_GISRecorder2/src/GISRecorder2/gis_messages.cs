@@ -744,7 +744,7 @@ namespace GISRecorder2
         /// Checks whether any PRN in this packet is already held in the global constellation, which
         /// would mean a new GSV cycle has started.
         /// </summary>
-        bool ThereisaBuplicate(List<int> satdata)
+        bool ThereisaDuplicate(List<int> satdata)
             {
             if(global.gps_constellation.sats.Count==0)return false;
             if(satdata.Count<=3)return false;
@@ -786,7 +786,7 @@ namespace GISRecorder2
 
                 if(satdata.Count>3)
                     {
-                    if(this.ThereisaBuplicate(satdata))this.sats.Clear();
+                    if(this.ThereisaDuplicate(satdata))this.sats.Clear();
                     }
 
                 List<NMEA_sat> newsats=convert_to_sat_data(satdata);
