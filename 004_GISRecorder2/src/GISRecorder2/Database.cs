@@ -29,7 +29,7 @@ namespace GISRecorder2
             }
             // 2 << (n-1) equals 2^n. For n = 16, scaleunit is 65536, so an offset of 32768 adds
             // 0.5 to origin.
-            double scaleunit = (double)(2 << ((int)global.integer_word_length - 1));
+            double scaleunit = (double)(2 << (global.integer_word_length - 1));
 
             double latmin = origin.lat + (double)ulatmin / scaleunit;
             double latmax = origin.lat + (double)ulatmax / scaleunit;

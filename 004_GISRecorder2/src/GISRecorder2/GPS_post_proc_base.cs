@@ -787,7 +787,7 @@ namespace GISRecorder2
             {
                 // Satellite numbers are 1-based, and each number must be 1 to 32 or SV[n] is out
                 // of range. A duplicate number overwrites the earlier range.
-                int n = (int)sats.satno[ctr];
+                int n = sats.satno[ctr];
                 n--;
                 SV[n] = true;
                 Praw[n] = pr.ranges[ctr];

@@ -40,7 +40,7 @@ namespace GISRecorder2
 
             // The height is taken from the main form, not from the map box, so the screen
             // rectangle can be taller than the drawing area.
-            screen = new screenrect(0, global.mainform.mapbox.Width, 0, (int)global.mainform.Height);
+            screen = new screenrect(0, global.mainform.mapbox.Width, 0, global.mainform.Height);
         }
 
         private uint powerof2( uint x )
@@ -170,12 +170,12 @@ namespace GISRecorder2
                 // word length of 32 an offset of 2^30 is half of the range 2^31, so if wdS is 200
                 // the result is x = 100.
                 long x = wdS * op.dlon;
-                x >>= (int)( global.integer_word_length - 1 );
+                x >>= ( global.integer_word_length - 1 );
                 // Only the south edge width and the west edge height are used, so the tile is
                 // drawn as if its screen quad were an axis-aligned rectangle. Skew or taper of the
                 // other edges is ignored.
                 long y = htW * op.dlat;
-                y >>= (int)( global.integer_word_length - 1 );
+                y >>= ( global.integer_word_length - 1 );
 
                 points[i].X = (int)x + ptSW.X;
                 // Screen Y grows downward while latitude grows upward, so the scaled offset is
@@ -304,7 +304,7 @@ namespace GISRecorder2
         {
             filename = LLIfile;
 
-            screen = new screenrect( 0, global.mainform.mapbox.Width, 0, (int)global.mainform.Height );
+            screen = new screenrect( 0, global.mainform.mapbox.Width, 0, global.mainform.Height );
         }
 
         public bool populate_limits()
@@ -411,7 +411,7 @@ namespace GISRecorder2
         /// </summary>
         public bool draw_primitives( Graphics g )
         {
-            screen = new screenrect( 0, global.mainform.mapbox.Width, 0, (int)global.mainform.Height );
+            screen = new screenrect( 0, global.mainform.mapbox.Width, 0, global.mainform.Height );
             // LLI is assigned here, so populate_limits and get_next_oplc_from_file must only be
             // called after this point within a draw.
             LLI = new binreader( filename );
@@ -450,7 +450,7 @@ namespace GISRecorder2
             long v = op.dlat;
             // The product of two fixed-point fractions is shifted back down once so that uu stays
             // on the same scale as u and v.
-            long uu = ( v * u ) >> (int)( global.integer_word_length - 1 );
+            long uu = ( v * u ) >> ( global.integer_word_length - 1 );
 
             // Bilinear blend of the four corners of the lat/lon bounding rectangle: x = SW +
             // (SE-SW)*u + (NW-SW)*v + (SW-NW-SE+NE)*u*v, with u and v as fixed-point fractions.
@@ -464,7 +464,7 @@ namespace GISRecorder2
             // left and right of the SW corner round alike.
             bool flip = a < 0;
             if ( flip ) a = -a;
-            a >>= (int)( global.integer_word_length - 1 );
+            a >>= ( global.integer_word_length - 1 );
             if ( flip ) a = -a;
             a += prSW.X;
 
@@ -474,7 +474,7 @@ namespace GISRecorder2
 
             flip = b < 0;
             if ( flip ) b = -b;
-            b >>= (int)( global.integer_word_length - 1 );
+            b >>= ( global.integer_word_length - 1 );
             if ( flip ) b = -b;
             b += prSW.Y;
 

@@ -382,7 +382,7 @@ namespace GISRecorder2
             bool overlapped = false;
             foreach (earthrect erect in erects_m)
             {
-                earthrect e1 = (earthrect)erect;
+                earthrect e1 = erect;
                 if (e1.overlap_with_earthrect(globalrect))
                 {
                     overlapped = true;
@@ -401,7 +401,7 @@ namespace GISRecorder2
                 Color col = Color.Red;
                 foreach (earthrect erect in erects_m)
                 {
-                    earthrect e1 = (earthrect)erect;
+                    earthrect e1 = erect;
                     draw_local_box(g, e1, col);
                 }
             }

@@ -254,7 +254,7 @@ namespace GISRecorder2
 
             // write header
             WriteEarthCoord(homeearthcoord);
-            bw.Write((int)tlist.Count);
+            bw.Write(tlist.Count);
 
             foreach (Tile tile in tlist)
             {

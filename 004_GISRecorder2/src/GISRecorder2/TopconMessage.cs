@@ -133,13 +133,13 @@ namespace GISRecorder2
         {
             byte sum = 0;
             for (int n = len, i = 0; i < n; ++i) {
-                int val = (int)((ROT_LEFT((byte)(sum)) ^ (byte)(bytes[i])) & 0xFF);
+                int val = (ROT_LEFT(sum) ^ bytes[i]) & 0xFF;
                 sum = ((byte)val);
             }
 
-            sum = ROT_LEFT((byte)sum);
+            sum = ROT_LEFT(sum);
 
-            return (byte)sum;
+            return sum;
         }
 
         /// <summary>

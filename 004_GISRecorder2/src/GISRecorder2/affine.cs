@@ -296,16 +296,16 @@ namespace GISRecorder2
         {
             double[] xyzin = new double[3];
             double[] xyzout = new double[3];
-            xyzin[0] = (double)wgs84geo.x;
-            xyzin[1] = (double)wgs84geo.y;
-            xyzin[2] = (double)wgs84geo.z;
+            xyzin[0] = wgs84geo.x;
+            xyzin[1] = wgs84geo.y;
+            xyzin[2] = wgs84geo.z;
             xyzout[0] = 0.0;
             xyzout[1] = 0.0;
             xyzout[2] = 0.0;
             ConverttoNewDatumGeocentric_double(xyzin, od, ref xyzout, false);
-            localgeo.x = (double)xyzout[0];
-            localgeo.y = (double)xyzout[1];
-            localgeo.z = (double)xyzout[2];
+            localgeo.x = xyzout[0];
+            localgeo.y = xyzout[1];
+            localgeo.z = xyzout[2];
         }
 
         public static void ConvertWGS84ToLocalGeocentric_double(coord wgs84geo, datum od, ref coord localgeo)
@@ -319,41 +319,41 @@ namespace GISRecorder2
             xyzout[1] = 0.0;
             xyzout[2] = 0.0;
             ConverttoNewDatumGeocentric_double(xyzin, od, ref xyzout, false);
-            localgeo.x = (double)xyzout[0];
-            localgeo.y = (double)xyzout[1];
-            localgeo.z = (double)xyzout[2];
+            localgeo.x = xyzout[0];
+            localgeo.y = xyzout[1];
+            localgeo.z = xyzout[2];
         }
 
         public static void ConvertLocalToWGS84Geocentric(coord localgeo, datum od, ref coord wgs84geo)
         {
             double[] xyzin = new double[3];
             double[] xyzout = new double[3];
-            xyzin[0] = (double)localgeo.x;
-            xyzin[1] = (double)localgeo.y;
-            xyzin[2] = (double)localgeo.z;
+            xyzin[0] = localgeo.x;
+            xyzin[1] = localgeo.y;
+            xyzin[2] = localgeo.z;
             xyzout[0] = 0.0;
             xyzout[1] = 0.0;
             xyzout[2] = 0.0;
             ConverttoNewDatumGeocentric_double(xyzin, od, ref xyzout, true);
-            wgs84geo.x = (double)xyzout[0];
-            wgs84geo.y = (double)xyzout[1];
-            wgs84geo.z = (double)xyzout[2];
+            wgs84geo.x = xyzout[0];
+            wgs84geo.y = xyzout[1];
+            wgs84geo.z = xyzout[2];
         }
 
         public static void ConvertLocalToWGS84Geocentric_double(coord localgeo, datum od, ref coord wgs84geo)
         {
             double[] xyzin = new double[3];
             double[] xyzout = new double[3];
-            xyzin[0] = (double)localgeo.x;
-            xyzin[1] = (double)localgeo.y;
-            xyzin[2] = (double)localgeo.z;
+            xyzin[0] = localgeo.x;
+            xyzin[1] = localgeo.y;
+            xyzin[2] = localgeo.z;
             xyzout[0] = 0.0;
             xyzout[1] = 0.0;
             xyzout[2] = 0.0;
             ConverttoNewDatumGeocentric_double(xyzin, od, ref xyzout, true);
-            wgs84geo.x = (double)xyzout[0];
-            wgs84geo.y = (double)xyzout[1];
-            wgs84geo.z = (double)xyzout[2];
+            wgs84geo.x = xyzout[0];
+            wgs84geo.y = xyzout[1];
+            wgs84geo.z = xyzout[2];
         }
 
         /// <summary>

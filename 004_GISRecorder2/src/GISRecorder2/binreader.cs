@@ -112,7 +112,7 @@ namespace GISRecorder2
                 return fs.Position;
             else if (ms != null)
                 return ms.Position;
-            else return (long)0;
+            else return 0;
 
         }
 

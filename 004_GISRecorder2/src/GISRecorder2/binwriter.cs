@@ -393,12 +393,12 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
                 string s = "";
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     s = list[n];
@@ -411,11 +411,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write(list[n]);
@@ -428,11 +428,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write(list[n]);
@@ -444,11 +444,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write(list[n]);
@@ -460,11 +460,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write(list[n]);
@@ -490,11 +490,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write(list[n]);
@@ -506,11 +506,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write((double)list[n]);
@@ -522,11 +522,11 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
+                Write(list.Count);
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write((float)list[n]);
@@ -543,12 +543,12 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
-                Write((int)Col.ToArgb());
+                Write(list.Count);
+                Write(Col.ToArgb());
 
                 for (int n = 0; n < list.Count; n++)
                 {
@@ -563,18 +563,18 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
-                Write((int)Col.ToArgb());
+                Write(list.Count);
+                Write(Col.ToArgb());
 
                 for (int n = 0; n < list.Count; n++)
                 {
-                    Write((double)list[n].lat);
-                    Write((double)list[n].lon);
-                    Write((double)list[n].alt);
+                    Write(list[n].lat);
+                    Write(list[n].lon);
+                    Write(list[n].alt);
                 }
             }
         }
@@ -587,12 +587,12 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
-                Write((int)Col.ToArgb());
+                Write(list.Count);
+                Write(Col.ToArgb());
 
                 for (int n = 0; n < list.Count; n++)
                 {
@@ -611,23 +611,23 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)(2 * (list.Count - 1)));
-                Write((int)Col.ToArgb());
+                Write(2 * (list.Count - 1));
+                Write(Col.ToArgb());
 
                 for (int n = 0; n < list.Count; n++)
                 {
-                    Write((double)list[n].lat);
-                    Write((double)list[n].lon);
-                    Write((double)list[n].alt);
+                    Write(list[n].lat);
+                    Write(list[n].lon);
+                    Write(list[n].alt);
                     if (n > 0 && n < list.Count - 1)
                     {
-                        Write((double)list[n].lat);
-                        Write((double)list[n].lon);
-                        Write((double)list[n].alt);
+                        Write(list[n].lat);
+                        Write(list[n].lon);
+                        Write(list[n].alt);
                     }
 
                 }
@@ -639,12 +639,12 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
-                Write((int)Col.ToArgb());
+                Write(list.Count);
+                Write(Col.ToArgb());
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write((double)list[n].lat);
@@ -658,12 +658,12 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
-                Write((int)Col.ToArgb());
+                Write(list.Count);
+                Write(Col.ToArgb());
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write((int)list[n].lat);
@@ -677,12 +677,12 @@ namespace GISRecorder2
         {
             if (list == null)
             {
-                Write((int)0);
+                Write(0);
             }
             else
             {
-                Write((int)list.Count);
-                Write((int)Col.ToArgb());
+                Write(list.Count);
+                Write(Col.ToArgb());
                 for (int n = 0; n < list.Count; n++)
                 {
                     Write(list[n].dlat);

@@ -13,7 +13,7 @@ namespace GISRecorder2
     /// </summary>
     public class global_gps
     {
-        public static double HUGEVAL = (double)1e+38;
+        public static double HUGEVAL = 1e+38;
         #region radial distortion params currently unused
 
         static public bool use64 = true;
@@ -176,8 +176,8 @@ namespace GISRecorder2
             if (pset == null) return false;
             if (pset.zone < 0 || pset.segment < 0) return false;
             if (pset.segment > 10) pset.fn = 0; else pset.fn = 10000000;
-            pset.fe = (double)500000.0;  //500km false easting at the central meridian
-            pset.sf = (double)0.9996;     //scale factor 0.9996m     
+            pset.fe = 500000.0;  //500km false easting at the central meridian
+            pset.sf = 0.9996;     //scale factor 0.9996m     
             // The central meridian lies in the middle of a 6 degree zone; zone 30 gives 3 + 6*29 -
             // 180 = -3 degrees.
             double cml = 3 + 6 * (pset.zone - 1) - 180; //Central Meridian      

@@ -432,7 +432,7 @@ namespace GISRecorder2
                     }
 
                     // A trailing zero byte is added after the data, so bytes.Count is length + 1.
-                    bytes.Add((byte)0);
+                    bytes.Add(0);
 
                 }
                 catch (Exception e)

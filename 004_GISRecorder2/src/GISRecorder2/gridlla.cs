@@ -82,7 +82,7 @@ namespace GISRecorder2
             if (pixelspan == 0.0) pixelspan = 1.0;
             // Example: a 20 degree span over 1000 pixels gives 0.02 degrees per pixel, so the gaps
             // are 1.2 to 2 degrees.
-            degrees_per_pixel = (double)(lonspan) / (double)(pixelspan); //assume square pixels
+            degrees_per_pixel = lonspan / pixelspan; //assume square pixels
             degrees_in_min_separation = min_separation * degrees_per_pixel;
             degrees_in_max_separation = max_separation * degrees_per_pixel;
 
@@ -301,7 +301,7 @@ namespace GISRecorder2
             if (pixelspan == 0.0) pixelspan = 1.0; 
             // Example: 10 km over 1000 pixels is 10 m per pixel, so the gaps are 600 to 1000 m.
             // The search passes the steps down to 1000, then 500 < 600 backs it up to 1000.
-            metres_per_pixel = (double)(ew_span) / (double)(pixelspan); //assume square pixels
+            metres_per_pixel = ew_span / pixelspan; //assume square pixels
             metres_in_min_separation = min_separation * metres_per_pixel;
             metres_in_max_separation = max_separation * metres_per_pixel;
             interval = get_best_enl_interval();
