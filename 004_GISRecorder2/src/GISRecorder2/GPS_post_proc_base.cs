@@ -1065,7 +1065,7 @@ namespace GISRecorder2
             double Dist, Cr;
             bool stat;
             double[] pos = new double[3];
-            double Tr, Ts, earth_round_corr, Trel, Tc, Tc1, tmp, ELv, Az;
+            double Tr, Ts, earth_round_corr, Trel;
             double[] usrsat = new double[32];
             double[,] St = new double[32,3];
             double[] Pm = new double[32];

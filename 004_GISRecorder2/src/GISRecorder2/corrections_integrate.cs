@@ -147,7 +147,6 @@ namespace GISRecorder2
             // Compared against the distVincenty result, in the same unit as the "apart(m)"
             // diagnostic.
             double maximum_apart_tolerated = 0.001;
-            double smaller_distance_between_corrections=0.01;
 
             //what ever happens set corrected to false
             //if there is a match then reset it to true
@@ -376,7 +375,6 @@ namespace GISRecorder2
                             coord s1m = new coord(s0);
                             List<coord> CE_exterior = new List<coord>();
                             bool find_intersections = true;
-                            double spacerun = 0;
 
                             double d1 = distance;
                             double d0 = spacing;
