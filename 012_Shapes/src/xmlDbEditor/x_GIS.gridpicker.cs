@@ -1,5 +1,5 @@
 // 012's copy of gridpicker, moved out of x_GIS.cs: GISRecorder2 builds its own identical copy
-// (004 Program.cs), so this one stays out of the build.
+// (004 datatable.cs), so this one stays out of the build.
 using System;
 using System.Collections.Generic;
 using System.Linq;
