@@ -20,6 +20,15 @@ namespace GISRecorder2
         bool stream_diverted = false;
         int currentversion = 1001;
 
+        /// <summary>
+        /// The name the error messages give: the file's, or filename when writing to a memory
+        /// stream, where fs is null.
+        /// </summary>
+        string written_name
+        {
+            get { return fs != null ? fs.Name : filename; }
+        }
+
         public binwriter()
         {
             filename = "";
@@ -235,9 +244,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                // Building this message uses filename when writing to a memory stream, where fs is
-                // null.
-                MessageBox.Show("Error: writing an integer to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing an integer to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -249,7 +256,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a boolean to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a boolean to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -261,7 +268,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a byte to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a byte to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -273,7 +280,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a byte to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a byte to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -297,7 +304,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a char to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a char to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -309,7 +316,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a UInt32 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a UInt32 to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -321,7 +328,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a UInt16 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a UInt16 to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -333,7 +340,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a Int16 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a Int16 to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -345,7 +352,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a double to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a double to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -357,7 +364,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a double to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a double to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -369,7 +376,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing an Int64 to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing an Int64 to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
@@ -381,7 +388,7 @@ namespace GISRecorder2
             }
             catch (Exception er)
             {
-                MessageBox.Show("Error: writing a string to the file " + (fs != null ? fs.Name : filename) + " has caused an exception:- " + er.Message);
+                MessageBox.Show("Error: writing a string to the file " + written_name + " has caused an exception:- " + er.Message);
             }
         }
 
