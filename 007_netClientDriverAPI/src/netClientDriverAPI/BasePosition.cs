@@ -256,19 +256,7 @@ namespace netClientDriverAPI
 
 			// Find the number of readings to average
 			int num_readings;
-			try
-			{
-				num_readings = Convert.ToInt32( NumberOfReadings_edit.Text );
-			}
-			catch( FormatException )
-			{
-				num_readings = 0;
-			}
-			catch( OverflowException )
-			{
-				num_readings = 0;
-			}
-			if( num_readings <= 0 )
+			if( !int.TryParse( NumberOfReadings_edit.Text, out num_readings ) || num_readings <= 0 )
 			{
 				ReadingStatus_text.Text = "Invalid number of readings.";
 				ReportErrors.Show("Invalid number of readings.");
