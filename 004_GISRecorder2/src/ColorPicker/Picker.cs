@@ -124,11 +124,6 @@ namespace ColorPicker
 
                     bufferGraphic.Clear(BackColor);
 
-                    // While the HDC is held, no further GDI+ calls may be made on bufferGraphic,
-                    // which is why the fill comes before GetHdc and the release follows the native
-                    // draw.
-                    IntPtr hdc = bufferGraphic.GetHdc();
-
                     if (m_isFore)
                     {
                         m_hsl.ColorValue = m_FrontColor;
@@ -144,6 +139,11 @@ namespace ColorPicker
                     m_hsl.Level = 0.5F;
 
                     bufferGraphic.FillRectangle(new SolidBrush(m_hsl.ColorValue), m_paletteRectangle);
+
+                    // While the HDC is held, no further GDI+ calls may be made on bufferGraphic,
+                    // which is why the fill comes before GetHdc and the release follows the native
+                    // draw.
+                    IntPtr hdc = bufferGraphic.GetHdc();
 
                    // Width and Height here are really the right and bottom edges, 204 by 154,
                    // which Draw treats as a RECT with left, top, right and bottom.
