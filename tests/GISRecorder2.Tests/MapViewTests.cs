@@ -167,21 +167,22 @@ namespace GISRecorder2.Tests
             Ui.Answering(form.LoadKML, Ui.FileDialog(file));
         }
 
-        /// <summary>graphics › DXF/DWG, Load the drawing, press a Convert button, then OK.</summary>
-        void ConvertDrawing(string dxf, string button)
+        /// <summary>graphics › DXF/DWG, Load each drawing in a batch of its own, press a Convert button, then OK.
+        /// An output folder that is gone is answered by the open failure's message.</summary>
+        void ConvertDrawing(string button, string outputfolder, params string[] dxfs)
         {
             Ui.Answering(() =>
             {
                 Control menu = Submenu("graphic", "graphics_menu");
                 Ui.Tap(menu, "dxf", "button");
             },
-            Ui.Dialog<DXFConvert>(f =>
+            new[] { Ui.Dialog<DXFConvert>(f =>
             {
-                Ui.Call(f, "Loadbutton_Click");
+                foreach (string dxf in dxfs) Ui.Call(f, "Loadbutton_Click");
+                if (outputfolder != null) Ui.Find(f, "OutPutPathbutton1").Text = outputfolder;
                 Ui.Call(f, button);
                 Ui.Call(f, "pictureBoxok_Click");
-            }, null),
-            Ui.FileDialog(dxf));
+            }, null) }.Concat(dxfs.Select(Ui.FileDialog)).Concat(outputfolder == null ? new Func<Form, bool>[0] : new[] { Ui.Message("OK") }).ToArray());
         }
 
         [Fact]
@@ -190,9 +191,13 @@ namespace GISRecorder2.Tests
             global_gps.transform_load("British National Grid");
             string dxf = Drawing();
             foreach (string old in Directory.GetFiles(dxfdir).Where(f => f != dxf)) File.Delete(old);
-            ConvertDrawing(dxf, "button1_Click");
-            ConvertDrawing(dxf, "button2_Click");
-            ConvertDrawing(dxf, "button_convertLLI_Click");
+            string earlier = Path.Combine(dxfdir, "Earlier.dxf");
+            File.Copy(dxf, earlier);
+            ConvertDrawing("button1_Click", null, earlier, dxf);
+            Assert.True(File.Exists(Path.Combine(dxfdir, "Earlier.XYZ")));
+            ConvertDrawing("button2_Click", null, dxf);
+            ConvertDrawing("button_convertLLI_Click", null, dxf);
+            ConvertDrawing("button1_Click", Path.Combine(dxfdir, "gone"), dxf);
 
             EarthCoordinate middle = new EarthCoordinate(), quarter = new EarthCoordinate();
             Assert.True(global.Transform_to_earthcoord(ref middle, new coord(260150, 565150, 0)));

@@ -141,6 +141,7 @@ namespace Tests.Shared
                 {
                     name.Text = path;
                     confirm.PerformClick();
+                    answered.Remove(f);   // the program may show the same file dialog again
                 });
                 return true;
             };

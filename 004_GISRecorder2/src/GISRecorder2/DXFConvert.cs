@@ -141,9 +141,9 @@ namespace GISRecorder2
             string conv;
 
             if (NoFiles == 0) return;
-            // The loop walks the dialog's last selection, not FileList; FileList only drives the
-            // list shown and is emptied as each file is done.
-            foreach (string Pa in this.openFileDialog1.FileNames)
+            // The loop walks a copy of FileList, every file loaded since the list was cleared, as
+            // each file is taken off the list when it is done.
+            foreach (string Pa in FileList.ToArray())
             {
                 s = Pa;  // this is the fully qualified file name
                 textBox1.Text = "Converting " + s;
@@ -297,6 +297,7 @@ namespace GISRecorder2
                     bw.close();
                     bw = null;
                 }
+                return;
             }
             // elcs is cleared on every call, so the shapes collected while drawing belong to this
             // file alone.
@@ -479,7 +480,7 @@ namespace GISRecorder2
             string conv;
 
             if (NoFiles == 0) return;
-            foreach (string Pa in this.openFileDialog1.FileNames)
+            foreach (string Pa in FileList.ToArray())
             {
                 s = Pa;  // this is the fully qualified file name
                 textBox1.Text = "Converting " + s;
@@ -521,7 +522,7 @@ namespace GISRecorder2
 
             if (NoFiles == 0) return;
 
-            foreach (string Pa in this.openFileDialog1.FileNames)
+            foreach (string Pa in FileList.ToArray())
             {
                 s = Pa;  // this is the fully qualified file name
                 textBox1.Text = "Converting to tiles. Please wait...";
