@@ -1917,7 +1917,7 @@ namespace AmazonSimpleDBExample
 			coord basexyz = new coord(0, 0, 0);
 			coord localxyz = new coord(0, 0, 0);
 
-			double[,] transitemp = new double[4,4];
+			double[,] transitemp = new double[3,3];
 			double[] dx = new double[3];
 
 			e = new EarthCoordinate(0, 0, 0);
@@ -1945,18 +1945,16 @@ namespace AmazonSimpleDBExample
 			clon = Math.Cos(basellh.lonrad);
 			slon = Math.Sin(basellh.lonrad);
 
-			transitemp[2, 1] = (double)(slat * clon);
-			transitemp[2, 2] = (double)(slat * slon);
-			transitemp[2, 3] = -(double)clat;
-			transitemp[1, 1] = -(double)slon;
-			transitemp[1, 2] = (double)clon;
-			transitemp[1, 3] = 0;
-			transitemp[3, 1] = (double)(clat * clon);
-			transitemp[3, 2] = (double)(clat * slon);
-			transitemp[3, 3] = (double)slat;
+			transitemp[1, 0] = (double)(slat * clon);
+			transitemp[1, 1] = (double)(slat * slon);
+			transitemp[1, 2] = -(double)clat;
+			transitemp[0, 0] = -(double)slon;
+			transitemp[0, 1] = (double)clon;
+			transitemp[0, 2] = 0;
+			transitemp[2, 0] = (double)(clat * clon);
+			transitemp[2, 1] = (double)(clat * slon);
+			transitemp[2, 2] = (double)slat;
 
-			// transitemp is 4x4 but only indices 1..3 are filled, while the determinant and
-			// inverse are asked for the leading 3x3 block, which starts at index 0.
 			double dd = alglib.det.rmatrixdet(transitemp, 3);
 			// Math.Abs is never negative and double.MinValue is the most negative double, so this
 			// test never fails; a singular matrix would not be caught here.

@@ -69,22 +69,29 @@ namespace GISRecorder2.Tests
             Assert.Equal(wgs84.lon, back.lon, 1e-7);
         }
 
+        /// <summary>The reference list with a preset added, made from UTM zone 30 North: its type and the tags given as name, value pairs.</summary>
+        static Transforms AddedPreset(string name, string type, params string[] tags)
+        {
+            string list = System.IO.File.ReadAllText(global.RefDir() + "\\projpres.xml");
+            int from = list.LastIndexOf("<projpres>", list.IndexOf("UTM WGS84 Zone 30 North"));
+            string added = list.Substring(from, list.IndexOf("</projpres>", from) - from + 11)
+                .Replace("UTM WGS84 Zone 30 North", name).Replace("<TYPE>UTM</TYPE>", "<TYPE>" + type + "</TYPE>")
+                .Replace("<ZONE>30</ZONE>", "<ZONE />").Replace("<SEGMENT>U</SEGMENT>", "<SEGMENT />");
+            for (int i = 0; i < tags.Length; i += 2)
+                added = added.Replace("<" + tags[i] + " />", "<" + tags[i] + ">" + tags[i + 1] + "</" + tags[i] + ">");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), type + "_projpres.xml");
+            System.IO.File.WriteAllText(file, list.Replace("</DocumentElement>", added + "</DocumentElement>"));
+            System.IO.File.Copy(global.RefDir() + "\\projpres.xsd", System.IO.Path.ChangeExtension(file, ".xsd"), true);
+            var transform = new Transforms(file, name, global.RefDir() + "\\datums.xml");
+            Assert.True(transform.is_transformation_valid());
+            return transform;
+        }
+
         [Fact]
         public void AlbersEqualAreaRoundTripsAMidLatitudePosition()
         {
-            // the reference list with an Albers preset added: standard parallels 29.5 and 45.5 N
-            string list = System.IO.File.ReadAllText(global.RefDir() + "\\projpres.xml");
-            int from = list.LastIndexOf("<projpres>", list.IndexOf("UTM WGS84 Zone 30 North"));
-            string albers = list.Substring(from, list.IndexOf("</projpres>", from) - from + 11)
-                .Replace("UTM WGS84 Zone 30 North", "Albers WGS84").Replace("<TYPE>UTM</TYPE>", "<TYPE>AEA</TYPE>")
-                .Replace("<CML />", "<CML>96 0 0 W</CML>").Replace("<OL />", "<OL>23 0 0 N</OL>")
-                .Replace("<SPN />", "<SPN>45 30 0 N</SPN>").Replace("<SPS />", "<SPS>29 30 0 N</SPS>")
-                .Replace("<ZONE>30</ZONE>", "<ZONE />").Replace("<SEGMENT>U</SEGMENT>", "<SEGMENT />");
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "albers_projpres.xml");
-            System.IO.File.WriteAllText(file, list.Replace("</DocumentElement>", albers + "</DocumentElement>"));
-            System.IO.File.Copy(global.RefDir() + "\\projpres.xsd", System.IO.Path.ChangeExtension(file, ".xsd"), true);
-            var aea = new Transforms(file, "Albers WGS84", global.RefDir() + "\\datums.xml");
-            Assert.True(aea.is_transformation_valid());
+            // standard parallels 29.5 and 45.5 N
+            var aea = AddedPreset("Albers WGS84", "AEA", "CML", "96 0 0 W", "OL", "23 0 0 N", "SPN", "45 30 0 N", "SPS", "29 30 0 N");
 
             var local = new EarthCoordinate(45, -90, 0);
             coord enl = null;
@@ -93,6 +100,20 @@ namespace GISRecorder2.Tests
             Assert.True(aea.from_enl_to_local_lla(ref back, enl));
             Assert.Equal(local.lat, back.lat, 1e-8);
             Assert.Equal(local.lon, back.lon, 1e-8);
+        }
+
+        [Fact]
+        public void TopocentricRoundTripsAPositionNearItsBase()
+        {
+            var topo = AddedPreset("Topocentric WGS84", "TOPO", "BASELAT", "52 0 0 N", "BASELON", "1 0 0 W", "BASEALT", "100", "BASEX", "1000", "BASEY", "2000", "BASEZ", "100");
+            var local = new EarthCoordinate(52.01, -0.99, 120);
+            coord enl = null;
+            Assert.True(topo.from_local_lla_to_enl(local, ref enl));
+            EarthCoordinate back = null;
+            Assert.True(topo.from_enl_to_local_lla(ref back, enl));
+            Assert.Equal(local.lat, back.lat, 1e-8);
+            Assert.Equal(local.lon, back.lon, 1e-8);
+            Assert.Equal(local.alt, back.alt, 1e-3);
         }
     }
 }

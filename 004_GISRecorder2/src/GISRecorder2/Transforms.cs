@@ -2126,19 +2126,17 @@ namespace GISRecorder2
             sin1 = Math.Sin(rcvrc.latrad);
             cos2 = Math.Cos(rcvrc.lonrad);
             sin2 = Math.Sin(rcvrc.lonrad);
-            // The matrix is 4x4 but only indices 1..3 are filled, and alglib is then asked for a
-            // 3x3 determinant and inverse of this array as it stands.
-            double[,] t = new double[4, 4];
+            double[,] t = new double[3, 3];
 
-            // These rows match the forward rotation in Topocentric, with north, east and up in
-            // rows one, two and three, so inverting the block undoes that rotation.
-            t[1, 1] = sin1 * cos2; t[1, 2] = sin1 * sin2; t[1, 3] = -cos1;
-            t[2, 1] = -sin2; t[2, 2] = cos2; t[2, 3] = 0.0;
-            t[3, 1] = cos1 * cos2; t[3, 2] = cos1 * sin2; t[3, 3] = sin1;
+            // These rows are the forward rotation in Topocentric, in the order of diffreqd: east,
+            // north and up, so inverting the matrix undoes that rotation.
+            t[0, 0] = -sin2; t[0, 1] = cos2; t[0, 2] = 0.0;
+            t[1, 0] = sin1 * cos2; t[1, 1] = sin1 * sin2; t[1, 2] = -cos1;
+            t[2, 0] = cos1 * cos2; t[2, 1] = cos1 * sin2; t[2, 2] = sin1;
 
             double adet = alglib.det.rmatrixdet(t, 3);
             // The determinant is only checked before inverting; a zero determinant returns false
-            // so rmatrixinverse never sees a singular 3x3 block.
+            // so rmatrixinverse never sees a singular matrix.
             if (Math.Abs(adet) < double.MinValue)
                 return false;
             alglib.inv.rmatrixinverse(ref t, 3);
