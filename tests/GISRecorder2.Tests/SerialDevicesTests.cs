@@ -12,15 +12,16 @@ namespace GISRecorder2.Tests
 {
     /// <summary>
     /// The serial device stand-ins of stubs/SerialDevices (GPS on /dev/ttyUSB40, laser on 41, depth
-    /// sensor on 42, Topcon receiver on 43), started once for these tests. Mono opens their ptys only
-    /// with libmodemlines.so preloaded (.ci/test does it).
+    /// sensor on 42, Topcon receiver on 43), started once for these tests, and a device on 44 that is
+    /// switched on but sends nothing. Mono opens their ptys only with libmodemlines.so preloaded
+    /// (.ci/test does it).
     /// </summary>
     public class SerialDevices : IDisposable
     {
-        public const string Gps = "/dev/ttyUSB40", Laser = "/dev/ttyUSB41", Depth = "/dev/ttyUSB42", Topcon = "/dev/ttyUSB43";
+        public const string Gps = "/dev/ttyUSB40", Laser = "/dev/ttyUSB41", Depth = "/dev/ttyUSB42", Topcon = "/dev/ttyUSB43", Silent = "/dev/ttyUSB44";
         /// <summary>stubs/SerialDevices of this tree.</summary>
         public static readonly string Dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SerialDevices).Assembly.Location), "..", "..", "..", "..", "..", "stubs", "SerialDevices"));
-        readonly Process start;
+        readonly Process start, silent;
 
         public SerialDevices()
         {
@@ -28,14 +29,17 @@ namespace GISRecorder2.Tests
             info.EnvironmentVariables["LASER_SECONDS"] = "1";
             info.EnvironmentVariables["DEPTH_SECONDS"] = "1";
             start = Process.Start(info);
+            silent = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + Silent + ",raw,echo=0 SYSTEM:\"cat >/dev/null\"") { UseShellExecute = false });
             DateTime deadline = DateTime.Now.AddSeconds(10);
-            while (!new[] { Gps, Laser, Depth, Topcon }.All(File.Exists) && DateTime.Now < deadline) System.Threading.Thread.Sleep(50);
+            while (!new[] { Gps, Laser, Depth, Topcon, Silent }.All(File.Exists) && DateTime.Now < deadline) System.Threading.Thread.Sleep(50);
         }
 
         public void Dispose()
         {
             Process.Start("kill", start.Id.ToString()).WaitForExit();
             start.WaitForExit(5000);
+            Process.Start("kill", silent.Id.ToString()).WaitForExit();
+            silent.WaitForExit(5000);
         }
     }
 
@@ -158,6 +162,9 @@ namespace GISRecorder2.Tests
         [Fact]
         public void ALaserShotMakesAConstructionAndDuringAPointPickOnePlacemark()
         {
+            // a laser that sends nothing: its reader stops and closes the port; the laser's own port then reads
+            Ui.Answering(OpenPorts, Ports(null, "NMEA", SerialDevices.Silent, "Laser Ace"), NoPort(), NoPort());
+            Until(() => !laserserialIO.port_open);
             Ui.Answering(OpenPorts, Ports(null, "NMEA", SerialDevices.Laser, "Laser Ace"), NoPort(), NoPort());
             Assert.Equal(LASER_type.laser_ace, global.laser_type);
             int constructions = global.konstructs.items.Count;
@@ -178,6 +185,9 @@ namespace GISRecorder2.Tests
         [Fact]
         public void TheDepthSensorMakesAPlacemarkPerLineAfterOneOk()
         {
+            // a sensor that sends nothing: its reader stops and closes the port; the sensor's own port then reads
+            Ui.Answering(OpenPorts, Ports(null, "NMEA", null, "None", SerialDevices.Silent, "Depth sensor"), NoPort(), NoPort());
+            Until(() => !sensorserialIO.port_open);
             string added = null;
             Ui.Answering(() =>
             {
@@ -190,9 +200,17 @@ namespace GISRecorder2.Tests
             Assert.Contains(depth, new[] { "1.400", "2.100", "3.700", "5.000" });
             Assert.Contains("<Data name=\"Depth\"><value>" + depth + "</value>", placemark.tag.OuterXml);
 
+            // the watchdog, just after the port is read, keeps the port of a sensor that has sent a line since its last look
+            sensor_depth sensor = (sensor_depth)typeof(global).GetField("sensor_used", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            FieldInfo port = typeof(sensorserialIO).GetField("comport", BindingFlags.NonPublic | BindingFlags.Static);
+            object opened = port.GetValue(null);
+            for (int i = 0; i < 20 && sensorserialIO.port_Bytestoread > 0; i++)
+                typeof(sensorserialIO).GetMethod("readTimer_Timeout", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
+            Ui.Call(sensor, "PersistenceTimer_Timeout");
+            Assert.Same(opened, port.GetValue(null));
+
             // a batch of CRLF lines: a short GPS line and a garbled reading come before the depth line
             global.sensor_close_open_port();
-            sensor_depth sensor = (sensor_depth)typeof(global).GetField("sensor_used", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Ui.SetField(sensor, "buf", "");
             Ui.Answering(() => sensor.ReadSerialChars(null, new ReadCharsEventArgs("$GPCHC,,,,,,,,,,,0*79\r\n" +
                 "$D500, 500001,   14, 20:18, 04/02/15, 12, P, H, A, 87, M, ?.?*70\r\n$D500, 500001,   14, 20:19, 04/02/15, 12, P, H, A, 87, M, 2.1*77\r\n")), Ui.Message("OK"));

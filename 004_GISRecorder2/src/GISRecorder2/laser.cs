@@ -57,15 +57,11 @@ namespace GISRecorder2
             }
 
         /// <summary>
-        /// The finalizer runs on the finalizer thread and closes the shared static port, which can
-        /// cut off other users.
+        /// The finalizer only detaches this instance's handlers: the port is shared, and
+        /// close_commport closes it.
         /// </summary>
         ~laserserialIO()
             {
-            close_commport();
-            comport.Dispose();
-
-
             comport.ErrorReceived -=new SerialErrorReceivedEventHandler(commport_errorreceived);
             comport.PinChanged -=new SerialPinChangedEventHandler(comport_PinChanged);
             }
@@ -183,9 +179,10 @@ namespace GISRecorder2
             string s="";
             try
                 {
-                // The tick handler is removed here but handlerenabled stays true, so a later
-                // enable_handler() will not attach it again.
+                // The tick handler is removed here and handlerenabled cleared, so opening the port
+                // again attaches it again.
                 readTimer.Tick-=new EventHandler(readTimer_Timeout);
+                handlerenabled=false;
                 readTimer.Enabled=false;
                 laserserialIO.stop_timer();
                 comport.Close();

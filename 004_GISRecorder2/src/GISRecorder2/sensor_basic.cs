@@ -62,16 +62,16 @@ namespace GISRecorder2
 
         #region Persistence Timer
         /// <summary>
-        /// Idle watchdog. Every persistence interval, if no bytes are waiting, the sensor port is
-        /// closed and reopened.
+        /// Idle watchdog. Every persistence interval, if no line has arrived since the last one and
+        /// no bytes are waiting, the sensor port is closed and reopened.
         /// </summary>
         protected void PersistenceTimer_Timeout(Object myObject, EventArgs myEventArgs)
         {
             PersistenceTimer.Enabled = false;
             
-            if (sensorserialIO.port_Bytestoread > 0)  //this one sees if the port is idle - if it iss the reopen command ia issued
+            if (sensorserialIO.port_Bytestoread > 0 || reenable)  //this one sees if the port is idle - if it iss the reopen command ia issued
             {
-
+                reenable = false;
             }
             else
             {

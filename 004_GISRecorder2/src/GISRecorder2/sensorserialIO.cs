@@ -38,13 +38,11 @@ namespace GISRecorder2
             System.Windows.Forms.MessageBox.Show("Serial pin change: " + e.EventType.ToString());
         }
         /// <summary>
-        /// The finalizer runs on the finalizer thread and closes the static port that every other
-        /// instance also uses.
+        /// The finalizer only detaches this instance's handlers: the port is shared by every
+        /// instance, and close_commport closes it.
         /// </summary>
         ~sensorserialIO()
         {
-            close_commport();
-            comport.Dispose();
             comport.ErrorReceived -= new System.IO.Ports.SerialErrorReceivedEventHandler(commport_errorreceived);
             comport.PinChanged -= new System.IO.Ports.SerialPinChangedEventHandler(comport_PinChanged);
         }
@@ -95,8 +93,7 @@ namespace GISRecorder2
         }
         public static void stop_timer()
         {
-            // Interval is set to 0 before Enabled is set to false.
-            readTimer.Interval = 0;
+            readTimer.Interval = 1000;
             readTimer.Enabled = false;
         }
 
@@ -179,6 +176,7 @@ namespace GISRecorder2
             }
 
             close_commport();
+            HasErrored = false;
 
             try
             {
@@ -253,8 +251,8 @@ namespace GISRecorder2
 
 
         /// <summary>
-        /// Latches the error state, stops the timer and detaches Tick. handlerenabled stays true,
-        /// so a later enable_handler will not reattach Tick.
+        /// Latches the error state, stops the timer, detaches Tick and clears handlerenabled, so
+        /// opening the port again reattaches Tick.
         /// </summary>
         protected static void ErrorHandler(int which, string mess)
         {
@@ -264,6 +262,7 @@ namespace GISRecorder2
             try
             {
                 readTimer.Tick -= new System.EventHandler(readTimer_Timeout);
+                handlerenabled = false;
                 readTimer.Enabled = false;
                 stop_timer();
                 comport.Close();
