@@ -126,7 +126,7 @@ namespace AmazonSimpleDBExample
         /// </summary>
         public void SetFromTable(DataTable dt, DataColumn dc)
         {
-            name = dt.TableName;
+            name = dc.ColumnName;
 
             switch(dc.DataType.FullName)
             {
