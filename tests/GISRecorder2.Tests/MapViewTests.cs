@@ -236,5 +236,31 @@ namespace GISRecorder2.Tests
             }, null));
             Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(1, 1).ToArgb());
         }
+
+        [Fact]
+        public void AKeypadTakesALaserDistanceAndAReticuleHeightToTheLastDecimal()
+        {
+            double value = 0;
+            keypad pad = null;
+            Ui.Answering(() => { pad = new keypad(ref value); pad.ShowDialog(); }, Ui.Dialog<keypad>(k =>
+            {
+                k.ExternalStringInput("20.257", 0, 90, 20.257);   // a laser shot, as the laser hands it to an open keypad
+                GisRecordTests.PressKeys(k, "e");
+            }, null));
+            Assert.Equal(20.257, pad.doubleval);
+
+            // the reticule button: a middle shot of 20 m at zenith 80 degrees, then the reticule reading 0 & 2 (0.5 degrees)
+            Ui.Answering(() => { pad = new keypad(ref value); pad.ShowDialog(); }, Ui.Dialog<keypad>(k =>
+            {
+                Control laser = Ui.Find(k, "LaserBox"), box = Ui.Find(k, "keypadbox");
+                Size size = box.Size;
+                Ui.Answering(() => Ui.Call(k, "LaserBox_MouseUp", null, Ui.At(laser.Width - 5, 5)),
+                    Ui.Message("OK", _ => k.ExternalStringInput("20.000", 0, 80, 20)),
+                    Ui.Dialog<MessageBoxCustom>(m => Ui.Field<ComboBox>(m, "CBox").SelectedIndex = 1, null));
+                Assert.Equal(size, box.Size);
+                GisRecordTests.PressKeys(k, "e");
+            }, null));
+            Assert.Equal(0.172, pad.doubleval);
+        }
     }
 }

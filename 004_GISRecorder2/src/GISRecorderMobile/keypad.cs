@@ -651,7 +651,7 @@ namespace GISRecorderMobile
                 this.update_values( InputString ); // so that new values ( according to format)
                 // will go in
 
-                for ( var n = 0; n < InputString.Length - 1; n++ ) // also need to do this.
+                for ( var n = 0; n < InputString.Length; n++ ) // also need to do this.
                 {
                     var AddThisIn = InputString.Substring( n, 1 );
 
@@ -683,9 +683,7 @@ namespace GISRecorderMobile
             this.update_values( InputString ); // so that new values ( according to format)
             // will go in
 
-            this.setup(); //just in case it needs another go and amendment.
-
-            for ( var n = 0; n < InputString.Length - 1; n++ ) // also need to do this.
+            for ( var n = 0; n < InputString.Length; n++ ) // also need to do this.
             {
                 var AddThisIn = InputString.Substring( n, 1 );
 
@@ -877,8 +875,8 @@ namespace GISRecorderMobile
                     if ( rheightD != -1 || rheightA != -1 || rheight != -1 )
                     {
                         // The middle shot gives the horizontal distance to the tree, the slope
-                        // distance times the cosine of the zenith angle.
-                        H = rheight*global.cos_degree(
+                        // distance times the sine of the zenith angle.
+                        H = rheight*global.sin_degree(
                                         rheightA);
                         // H is the horizontal distance
                         whichcombotreeheight = "";
