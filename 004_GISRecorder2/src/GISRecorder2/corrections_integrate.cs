@@ -407,6 +407,8 @@ namespace GISRecorder2
                                             coord p = new coord();
 
                                             global.RotateFromHor(x, y, rot, out p.x, out p.y);
+                                            // p is in metres east and north of pos1, as convert_to_cartesian gave s1pos
+                                            offsetcircleposition = global_gps.destVincenty(pos1, global.ConvertToBearing(global.FindDegAngle(s0.x, s0.y, p.x, p.y)), global.distancexy(s0, p), false);
 
                                             s6 = offsetcircleposition.lat + "," + offsetcircleposition.lon + "," + offsetcircleposition.alt;
                                             offsetcircleposition = new EarthCoordinate();
@@ -416,6 +418,7 @@ namespace GISRecorder2
                                             {
                                                 p = new coord();
                                                 global.RotateFromHor(x, -y, rot, out p.x, out p.y);
+                                                offsetcircleposition = global_gps.destVincenty(pos1, global.ConvertToBearing(global.FindDegAngle(s0.x, s0.y, p.x, p.y)), global.distancexy(s0, p), false);
 
                                                 s8 = offsetcircleposition.lat + "," + offsetcircleposition.lon + "," + offsetcircleposition.alt;
                                             }
