@@ -785,14 +785,16 @@ namespace GISRecorder2
             // get all the raw ranges here..
             for (int ctr = 0; ctr < sats.satno.Count ; ctr++)
             {
-                // Satellite numbers are 1-based, and each number must be 1 to 32 or SV[n] is out
-                // of range. A duplicate number overwrites the earlier range.
+                // Satellite numbers are 1-based. A number outside 1 to 32, such as an augmentation
+                // satellite's, has no GPS slot and is left out. A duplicate number overwrites the
+                // earlier range.
                 int n = sats.satno[ctr];
                 n--;
+                if (n < 0 || n >= 32) continue;
                 SV[n] = true;
                 Praw[n] = pr.ranges[ctr];
+                satcount++;
             }
-            satcount = sats.satno.Count;
 
             eph = new double[32, 16];
             clk = new double[32, 5];
