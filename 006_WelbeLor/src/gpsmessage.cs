@@ -424,11 +424,9 @@ namespace WelbeLor
                 this.healthS = this.u1;
                 this.wn = this.i2;
                 this.tgd = this.f4;
-                // af0 is read before af1 and af2, although sdiag prints them in the opposite
-                // order.
-                this.af0 = this.f4;
-                this.af1 = this.f4;
                 this.af2 = this.f4;
+                this.af1 = this.f4;
+                this.af0 = this.f4;
                 this.toe = this.i4;
                 this.iode = this.i2;
                 this.rootA = this.f8;

@@ -210,6 +210,7 @@ namespace WelbeLor.Tests
             Assert.Equal("base1.ref", Ui.Find(form, "button_reference").Text);
             Assert.Equal("20", Ui.Find(form, "label_reference_total_count").Text);
             Assert.Equal("10", Ui.Find(form, "label_rover_total_count").Text);
+            Assert.Equal(1e-5f, Ui.Field<gpsgroup>(form, "ref_group").OfType<gpsephemeris>().First().af0);   // the clock offset, last of the three on the wire
 
             Ui.Call(form, "button_clear_Click");
             Assert.Equal("?", Ui.Find(form, "button_reference").Text);

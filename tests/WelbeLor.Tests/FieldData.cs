@@ -102,7 +102,7 @@ namespace WelbeLor.Tests
         {
             uint toe = StartTow;
             b.Write((byte)prn); b.Write(toe * 1000); b.Write((byte)0); b.Write((short)1); b.Write((int)toe); b.Write((sbyte)0); b.Write((byte)0); b.Write((short)Week);
-            b.Write(0f); b.Write(0f); b.Write(0f); b.Write(0f);   // tgd, af0, af1, af2
+            b.Write(0f); b.Write(0f); b.Write(0f); b.Write(1e-5f);   // tgd, af2, af1, af0
             b.Write((int)toe); b.Write((short)1);
             b.Write(Math.Sqrt(A)); b.Write(0.0); b.Write(Anomaly(prn)); b.Write(Node(prn)); b.Write(Inc); b.Write(0.0);
             for (int i = 0; i < 9; i++) b.Write(0f);   // deln, omegaDot, incDot, crc, crs, cuc, cus, cic, cis
