@@ -179,11 +179,9 @@ namespace GISRecorder2
             string s="";
             try
                 {
-                // The tick handler is removed here and handlerenabled cleared, so opening the port
-                // again attaches it again.
-                readTimer.Tick-=new EventHandler(readTimer_Timeout);
-                handlerenabled=false;
-                readTimer.Enabled=false;
+                // disable_handler removes the tick handler and clears handlerenabled, so opening the
+                // port again attaches it again.
+                disable_handler();
                 laserserialIO.stop_timer();
                 comport.Close();
                 }

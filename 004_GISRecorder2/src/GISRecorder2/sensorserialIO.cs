@@ -261,9 +261,7 @@ namespace GISRecorder2
             string dummy = "";
             try
             {
-                readTimer.Tick -= new System.EventHandler(readTimer_Timeout);
-                handlerenabled = false;
-                readTimer.Enabled = false;
+                disable_handler();
                 stop_timer();
                 comport.Close();
             }
