@@ -87,6 +87,16 @@ namespace GISRecorder2.Tests
             return transform;
         }
 
+        /// <summary>The local position through the transform's grid coordinates and back.</summary>
+        static EarthCoordinate RoundTrip(Transforms transform, EarthCoordinate local)
+        {
+            coord enl = null;
+            Assert.True(transform.from_local_lla_to_enl(local, ref enl));
+            EarthCoordinate back = null;
+            Assert.True(transform.from_enl_to_local_lla(ref back, enl));
+            return back;
+        }
+
         [Fact]
         public void AlbersEqualAreaRoundTripsAMidLatitudePosition()
         {
@@ -94,10 +104,7 @@ namespace GISRecorder2.Tests
             var aea = AddedPreset("Albers WGS84", "AEA", "CML", "96 0 0 W", "OL", "23 0 0 N", "SPN", "45 30 0 N", "SPS", "29 30 0 N");
 
             var local = new EarthCoordinate(45, -90, 0);
-            coord enl = null;
-            Assert.True(aea.from_local_lla_to_enl(local, ref enl));
-            EarthCoordinate back = null;
-            Assert.True(aea.from_enl_to_local_lla(ref back, enl));
+            EarthCoordinate back = RoundTrip(aea, local);
             Assert.Equal(local.lat, back.lat, 1e-8);
             Assert.Equal(local.lon, back.lon, 1e-8);
         }
@@ -107,10 +114,7 @@ namespace GISRecorder2.Tests
         {
             var topo = AddedPreset("Topocentric WGS84", "TOPO", "BASELAT", "52 0 0 N", "BASELON", "1 0 0 W", "BASEALT", "100", "BASEX", "1000", "BASEY", "2000", "BASEZ", "100");
             var local = new EarthCoordinate(52.01, -0.99, 120);
-            coord enl = null;
-            Assert.True(topo.from_local_lla_to_enl(local, ref enl));
-            EarthCoordinate back = null;
-            Assert.True(topo.from_enl_to_local_lla(ref back, enl));
+            EarthCoordinate back = RoundTrip(topo, local);
             Assert.Equal(local.lat, back.lat, 1e-8);
             Assert.Equal(local.lon, back.lon, 1e-8);
             Assert.Equal(local.alt, back.alt, 1e-3);
