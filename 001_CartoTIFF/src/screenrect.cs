@@ -107,8 +107,8 @@ namespace CartoTIFF
 
         #region overlap
         /// <summary>
-        /// This only tests the corners of each box against the other. Two boxes crossing like a
-        /// plus sign, with no corner inside either, return false.
+        /// Tests the corners of each box against the other, then whether the two spans cross on
+        /// both axes, as two boxes crossing like a plus sign do.
         /// </summary>
         public bool overlap_with_screenrect(screenrect er)
         {
@@ -120,7 +120,7 @@ namespace CartoTIFF
             if (er.Contains(lonmin, latmax)) return true;
             if (er.Contains(lonmax, latmin)) return true;
             if (er.Contains(lonmax, latmax)) return true;
-            return false;
+            return lonmin <= er.lonmax && er.lonmin <= lonmax && latmin <= er.latmax && er.latmin <= latmax;
         }
         #endregion
     }

@@ -779,7 +779,8 @@ namespace AmazonSimpleDBExample
         }
 
         /// <summary>
-        /// Overlap holds if any corner of one box lies inside the other, with closed edges.
+        /// Overlap holds if any corner of one box lies inside the other, with closed edges, or if
+        /// the two spans cross on both axes.
         /// </summary>
         public bool overlap_with_screenrect(screenrect er)
         {
@@ -816,7 +817,7 @@ namespace AmazonSimpleDBExample
                 return true;
             }
 
-            return false;
+            return lonmin <= er.lonmax && er.lonmin <= lonmax && latmin <= er.latmax && er.latmin <= latmax;
         }
     }
 

@@ -88,8 +88,8 @@ namespace GISRecorder2
            else return true;
        }
        /// <summary>
-       /// Checks whether any corner of either box lies inside the other. Two boxes that cross like
-       /// a plus sign have no corner inside the other and return false.
+       /// Checks whether any corner of either box lies inside the other, or the two spans cross on
+       /// both axes, as two boxes that cross like a plus sign do.
        /// </summary>
        public bool overlap_with_screenrect(screenrect er)
        {
@@ -101,7 +101,7 @@ namespace GISRecorder2
            else if (er.Contains(lonmin,latmax)) return true;
            else if (er.Contains(lonmax, latmin)) return true;
            else if (er.Contains(lonmax, latmax)) return true;
-           else return false;
+           else return lonmin <= er.lonmax && er.lonmin <= lonmax && latmin <= er.latmax && er.latmin <= latmax;
        }
     }
 }
