@@ -68,8 +68,13 @@ namespace GISRecorder2.Tests
         {
             string saved = Path.Combine(dir, "saved.kml");
             File.Delete(saved);
+            // two GIS panels still open on the window go with the map a Load clears
+            DataTable wells = new DataTable("Wells");
+            wells.Columns.Add("NAME", typeof(string));
+            for (int i = 0; i < 2; i++) new extenddatacontrol(form).populate_table(wells);
             Ui.Answering(form.LoadKML, Ui.FileDialog(WellsKml()));
             Assert.Equal("Wells", global.kml.rootnode.nodes.OfType<KML.KMLplacemark>().Single().name);
+            Assert.Empty(form.Controls.OfType<extenddatacontrol>());
 
             Ui.Answering(form.SaveKML, Ui.FileDialog(saved));
             string text = File.ReadAllText(saved);

@@ -830,7 +830,7 @@ namespace GISRecorder2
         private void clear_extenddatacontrols()
         {
             extenddatacontrol tempextenddatacontrol;
-            foreach (Control control in this.Controls)
+            foreach (Control control in this.Controls.Cast<Control>().ToList())
                 {
                     try
                     {
