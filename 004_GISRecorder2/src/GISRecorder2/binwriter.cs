@@ -612,11 +612,12 @@ namespace GISRecorder2
 
         /// <summary>
         /// Writes the polyline as separate segments by repeating every interior point. For 4 points
-        /// the count is 2*(4-1)=6 points. An empty list gives a count of -2.
+        /// the count is 2*(4-1)=6 points. A list of fewer than 2 points has no segment and is written
+        /// as an empty list, a count of 0 alone.
         /// </summary>
         public void WriteEarthCoordList_as_lines(List<EarthCoordinate> list, System.Drawing.Color Col)
         {
-            if (list == null)
+            if (list == null || list.Count < 2)
             {
                 Write(0);
             }
