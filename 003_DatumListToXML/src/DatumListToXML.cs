@@ -363,7 +363,7 @@ namespace DatumListToXML
                 country = country.ToLower();
                 if (make == country)
                 {
-                    dt2.Rows.Add(dr);
+                    dt2.ImportRow(dr);
                 }
             }
             return dt2;
