@@ -1015,14 +1015,17 @@ namespace AmazonSimpleDBExample
 			}
 
 			/// <summary>
-			/// Rewinds before and after, so the next read starts at the main header again. Needs an
-			/// open file reader; the byte-array reader has no FS.
+			/// Rewinds an open file before and after, so the next read starts at the main header
+			/// again. With no file open, a reader is opened from filename for this read only; the
+			/// byte-array reader has no FS.
 			/// </summary>
 			public mainheaderrec ReadShapeHeader()
 			{
-				sr.FS.Seek(0, SeekOrigin.Begin);
-				mainheader = sr.ReadMainHeader();
-				sr.FS.Seek(0, SeekOrigin.Begin);
+				ShapeReader reader = sr ?? new ShapeReader(filename);
+				reader.FS.Seek(0, SeekOrigin.Begin);
+				mainheader = reader.ReadMainHeader();
+				if (reader == sr) sr.FS.Seek(0, SeekOrigin.Begin);
+				else reader.closestreams();
 				return mainheader;
 			}
 
@@ -1037,6 +1040,13 @@ namespace AmazonSimpleDBExample
 				ShapeNull newshape = null;
 				rboxrec pbox = new rboxrec();
 
+				// With no file open, the file is opened from filename and read on from its first
+				// record; it stays open for the next call.
+				if (sr == null)
+				{
+					sr = new ShapeReader(filename);
+					sr.ReadMainHeader();
+				}
 				rhead = sr.ReadRecordHeader();
 				switch(rhead.shapetype)
 				{

@@ -1042,6 +1042,13 @@ namespace Shapes
 
                 rboxrec rbox = new rboxrec();
 
+                // With no file open, the file is opened from filename and read on from its first
+                // record; it stays open for the next call.
+                if (sr == null)
+                {
+                    sr = new ShapeReader(filename);
+                    sr.ReadMainHeader();
+                }
                 rhead = sr.ReadRecordHeader();
                 int mode = rhead.shapetype;
 
